@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+namespace WormTD
+{
+	/// <summary>
+	/// Keeps one template per enemy type. Spawned enemies copy their stats from it.
+	/// </summary>
+	public class EnemyManager
+	{
+		#region Members
+		protected Profile m_profile = null;
+		protected TextureManager m_texMgr = null;
+		protected List<enyWTDnormal> m_templateList = null;
+		#endregion
+		
+		#region Constructor/Destructor
+		public EnemyManager (Profile profile,TextureManager texMgr)
+		{
+			m_profile = profile;
+			m_texMgr = texMgr;
+			m_templateList = new List<enyWTDnormal>();
+		}
+		#endregion
+		
+		#region Public interface
+		/// <summary>
+		/// The first matching type wins. An unknown type gets a fresh template with default values
+		/// that was never loaded from a file. It is cached, so later lookups return that same
+		/// object.
+		/// </summary>
+		public enyWTDnormal GetTemplateByType(byte value){
+			for(int i=0;i<m_templateList.Count;i++){
+				if(m_templateList[i].Type==value){
+					return m_templateList[i];
+				}
+			}
+			enyWTDnormal newEny=null;
+			switch(value){
+			default:
+				newEny = new enyWTDnormal(m_profile,m_texMgr,null,null);
+				break;
+			case 0:
+			case 2:
+			case 3:
+			case 4:
+			case 8:
+			case 9:
+			case 10:
+			case 14:
+				newEny = new enyWTDnormal(m_profile,m_texMgr,null,null);
+				break;
+			case 15:
+				newEny = new enyWTDclone(m_profile,m_texMgr,null,null,null,null);
+				break;
+			case 5:
+			case 6:
+				newEny = new enyWTDarea(m_profile,m_texMgr,null,null,null);
+				break;
+			case 11:
+				newEny = new enyWTDstealth(m_profile,m_texMgr,null,null);
+				break;
+			case 16:
+				newEny = new enyWTDice(m_profile,m_texMgr,null,null);
+				break;
+			case 12:
+				newEny = new enyWTDtribe(m_profile,m_texMgr,null,null,null,null);
+				break;
+			case 13:
+				newEny = new enyWTDminion(m_profile,m_texMgr,null,null);
+				break;
+			case 18:
+				newEny = new enyWTDtwinhead(m_profile,m_texMgr,null,null,null,null);
+				break;
+			case 19:
+				newEny = new enyWTDtrojan(m_profile,m_texMgr,null,null,null,null);
+				break;
+			case 20:
+				newEny = new enyWTDbutterfly1(m_profile,m_texMgr,null,null,null);
+				break;
+			case 21:
+				newEny = new enyWTDbutterfly2(m_profile,m_texMgr,null,null,null);
+				break;
+			case 22:
+				newEny = new enyWTDcyclops(m_profile,m_texMgr,null,null);
+				break;
+			case 23:
+				newEny = new enyWTDghost(m_profile,m_texMgr,null,null);
+				break;
+			}
+			m_templateList.Add(newEny);
+			return newEny;
+		}
+		/// <summary>
+		/// Each entry is a type line followed by the template data that newEny.Load consumes. The
+		/// switch must build the same subclass for each type as WaveManager.SpawnEnemy, so Clone
+		/// copies between matching classes.
+		/// </summary>
+		public void Load(StreamReader sr){
+			int cnt = int.Parse(sr.ReadLine());
+			m_templateList.Clear();
+			for(int i=0;i<cnt;i++){
+				byte type = byte.Parse(sr.ReadLine());
+				enyWTDnormal newEny=null;
+				switch(type){
+				default:
+					newEny = new enyWTDnormal(m_profile,m_texMgr,null,null);
+					break;
+				case 15:
+					newEny = new enyWTDclone(m_profile,m_texMgr,null,null,null,null);
+					break;
+				case 5:
+				case 6:
+					newEny = new enyWTDarea(m_profile,m_texMgr,null,null,null);
+					break;
+				case 11:
+					newEny = new enyWTDstealth(m_profile,m_texMgr,null,null);
+					break;
+				case 16:
+					newEny = new enyWTDice(m_profile,m_texMgr,null,null);
+					break;
+				case 12:
+					newEny = new enyWTDtribe(m_profile,m_texMgr,null,null,null,null);
+					break;
+				case 13:
+					newEny = new enyWTDminion(m_profile,m_texMgr,null,null);
+					break;
+				case 18:
+					newEny = new enyWTDtwinhead(m_profile,m_texMgr,null,null,null,null);
+					break;
+				case 19:
+					newEny = new enyWTDtrojan(m_profile,m_texMgr,null,null,null,null);
+					break;
+				case 20:
+					newEny = new enyWTDbutterfly1(m_profile,m_texMgr,null,null,null);
+					break;
+				case 21:
+					newEny = new enyWTDbutterfly2(m_profile,m_texMgr,null,null,null);
+					break;
+				case 22:
+					newEny = new enyWTDcyclops(m_profile,m_texMgr,null,null);
+					break;
+				case 23:
+					newEny = new enyWTDghost(m_profile,m_texMgr,null,null);
+					break;
+				}
+				newEny.Load(sr);
+				// The type is set after Load, so the type line from the file is the value that
+				// stays.
+				newEny.Type = type;
+				m_templateList.Add(newEny);
+			}
+		}
+		#endregion
+		
+		#region Properties
+		public List<enyWTDnormal> TemplateList{
+			get{return m_templateList;}
+		}
+		public Profile profile{
+			get{return m_profile;}
+		}
+		#endregion
+	}
+}

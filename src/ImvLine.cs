@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace WormTD
+{
+    /// <summary>
+    /// Draws one or more polylines as untextured GL line segments in a single colour.
+    /// </summary>
+    public class ImvLine : Obraria
+    {
+        protected List<List<bPointF>> m_lineList;
+
+        protected float m_colorA;
+
+        protected float m_colorR;
+
+        protected float m_colorG;
+
+        protected float m_colorB;
+
+        protected int m_lineCount;
+
+        public ImvLine(TextureManager texMgr, string name)
+            : base(texMgr, name)
+        {
+            m_type = 12;
+            m_lineList = new List<List<bPointF>>();
+            m_colorA = m_colorR = m_colorG = m_colorB = 1f;
+            m_width = 3;
+        }
+
+        public override void LoadTexture(string texName, bool isAtlas, string texSubName)
+        {
+        }
+
+        public override void Draw(float timeLapsed)
+        {
+            // Texturing must be off for plain coloured lines and is turned back on afterwards,
+            // because other sprites expect it enabled.
+            OpenTK.Graphics.ES11.GL.Disable(OpenTK.Graphics.ES11.All.Texture2D);
+            OpenTK.Graphics.ES11.GL.LineWidth(m_width);
+            OpenTK.Graphics.ES11.GL.Color4(m_colorR, m_colorG, m_colorB, m_colorA);
+            OpenTK.Graphics.ES11.GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_rect);
+            // m_lineCount counts vertices, two per segment, not lines.
+            OpenTK.Graphics.ES11.GL.DrawArrays(OpenTK.Graphics.ES11.All.Lines, 0, m_lineCount);
+            OpenTK.Graphics.ES11.GL.Color4(1f, 1f, 1f, 1f);
+            OpenTK.Graphics.ES11.GL.Enable(OpenTK.Graphics.ES11.All.Texture2D);
+        }
+
+        public override void Load(StreamReader sr)
+        {
+            base.Load(sr);
+
+            string[] line = sr.ReadLine().Split(' ');
+            m_colorA = byte.Parse(line[0]) / 255f;
+            m_colorR = byte.Parse(line[1]) / 255f;
+            m_colorG = byte.Parse(line[2]) / 255f;
+            m_colorB = byte.Parse(line[3]) / 255f;
+
+            m_lineList.Clear();
+            int count = int.Parse(sr.ReadLine());
+            m_lineCount = 0;
+            for (int i = 0; i < count; i++)
+            {
+                m_lineList.Add(new List<bPointF>());
+                int count2 = int.Parse(sr.ReadLine());
+                // A polyline of n points yields n-1 segments, each needing two vertices; for
+                // example, 4 points give 6 vertices. A polyline with zero points makes this
+                // negative.
+                m_lineCount += (count2 - 1) * 2;
+                for (int j = 0; j < count2; j++)
+                {
+                    string[] line2 = sr.ReadLine().Split(' ');
+                    m_lineList[i].Add(new bPointF(int.Parse(line2[0]), int.Parse(line2[1])));
+                }
+            }
+
+            m_rect = new float[m_lineCount * 2];
+            int ctr = 0;
+            for (int i = 0; i < m_lineList.Count; i++)
+            {
+                m_rect[ctr++] = m_lineList[i][0].X;
+                m_rect[ctr++] = m_lineList[i][0].Y;
+
+                // Interior points are written twice because GL Lines needs both endpoints of every
+                // segment. Points A,B,C become A,B,B,C.
+                for (int j = 1; j < m_lineList[i].Count - 1; j++)
+                {
+                    //Repeat.
+                    m_rect[ctr++] = m_lineList[i][j].X;
+                    m_rect[ctr++] = m_lineList[i][j].Y;
+                    m_rect[ctr++] = m_lineList[i][j].X;
+                    m_rect[ctr++] = m_lineList[i][j].Y;
+                }
+
+                m_rect[ctr++] = m_lineList[i][m_lineList[i].Count - 1].X;
+                m_rect[ctr++] = m_lineList[i][m_lineList[i].Count - 1].Y;
+            }
+        }
+
+        /// <summary>
+        /// Clone copies the points and the vertex count but not m_rect, so the vertex array comes
+        /// from the base clone or must be rebuilt.
+        /// </summary>
+        public override void Clone(Obraria src)
+        {
+            base.Clone(src);
+
+            ImvLine napoleon = (ImvLine)src;
+
+            m_lineList.Clear();
+            for (int i = 0; i < napoleon.m_lineList.Count; i++)
+            {
+                m_lineList.Add(new List<bPointF>());
+                for (int j = 0; j < napoleon.m_lineList[i].Count; j++)
+                {
+                    m_lineList[i].Add(new bPointF(napoleon.m_lineList[i][j].X, napoleon.m_lineList[i][j].Y));
+                }
+            }
+
+            m_colorA = napoleon.m_colorA;
+            m_colorR = napoleon.m_colorR;
+            m_colorG = napoleon.m_colorG;
+            m_colorB = napoleon.m_colorB;
+
+            m_lineCount = napoleon.m_lineCount;
+        }
+
+        public List<bPointF> GetLineData(int idx)
+        {
+            if (idx < m_lineList.Count)
+                return m_lineList[idx];
+            else
+                return null;
+        }
+    }
+}

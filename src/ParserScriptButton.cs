@@ -1,0 +1,936 @@
+namespace WormTD
+{
+    /// <summary>
+    /// Interprets the small text scripts attached to buttons and images. Conditions are read by
+    /// Parse and commands are run by ParseCommand, and both read from or write to the profile
+    /// passed in.
+    /// </summary>
+    public class ParserScriptButton
+    {
+        public ParserScriptButton(Profile profile)
+        {
+            m_profile = profile;
+        }
+
+        /// <summary>
+        /// Runs one command of the form "|name =value" or "|name[n] =value". The value begins two
+        /// characters after '=', so it assumes exactly one space or other character sits between
+        /// them, and it stops at the next space. Returns 100, 101, 104 or 105 for commands the
+        /// caller must act on, and 0 otherwise, including for unknown names.
+        /// </summary>
+        public int ParseCommand(string text)
+        {
+            string cmd = "";
+            string cmpr = "";
+            string cmprVal = "";
+            int xtraIdx = 0;
+
+            for (int i = 0; i < text.Length; i++)
+            {
+                switch (text[i])
+                {
+                    case '=':
+                        cmpr += text[i];
+                        // Starts at i + 2 to skip '=' and the character after it. For "|gameSpeed
+                        // =2" the value read is "2".
+                        for (int j = i + 2; j < text.Length; j++)
+                        {
+                            if (text[j] == ' ')
+                            {
+                                i = j;
+                                break;
+                            }
+                            else
+                                cmprVal += text[j];
+                        }
+                        break;
+                    case '|':
+                        // Only the first '|' names the command. Any later '|', such as one inside
+                        // a value like "|slotVal[..]", is copied into cmprVal by the '=' branch
+                        // and is never seen here.
+                        if (cmd == "")
+                        {
+                            for (int j = i + 1; j < text.Length; j++)
+                            {
+                                if (text[j] == '[')
+                                {
+                                    int k = j + 1;
+
+                                    // Only twrType reads its bracket, and stores it 1-based. "[3]"
+                                    // selects tower slot 2. The name-reading loop stops at '[', so
+                                    // the rest of the bracket is scanned again by the outer loop,
+                                    // where only '=' and '|' do anything.
+                                    switch (cmd)
+                                    {
+                                        case "twrType":
+                                            xtraIdx = GetBracketVal(text, ref k) - 1;
+                                            break;
+                                    }
+                                    break;
+                                }
+                                else if (text[j] == ' ')
+                                {
+                                    i = j;
+                                    break;
+                                }
+                                else
+                                    cmd += text[j];
+                            }
+                        }
+                        break;
+                }
+            }
+
+            switch (cmd)
+            {
+                case "activeProfile":
+                    // byte.Parse and int.Parse throw on an empty or non-numeric value or on one
+                    // out of range. A command that needs a value therefore must have one.
+                    m_profile.ActiveIdx = byte.Parse(cmprVal);
+                    break;
+                case "lvlSelect":
+                    m_profile.LvlSelect = int.Parse(cmprVal);
+                    break;
+                case "subLvlSelect":
+                    m_profile.SubLvlSelect = int.Parse(cmprVal);
+                    break;
+                case "sltSelect":
+                    // The value may itself be an expression, "|slotVal[a][b]" or "|sltSelect", and
+                    // is resolved by ParseCmdData.
+                    m_profile.SlotSelect = ParseCmdData(cmprVal);
+                    break;
+                case "twrType":
+                    m_profile.SetTowerType(xtraIdx, ParseCmdData(cmprVal));
+                    break;
+                case "createTwr":
+                    return 100;
+                case "selectTwr":
+                    return 101;
+                case "gameSpeed":
+                    m_profile.GameSpeed = byte.Parse(cmprVal);
+                    break;
+                case "flushLevelData":
+                    m_profile.FlushLevelData();
+                    break;
+                case "nextWave":
+                    return 104;
+                case "gameMode":
+                    m_profile.GameMode = byte.Parse(cmprVal);
+                    break;
+                case "flopWpn":
+                    m_profile.FlopWpn(byte.Parse(cmprVal));
+                    break;
+                case "startLevel":
+                    return 105;
+                case "sltSelectIdx":
+                    m_profile.SlotSelectIdx = byte.Parse(cmprVal);
+                    break;
+                case "buyIA":
+                    m_profile.BuyProduct(int.Parse(cmprVal));
+                    break;
+                case "tutorLvl":
+                    m_profile.TutorLvl = byte.Parse(cmprVal);
+                    break;
+            }
+
+            return 0;
+        }
+
+        /// <summary>
+        /// Resolves a command value to a number. "|slotVal[a][b]" reads a slot value with a 1-based
+        /// a and a raw b. "|sltSelect" gives the current slot selection. Anything else, including a
+        /// plain number, gives 0.
+        /// </summary>
+        protected int ParseCmdData(string text)
+        {
+            string cmd = "";
+            int lvlIdx = 0, exlIdx = 0;
+
+            for (int i = 0; i < text.Length; i++)
+            {
+                switch (text[i])
+                {
+                    case '|':
+                        if (cmd == "")
+                        {
+                            for (int j = i + 1; j < text.Length; j++)
+                            {
+                                if (text[j] == '[')
+                                {
+                                    int k = j + 1;
+
+                                    switch (cmd)
+                                    {
+                                        case "slotVal":
+                                            lvlIdx = GetBracketVal(text, ref k) - 1;
+                                            // Skips the '[' that opens the second bracket.
+                                            // GetBracketVal has already stepped past the ']'.
+                                            k += 1;
+                                            // The byte cast keeps only the low 8 bits, so 256
+                                            // becomes 0.
+                                            exlIdx = (byte)GetBracketVal(text, ref k);
+                                            return m_profile.GetSlotVal(lvlIdx, exlIdx);
+                                        // Any other bracketed name returns 0 at once, and the rest
+                                        // of the text is not read.
+                                        default:
+                                            return 0;
+                                    }
+                                }
+                                else
+                                    cmd += text[j];
+                            }
+                        }
+                        break;
+                }
+            }
+
+            // Reached only when no '[' followed the name. The name then runs to the end of the
+            // text, so trailing characters prevent a match.
+            switch(cmd)
+            {
+                case "sltSelect":
+                    return m_profile.SlotSelect;
+            }
+
+            return 0;
+        }
+
+        /// <summary>
+        /// Evaluates a condition script such as "\if (|gameSpeed =2)". An empty script counts as
+        /// true. With several "\" commands the last one evaluated decides the result. Text with no
+        /// "\" command, or with an unknown command, gives false.
+        /// </summary>
+        public bool Parse(string text)
+        {
+            if (text == "")
+                return true;
+
+            bool ret = false;
+            string cmd;
+
+            for (int i = 0; i < text.Length; i++)
+            {
+                switch (text[i])
+                {
+                    case '\\':
+                        cmd = "";
+
+                        for (int j = i + 1; j < text.Length; j++)
+                        {
+                            if (text[j] == ' ')
+                            {
+                                // Moves i past the space so the command reads the text that
+                                // follows it. Its result replaces the earlier one.
+                                i = j + 1;
+                                ret = ParseButtonCmd(cmd, text, ref i);
+                                break;
+                            }
+                            else
+                                cmd += text[j];
+                        }
+                        break;
+                }
+            }
+
+            return ret;
+        }
+
+        /// <summary>
+        /// Only "if" is understood. Its condition is the first parenthesised group after startAt.
+        /// </summary>
+        protected bool ParseButtonCmd(string cmd, string text, ref int startAt)
+        {
+            string tmp;
+
+            switch (cmd)
+            {
+                case "if":
+                    tmp = GetNextCage(text, ref startAt);
+                    return IsButtonCmdIfTrue(tmp);
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Evaluates one condition. A leading "(a) &amp;&amp; (b)" or "(a) || (b)" recurses.
+        /// Otherwise the text is a single "|name[..] op value" or "|name op value" test. Only the
+        /// first test found counts, because every branch returns.
+        /// </summary>
+        protected bool IsButtonCmdIfTrue(string text)
+        {
+            string cmd;
+            byte argType = 0;
+            int exlIdx = 1, cond = 0;
+            byte lvlIdx = 1;
+            int twrIdx = 0;
+
+            for (int i = 0; i < text.Length; i++)
+            {
+                switch (text[i])
+                {
+                    case '(':
+                        int z = i;
+                        // z ends just past the ')' of the left group.
+                        bool isTrue = IsButtonCmdIfTrue(GetNextCage(text, ref z));
+
+                        // Expects exactly one space and then a two-character operator. In "(a) &&
+                        // (b)", z - 2 lands on the first '&'. Any character other than '&' there
+                        // is treated as OR. Both sides use short-circuit evaluation, so the right
+                        // side is not parsed when the left side already decides the result.
+                        z += 3;
+
+                        if (text[z - 2] == '&')
+                            return (isTrue && IsButtonCmdIfTrue(GetNextCage(text, ref z)));
+                        else
+                            return (isTrue || IsButtonCmdIfTrue(GetNextCage(text, ref z)));
+                    case '|':
+                        cmd = "";
+                        for (int j = i + 1; j < text.Length; j++)
+                        {
+                            // Bracketed tests. Each one reads its bracket arguments with
+                            // GetBracketVal. After each ']' the "k += 1" skips the next '['.
+                            if (text[j] == '[')
+                            {
+                                int k = j + 1;
+
+                                switch (cmd)
+                                {
+                                    case "isExist":
+                                        argType = (byte)GetBracketVal(text, ref k);
+                                        return m_profile.IsExist(argType);
+                                    case "isLvlUnlock":
+                                        // Level and discount indices are written 1-based in
+                                        // scripts. Award indices, below, are taken as written.
+                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        k += 1;
+                                        argType = (byte)GetBracketVal(text, ref k);
+                                        return !m_profile.IsLvlLock(exlIdx, argType);
+                                    case "isLvlLock":
+                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        k += 1;
+                                        argType = (byte)GetBracketVal(text, ref k);
+                                        return m_profile.IsLvlLock(exlIdx, argType);
+                                    case "isAwdUnlock":
+                                        exlIdx = GetBracketVal(text, ref k);
+                                        k += 1;
+                                        argType = (byte)GetBracketVal(text, ref k);
+                                        return !m_profile.IsAwdLock(exlIdx, argType);
+                                    case "isAwdLock":
+                                        exlIdx = GetBracketVal(text, ref k);
+                                        k += 1;
+                                        argType = (byte)GetBracketVal(text, ref k);
+                                        return m_profile.IsAwdLock(exlIdx, argType);
+                                    case "isAwdUnlockSelect":
+                                        argType = (byte)GetBracketVal(text, ref k);
+                                        return !m_profile.IsAwdLockSelect(argType);
+                                    case "isAwdLockSelect":
+                                        argType = (byte)GetBracketVal(text, ref k);
+                                        return m_profile.IsAwdLockSelect(argType);
+                                    case "isDctUnlock":
+                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        k += 1;
+                                        argType = (byte)GetBracketVal(text, ref k);
+                                        return !m_profile.IsDctLock(exlIdx, argType);
+                                    case "isDctLock":
+                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        k += 1;
+                                        argType = (byte)GetBracketVal(text, ref k);
+                                        return m_profile.IsDctLock(exlIdx, argType);
+                                    case "isUpgSelectUpgradable":
+                                        argType = (byte)GetBracketVal(text, ref k);
+                                        // An upgrade counts as possible only when
+                                        // IsUpgSelectUpgradable returns 0.
+                                        return (m_profile.IsUpgSelectUpgradable(argType) == 0);
+                                    case "isWpnLock":
+                                    case "isTwrLock":
+                                        exlIdx = GetBracketVal(text, ref k);
+                                        return m_profile.IsWpnLock(exlIdx);
+                                    case "isWpnUsed":
+                                        exlIdx = GetBracketVal(text, ref k);
+                                        return m_profile.IsWpnUsed(exlIdx);
+                                    case "lvlScore":
+                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        k += 1;
+                                        lvlIdx = (byte)(GetBracketVal(text, ref k) - 1);
+                                        k += 1;
+                                        argType = (byte)GetBracketVal(text, ref k);
+
+                                        // Comparisons scan forward for the first '=', '<' or '>'
+                                        // after the brackets. The number after it is read by
+                                        // GetLastValueInt, which drops spaces, so "= 3" and "=3"
+                                        // are the same. lvlScore has no '!' test, so a '!' there
+                                        // is skipped and the '=' after it is used.
+                                        for (int l = k; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetLvlScore(exlIdx, lvlIdx, argType) == cond);
+                                                case '<':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetLvlScore(exlIdx, lvlIdx, argType) < cond);
+                                                case '>': 
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetLvlScore(exlIdx, lvlIdx, argType) > cond);
+                                            }
+                                        }
+                                        // With no operator the switch falls through to the
+                                        // name-reading loop. That loop stops at ' ' or at the end,
+                                        // and the method then ends without a result.
+                                        break;
+                                    case "lvlSubScore":
+                                        lvlIdx = (byte)(GetBracketVal(text, ref k) - 1);
+                                        k += 1;
+                                        argType = (byte)GetBracketVal(text, ref k);
+
+                                        for (int l = k; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetSubLvlScore(lvlIdx, argType) == cond);
+                                                case '!':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetSubLvlScore(lvlIdx, argType) != cond);
+                                                case '<':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetSubLvlScore(lvlIdx, argType) < cond);
+                                                case '>':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetSubLvlScore(lvlIdx, argType) > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "upgSelect":
+                                        // argType is read only to move past the bracket. The test
+                                        // compares the selection alone.
+                                        argType = (byte)GetBracketVal(text, ref k);
+
+                                        for (int l = k; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.UpgSelect == cond);
+                                                case '!':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.UpgSelect != cond);
+                                                case '<':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.UpgSelect < cond);
+                                                case '>':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.UpgSelect > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "dctSelect":
+                                        argType = (byte)GetBracketVal(text, ref k);
+
+                                        for (int l = k; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.DctSelect == cond);
+                                                case '!':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.DctSelect != cond);
+                                                case '<':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.DctSelect < cond);
+                                                case '>':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.DctSelect > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "slotVal":
+                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        k += 1;
+                                        argType = (byte)GetBracketVal(text, ref k);
+
+                                        for (int l = k; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetSlotVal(exlIdx, argType) == cond);
+                                                case '!':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetSlotVal(exlIdx, argType) != cond);
+                                                case '<':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetSlotVal(exlIdx, argType) < cond);
+                                                case '>':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetSlotVal(exlIdx, argType) > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "twrType":
+                                        twrIdx = GetBracketVal(text, ref k) - 1;
+
+                                        for (int l = k; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetTowerType(twrIdx) == cond);
+                                                case '!':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetTowerType(twrIdx) != cond);
+                                                case '<':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetTowerType(twrIdx) < cond);
+                                                case '>':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetTowerType(twrIdx) > cond);
+                                            }
+                                        }
+                                        break;
+                                }
+                            }
+                            else if (text[j] == ' ')
+                            {
+                                // Tests without brackets take the form "|name op value". The same
+                                // operator scan runs from the character after the space.
+                                int start = j + 1;
+
+                                switch (cmd)
+                                {
+                                    case "sltSelect":
+                                        for (int l = start; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    int k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.SlotSelect == cond);
+                                                case '!':
+                                                    int h = l + 1;
+                                                    cond = GetLastValueInt(text, ref h);
+                                                    return (m_profile.SlotSelect != cond);
+                                                case '<':
+                                                    int x = l + 1;
+                                                    cond = GetLastValueInt(text, ref x);
+                                                    return (m_profile.SlotSelect < cond);
+                                                case '>':
+                                                    int y = l + 1;
+                                                    cond = GetLastValueInt(text, ref y);
+                                                    return (m_profile.SlotSelect > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "gameSpeed":
+                                        for (int l = start; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    int k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GameSpeed == cond);
+                                                case '!':
+                                                    int h = l + 1;
+                                                    cond = GetLastValueInt(text, ref h);
+                                                    return (m_profile.GameSpeed != cond);
+                                                case '<':
+                                                    int x = l + 1;
+                                                    cond = GetLastValueInt(text, ref x);
+                                                    return (m_profile.GameSpeed < cond);
+                                                case '>':
+                                                    int y = l + 1;
+                                                    cond = GetLastValueInt(text, ref y);
+                                                    return (m_profile.GameSpeed > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "levelStar":
+                                        for (int l = start; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    int k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetLevelStar() == cond);
+                                                case '!':
+                                                    int h = l + 1;
+                                                    cond = GetLastValueInt(text, ref h);
+                                                    return (m_profile.GetLevelStar() != cond);
+                                                case '<':
+                                                    int x = l + 1;
+                                                    cond = GetLastValueInt(text, ref x);
+                                                    return (m_profile.GetLevelStar() < cond);
+                                                case '>':
+                                                    int y = l + 1;
+                                                    cond = GetLastValueInt(text, ref y);
+                                                    return (m_profile.GetLevelStar() > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "canNextWave":
+                                        for (int l = start; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    int k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.CanNextWave == cond);
+                                                case '!':
+                                                    int h = l + 1;
+                                                    cond = GetLastValueInt(text, ref h);
+                                                    return (m_profile.CanNextWave != cond);
+                                                case '<':
+                                                    int x = l + 1;
+                                                    cond = GetLastValueInt(text, ref x);
+                                                    return (m_profile.CanNextWave < cond);
+                                                case '>':
+                                                    int y = l + 1;
+                                                    cond = GetLastValueInt(text, ref y);
+                                                    return (m_profile.CanNextWave > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "canNextWaveUmbrella":
+                                        for (int l = start; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    int k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.CanNextWaveUmbrella == cond);
+                                                case '!':
+                                                    int h = l + 1;
+                                                    cond = GetLastValueInt(text, ref h);
+                                                    return (m_profile.CanNextWaveUmbrella != cond);
+                                                case '<':
+                                                    int x = l + 1;
+                                                    cond = GetLastValueInt(text, ref x);
+                                                    return (m_profile.CanNextWaveUmbrella < cond);
+                                                case '>':
+                                                    int y = l + 1;
+                                                    cond = GetLastValueInt(text, ref y);
+                                                    return (m_profile.CanNextWaveUmbrella > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "canNextWaveKnight":
+                                        for (int l = start; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    int k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.CanNextWaveKnight == cond);
+                                                case '!':
+                                                    int h = l + 1;
+                                                    cond = GetLastValueInt(text, ref h);
+                                                    return (m_profile.CanNextWaveKnight != cond);
+                                                case '<':
+                                                    int x = l + 1;
+                                                    cond = GetLastValueInt(text, ref x);
+                                                    return (m_profile.CanNextWaveKnight < cond);
+                                                case '>':
+                                                    int y = l + 1;
+                                                    cond = GetLastValueInt(text, ref y);
+                                                    return (m_profile.CanNextWaveKnight > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "canNextWaveWing":
+                                        for (int l = start; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    int k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.CanNextWaveWing == cond);
+                                                case '!':
+                                                    int h = l + 1;
+                                                    cond = GetLastValueInt(text, ref h);
+                                                    return (m_profile.CanNextWaveWing != cond);
+                                                case '<':
+                                                    int x = l + 1;
+                                                    cond = GetLastValueInt(text, ref x);
+                                                    return (m_profile.CanNextWaveWing < cond);
+                                                case '>':
+                                                    int y = l + 1;
+                                                    cond = GetLastValueInt(text, ref y);
+                                                    return (m_profile.CanNextWaveWing > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "gameMode":
+                                        for (int l = start; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    int k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GameMode == cond);
+                                                case '!':
+                                                    int h = l + 1;
+                                                    cond = GetLastValueInt(text, ref h);
+                                                    return (m_profile.GameMode != cond);
+                                                case '<':
+                                                    int x = l + 1;
+                                                    cond = GetLastValueInt(text, ref x);
+                                                    return (m_profile.GameMode < cond);
+                                                case '>':
+                                                    int y = l + 1;
+                                                    cond = GetLastValueInt(text, ref y);
+                                                    return (m_profile.GameMode > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "enyIdx":
+                                        for (int l = start; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    int k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.NewEnemyIdx == cond);
+                                                case '!':
+                                                    int h = l + 1;
+                                                    cond = GetLastValueInt(text, ref h);
+                                                    return (m_profile.NewEnemyIdx != cond);
+                                                case '<':
+                                                    int x = l + 1;
+                                                    cond = GetLastValueInt(text, ref x);
+                                                    return (m_profile.NewEnemyIdx < cond);
+                                                case '>':
+                                                    int y = l + 1;
+                                                    cond = GetLastValueInt(text, ref y);
+                                                    return (m_profile.NewEnemyIdx > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "upgIdx":
+                                        for (int l = start; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    int k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.UpgIdx == cond);
+                                                case '!':
+                                                    int h = l + 1;
+                                                    cond = GetLastValueInt(text, ref h);
+                                                    return (m_profile.UpgIdx != cond);
+                                                case '<':
+                                                    int x = l + 1;
+                                                    cond = GetLastValueInt(text, ref x);
+                                                    return (m_profile.UpgIdx < cond);
+                                                case '>':
+                                                    int y = l + 1;
+                                                    cond = GetLastValueInt(text, ref y);
+                                                    return (m_profile.UpgIdx > cond);
+                                            }
+                                        }
+                                        break;
+                                    case "newTwrIdx":
+                                        for (int l = start; l < text.Length; l++)
+                                        {
+                                            switch (text[l])
+                                            {
+                                                case '=':
+                                                    int k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.newTowerIdx == cond);
+                                                case '!':
+                                                    int h = l + 1;
+                                                    cond = GetLastValueInt(text, ref h);
+                                                    return (m_profile.newTowerIdx != cond);
+                                                case '<':
+                                                    int x = l + 1;
+                                                    cond = GetLastValueInt(text, ref x);
+                                                    return (m_profile.newTowerIdx < cond);
+                                                case '>':
+                                                    int y = l + 1;
+                                                    cond = GetLastValueInt(text, ref y);
+                                                    return (m_profile.newTowerIdx > cond);
+                                            }
+                                        }
+                                        break;
+                                }
+                                // An unknown name followed by a space ends the scan. It then
+                                // reaches the plain-name switch below, which only matches names
+                                // written with no space and no operator.
+                                break;
+                            }
+
+                            // Also reached after a bracketed test found no operator, so the cmd
+                            // text grows to include the bracket characters and no longer matches
+                            // any name.
+                            cmd += text[j];
+                        }
+
+                        switch (cmd)
+                        {
+                            // In this position argType is still 0, because no bracket set it.
+                            case "isExist":
+                                return m_profile.IsExist(argType);
+                            case "isModeNormalUnlock":
+                                return m_profile.IsModeNormalUnlock(argType);
+                            case "isCaps":
+                                return m_profile.isKeyCap;
+                            case "isSyb":
+                                return m_profile.isKeySyb;
+                            case "addUserName":
+                                return m_profile.AddUserName(); 
+                        }
+                        break;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Reads every character from startAt to the end, leaving out spaces, and parses the
+        /// result. The leading "0" makes empty text give 0 and makes "5" give "05", which is 5. A
+        /// sign such as "-1" gives "0-1", and int.Parse throws on it.
+        /// </summary>
+        protected int GetLastValueInt(string text, ref int startAt)
+        {
+            string cond = "0";
+
+            while (startAt < text.Length)
+            {
+                if (text[startAt] != ' ')
+                    cond += text[startAt];
+
+                startAt++;
+            }
+
+            return int.Parse(cond);
+        }
+
+        /// <summary>
+        /// Collects the characters up to ']' and leaves startAt just past it. The leading "0" gives
+        /// 0 for "[]". No closing bracket means the rest of the text is parsed. Any non-digit makes
+        /// int.Parse throw.
+        /// </summary>
+        protected int GetBracketVal(string text, ref int startAt)
+        {
+            string cond = "0";
+
+            while (startAt < text.Length)
+            {
+                if (text[startAt] == ']')
+                {
+                    startAt++;
+                    return int.Parse(cond);
+                }
+                else
+                    cond += text[startAt];
+
+                startAt++;
+            }
+
+            return int.Parse(cond);
+        }
+
+        /// <summary>
+        /// Returns the text inside the first '(' at or after startAt, up to its matching ')', with
+        /// inner brackets kept, and moves startAt past that ')'. Returns "" when there is no '('
+        /// and leaves startAt unchanged. An unclosed group returns the rest of the text, also with
+        /// startAt unchanged.
+        /// </summary>
+        protected string GetNextCage(string text, ref int startAt)
+        {
+            string ret = "";
+            int cageLvl = 0, cageStart = -1;
+
+            for (int i = startAt; i < text.Length; i++)
+            {
+                switch (text[i])
+                {
+                    case '(':
+                        cageStart = i;
+                        // Setting i to the length ends the search at the first '('.
+                        i = text.Length;
+                        break;
+                }
+            }
+
+            if (cageStart < 0)
+                return "";
+
+            for (int i = cageStart + 1; i < text.Length; i++)
+            {
+                switch (text[i])
+                {
+                    case '(':
+                        ret += text[i];
+                        cageLvl++;
+                        break;
+                    case ')':
+                        if (cageLvl == 0)
+                        {
+                            startAt = i + 1;
+                            return ret;
+                        }
+                        else
+                        {
+                            ret += text[i];
+                            cageLvl--;
+                        }
+                        break;
+                    default:
+                        ret += text[i];
+                        break;
+                }
+            }
+
+            return ret;
+        }
+
+        //
+        // Attributes: --------------------------------------------
+        //
+
+        protected Profile m_profile;
+    }
+}
