@@ -35,7 +35,7 @@ namespace WormTD
 		
 		public ImvButton(TextureManager texMgr, string name) : base(texMgr, name)
 		{
-			m_type = Obraria.IMV_BUTTON;
+			m_type = Common.IMV_TYPE_BUTTON;
 			
 			m_pressedTexName = "";
 			m_pressedIsAtlas = false;

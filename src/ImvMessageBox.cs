@@ -14,7 +14,7 @@ namespace WormTD
 		
 		public ImvMessageBox(TextureManager texMgr, string name) : base(texMgr, name)
 		{
-			m_type = Obraria.IMV_MESSAGEBOX;
+			m_type = Common.IMV_TYPE_MSG_BOX;
 		}
 		
 		public override void Draw(float timeLapsed)

@@ -7,7 +7,7 @@ namespace WormTD
 	{
 		public ImvStill(TextureManager texMgr, string name) : base(texMgr, name)
 		{
-			m_type = Obraria.IMV_STILL;
+			m_type = Common.IMV_TYPE_STILL;
 		}
 	}
 }

@@ -47,7 +47,7 @@ namespace WormTD
 		public ImvTemplateChild(Profile profile, FontManager fntMgr,
 			TextureManager texMgr, string name) : base(profile, texMgr, name)
 		{
-			m_type = ImvType.TEMPLATE_CHILD;
+			m_type = Common.IMV_TYPE_TEMPLATE_CHILD;
 			m_fntMgr = fntMgr;
 			m_parent = null;
 			m_obrariaList = new List<Obraria>();

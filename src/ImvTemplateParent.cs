@@ -40,7 +40,7 @@ namespace WormTD
 		public ImvTemplateParent(Profile profile, FontManager fntMgr,
 			TextureManager texMgr, string name) : base(profile, texMgr, name)
 		{
-			m_type = ImvType.TEMPLATE_PARENT;
+			m_type = Common.IMV_TYPE_TEMPLATE_PARENT;
 			m_fntMgr = fntMgr;
 			m_obrariaList = new List<Obraria>();
 		}

@@ -41,21 +41,21 @@ namespace WormTD
 				switch(m_obrariaList[i].Type)
 				{
 				// Template parents never take touches themselves; only their children do.
-				case Obraria.IMV_TEMPLATE_PARENT:
+				case Common.IMV_TYPE_TEMPLATE_PARENT:
 					break;
-				case Obraria.IMV_BUTTON:
+				case Common.IMV_TYPE_BUTTON:
 					// A button reporting a completed tap with effect type 13 is not returned, and
 					// the search goes on to elements below it.
 					if(((ImvButton)m_obrariaList[i]).OnTouchEvent(x, y, e))
 						if(((ImvButton)m_obrariaList[i]).EffectType != 13)
 							return m_obrariaList[i];
 					break;
-				case Obraria.IMV_SCRIPTBUTTON:
+				case Common.IMV_TYPE_SCRIPT_BUTTON:
 					if(((ImvScriptButton)m_obrariaList[i]).OnTouchEvent(x, y, e))
 						if(((ImvScriptButton)m_obrariaList[i]).EffectType != 13)
 							return m_obrariaList[i];
 					break;
-				case Obraria.IMV_TEMPLATE_CHILD:
+				case Common.IMV_TYPE_TEMPLATE_CHILD:
 					if(((ImvTemplateChild)m_obrariaList[i]).OnTouchEvent(x, y, e))
 						if(((ImvTemplateChild)m_obrariaList[i]).EffectType != 13)
 							return m_obrariaList[i];
@@ -91,7 +91,7 @@ namespace WormTD
 			for(int i = 0; i < m_obrariaList.Count; ++i)
 			{
 				byte d = m_obrariaList[i].Type;
-				if(d == Obraria.IMV_SCRIPTTEXT)
+				if(d == Common.IMV_TYPE_SCRIPT_TEXT)
 					((ImvScriptText)m_obrariaList[i]).ProcessScript();
 			}
 		}
@@ -167,7 +167,7 @@ namespace WormTD
 				// loses step with every record after it.
 				switch(type)
 				{
-				case Obraria.IMV_STILL:
+				case Common.IMV_TYPE_STILL:
 					m_obrariaList.Add(new ImvStill(texMgr, name));
 					// The element's own lines must be read before the texture is set, because Load
 					// consumes the next lines of the stream.
@@ -175,56 +175,56 @@ namespace WormTD
 					m_obrariaList[m_obrariaList.Count - 1].LoadTexture(texName, isAtlas, texSubName);
 					break;
 				
-				case Obraria.IMV_BUTTON:
+				case Common.IMV_TYPE_BUTTON:
 					m_obrariaList.Add(new ImvButton(texMgr, name));
 					m_obrariaList[m_obrariaList.Count - 1].Load(sr);
 					m_obrariaList[m_obrariaList.Count - 1].LoadTexture(texName, isAtlas, texSubName);
 					break;
 				
-				case Obraria.IMV_MESSAGEBOX:
+				case Common.IMV_TYPE_MSG_BOX:
 					m_obrariaList.Add(new ImvMessageBox(texMgr, name));
 					m_obrariaList[m_obrariaList.Count - 1].Load(sr);
 					m_obrariaList[m_obrariaList.Count - 1].LoadTexture(texName, isAtlas, texSubName);
 					break;
 				
-				case Obraria.IMV_TEXT:
+				case Common.IMV_TYPE_TEXT:
 					m_obrariaList.Add(new ImvText(fntMgr, texMgr, name));
 					m_obrariaList[m_obrariaList.Count - 1].Load(sr);
 					break;
 				
-				case Obraria.IMV_SCRIPTTEXT:
+				case Common.IMV_TYPE_SCRIPT_TEXT:
 					m_obrariaList.Add(new ImvScriptText(profile, fntMgr, texMgr, name));
 					m_obrariaList[m_obrariaList.Count - 1].Load(sr);
 					break;
 
-				case Obraria.IMV_SCRIPTBUTTON:
+				case Common.IMV_TYPE_SCRIPT_BUTTON:
 					m_obrariaList.Add(new ImvScriptButton(profile, texMgr, name));
 					m_obrariaList[m_obrariaList.Count - 1].Load(sr);
 					m_obrariaList[m_obrariaList.Count - 1].LoadTexture(texName, isAtlas, texSubName);
 					break;
 				
-				case Obraria.IMV_TEMPLATE_PARENT:
+				case Common.IMV_TYPE_TEMPLATE_PARENT:
 					m_obrariaList.Add(new ImvTemplateParent(profile, fntMgr, texMgr, name));
 					m_obrariaList[m_obrariaList.Count - 1].Load(sr);
 					break;
 				
-				case Obraria.IMV_TEMPLATE_CHILD:
+				case Common.IMV_TYPE_TEMPLATE_CHILD:
 					m_obrariaList.Add(new ImvTemplateChild(profile, fntMgr, texMgr, name));
 					m_obrariaList[m_obrariaList.Count - 1].Load(sr);
 					break;
 				
-				case Obraria.IMV_SCRIPTSTILL:
+				case Common.IMV_TYPE_SCRIPT_STILL:
 					m_obrariaList.Add(new ImvScriptStill(profile, texMgr, name));
 					m_obrariaList[m_obrariaList.Count - 1].Load(sr);
 					m_obrariaList[m_obrariaList.Count - 1].LoadTexture(texName, isAtlas, texSubName);
 					break;
 				
-				case Obraria.IMV_LINE:
+				case Common.IMV_TYPE_LINE:
 					m_obrariaList.Add(new ImvLine(texMgr, name));
 					m_obrariaList[m_obrariaList.Count - 1].Load(sr);
 					break;
 				
-				case Obraria.IMV_MOVE:
+				case Common.IMV_TYPE_MOVE:
 					m_obrariaList.Add(new ImvMove(texMgr, name));
 					m_obrariaList[m_obrariaList.Count - 1].Load(sr);
 					m_obrariaList[m_obrariaList.Count - 1].LoadTexture(texName, isAtlas, texSubName);

@@ -5,7 +5,7 @@ namespace WormTD
 	public class PathManager
 	{
 		protected List<bPath> m_pathList = null;
-		protected bPointF m_lastPos = null;
+		protected bPointF m_lastPos;
 		protected bPath m_selPath = null;
 		protected int m_selPathIdx = -1;
 		public PathManager ()

@@ -234,7 +234,7 @@ namespace WormTD
 			// resolves to effect type 0.
 			switch (result.Type) 
 			{
-				case (int)ObrariaType.TYPE_BUTTON:
+				case Common.IMV_TYPE_BUTTON:
 				{
 					effectVal = ((ImvButton)result).EffectVal;
 					effectType = ((ImvButton)result).EffectType;
@@ -243,7 +243,7 @@ namespace WormTD
 				}
 				break;
 				
-				case (int)ObrariaType.TYPE_SCRIPT_BUTTON:
+				case Common.IMV_TYPE_SCRIPT_BUTTON:
 				{
 					effectVal = ((ImvScriptButton)result).EffectVal;
 					effectType = ((ImvScriptButton)result).EffectType;
@@ -259,7 +259,7 @@ namespace WormTD
 				}
 				break;
 				
-				case (int)ObrariaType.TYPE_TEMPLATE_CHILD_BUTTON:
+				case Common.IMV_TYPE_TEMPLATE_CHILD:
 				{
 					effectVal = ((ImvTemplateChild)result).EffectVal;
 					effectType = ((ImvTemplateChild)result).EffectType;

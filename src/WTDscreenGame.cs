@@ -327,8 +327,8 @@ namespace WormTD
 			{
 				case 7://Meteor
 					// Each upgrade level adds 5%, e.g. level 4 multiplies by 1.2.
-					power *= ((m_profile.UpgLevel[(int)EnumTowerUpg.METEOR_DAMAGE] * 0.05f) + 1);
-					area *= ((m_profile.UpgLevel[(int)EnumTowerUpg.METEOR_AREA] * 0.05f) + 1);
+					power *= ((m_profile.UpgLevel[Common.UPG_FIRE_PWR] * 0.05f) + 1);
+					area *= ((m_profile.UpgLevel[Common.UPG_FIRE_RNG] * 0.05f) + 1);
 					// The hit ellipse keeps the aspect of the range sprite, e.g. area 100 with
 					// range sprite 64 by 32 gives half-axes 100 and 50, so sqrW 10000 and sqrH
 					// 2500.
@@ -356,8 +356,8 @@ namespace WormTD
 					break;
 				case 8:
 					//Ice
-					power *= ((m_profile.UpgLevel[(int)EnumTowerUpg.ICE_EMULSION] * 0.05f) + 1);
-					area *= ((m_profile.UpgLevel[(int)EnumTowerUpg.ICE_AREA] * 0.05f) + 1);
+					power *= ((m_profile.UpgLevel[Common.UPG_FROZEN_PWR] * 0.05f) + 1);
+					area *= ((m_profile.UpgLevel[Common.UPG_FROZEN_RNG] * 0.05f) + 1);
 					sqrW = area * area;
 					sqrH = area * m_rangeHeight / m_rangeWidth;
 					sqrH *= sqrH;
@@ -528,30 +528,30 @@ namespace WormTD
 				case 2:
 					// Level-1 towers always qualify. Higher levels need at least one level of the
 					// matching builder upgrade.
-					return (tower.Level > 1 && m_profile.UpgLevel[(int)EnumTowerUpg.WHITE_FEATHER] > 0) || tower.Level < 2;
+					return (tower.Level > 1 && m_profile.UpgLevel[Common.UPG_ARROW_UPG] > 0) || tower.Level < 2;
 				case 3:
-					return (tower.Level > 1 && m_profile.UpgLevel[(int)EnumTowerUpg.CANON_SIZE] > 0) || tower.Level < 2;
+					return (tower.Level > 1 && m_profile.UpgLevel[Common.UPG_CANNON_UPG] > 0) || tower.Level < 2;
 				case 4:
-					return (tower.Level > 1 && m_profile.UpgLevel[(int)EnumTowerUpg.MURKY_GLUE] > 0) || tower.Level < 2;
+					return (tower.Level > 1 && m_profile.UpgLevel[Common.UPG_GLUE_UPG] > 0) || tower.Level < 2;
 				case 12:
 					// The builder upgrade level must exceed tower level + 1, e.g. a level-2 tower
 					// needs level 4 or more.
-					return m_profile.UpgLevel[(int)EnumTowerUpg.WHITE_FEATHER] > tower.Level + 1;
+					return m_profile.UpgLevel[Common.UPG_ARROW_UPG] > tower.Level + 1;
 				case 13:
-					return m_profile.UpgLevel[(int)EnumTowerUpg.CANON_SIZE] > tower.Level + 1;
+					return m_profile.UpgLevel[Common.UPG_CANNON_UPG] > tower.Level + 1;
 				case 14:
-					return m_profile.UpgLevel[(int)EnumTowerUpg.MURKY_GLUE] > tower.Level + 1;
+					return m_profile.UpgLevel[Common.UPG_GLUE_UPG] > tower.Level + 1;
 				case 15://Marksman
 				case 18://Incineration
 					// These need the builder upgrade above tower level + 4, e.g. level 1 needs 6
 					// or more.
-					return m_profile.UpgLevel[(int)EnumTowerUpg.WHITE_FEATHER] > (tower.Level + 4);
+					return m_profile.UpgLevel[Common.UPG_ARROW_UPG] > (tower.Level + 4);
 				case 16:
 				case 19:
-					return m_profile.UpgLevel[(int)EnumTowerUpg.CANON_SIZE] > (tower.Level + 4);
+					return m_profile.UpgLevel[Common.UPG_CANNON_UPG] > (tower.Level + 4);
 				case 17:
 				case 20:
-					return m_profile.UpgLevel[(int)EnumTowerUpg.MURKY_GLUE] > (tower.Level + 4);
+					return m_profile.UpgLevel[Common.UPG_GLUE_UPG] > (tower.Level + 4);
 				case 5:
 				case 6:
 					return tower.Level < 2;

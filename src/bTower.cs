@@ -108,7 +108,7 @@ namespace WormTD
 		{
             m_fntMgr = fntMgr;
             m_bulletMgr = bulletMgr;
-            m_type = ObrariaType.N_BTN;
+            m_type = Common.IMV_TYPE_SCRIPT_BUTTON;
             m_id = 1;
             m_size = new bPointF(0, 0);
             m_center = new bPointF(0, 0);
