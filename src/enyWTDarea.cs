@@ -6,7 +6,8 @@ using System.IO;
 namespace WormTD
 {
     /// <summary>
-    /// Enemy with an elliptical aura that shields or heals other enemies while it is not frozen.
+    /// Enemy with an elliptical aura that shields, heals or speeds up other enemies while it is not
+    /// frozen.
     /// </summary>
     public class enyWTDarea : enyWTDnormal
     {
@@ -77,6 +78,9 @@ namespace WormTD
                         // Effect type 0 or any unknown type applies nothing.
                         case 2://Heal.
                             m_enemyList[i].Heal(m_effectVal * mydelta);
+                            break;
+                        case 3://SpeedUp.
+                            m_enemyList[i].SpeedUp();
                             break;
                     }
                 }
