@@ -76,7 +76,14 @@ namespace WormTD
 		 **************************************************************************/
 		public bool OnBackPressed()
 		{
-			return m_screenList[m_activeIdx].OnBackPressed();
+			bool isLeave = m_screenList[m_activeIdx].OnBackPressed();
+			// Leaving the map menu goes to the main menu, not out of the game.
+			if (isLeave && m_activeIdx == Common.SCR_MAP_MENU)
+			{
+				ChangeScreen(Common.SCR_MAIN_MENU);
+				return false;
+			}
+			return isLeave;
 		}
 		
 		

@@ -14,5 +14,16 @@ namespace WormTD
 			: base(context, texMgr, fntMgr, enemyMgr, towerMgr, bulletMgr, profile, name)
 		{
 		}
+
+		public override bool OnBackPressed()
+		{
+			// Back with no form open leaves for the main menu, as the layout's back button does;
+			// ScreenManager makes the switch.
+			if (m_activeIdx == -1)
+			{
+				return true;
+			}
+			return base.OnBackPressed();
+		}
 	}
 }
