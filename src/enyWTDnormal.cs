@@ -806,6 +806,9 @@ namespace WormTD
 					case 19:
 						m_profile.AddShieldNow(0,-6);
 						break;
+					// A ghost has no power and takes none.
+					case 23:
+						break;
 					default:
                         m_profile.AddShieldNow(0, -1);
 						break;
