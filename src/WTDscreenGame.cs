@@ -577,7 +577,7 @@ namespace WormTD
 			{
 				if (m_imvMgr.ObrariaList[i] is bTower)
 				{
-					(m_imvMgr.ObrariaList[i] as bTower).Update(recallChance, m_waveMgr.EnemyList, m_imvMgr, m_sndMana, m_sndGold, m_sndArrow, m_sndCannon);
+					(m_imvMgr.ObrariaList[i] as bTower).Update(recallChance, m_waveMgr.EnemyList, m_imvMgr, m_sndMana, m_sndGold, m_sndArrow, m_sndCannon, m_sndGlue);
 				}
 			}
 		}
@@ -676,12 +676,12 @@ namespace WormTD
             }
             else
 			{
-				// The replacement keeps the old platform and position. It is added before the old
-				// tower is removed by its name.
+				// The replacement keeps the old platform, name and position. It is added after the
+				// old tower, so removing by the name removes the old one.
 				bTower tower = new bTower(m_profile, m_texMgr, m_fntMgr, preString[1], m_bulletMgr);
 				tower.Clone(m_towerMgr.GetTemplateByName(preString[1]));
 				tower.PlatformIdx = oldTower.PlatformIdx;
-				tower.Name = preString[1] + tower.PlatformIdx;
+				tower.Name = oldTower.Name;
 				tower.SetPosX(oldTower.PosX);
 				tower.SetPosY(oldTower.PosY);
 				m_imvMgr.Add(tower);
@@ -776,7 +776,7 @@ namespace WormTD
 			{
 				if (m_imvMgr.ObrariaList[i] is bTower)
 				{
-					(m_imvMgr.ObrariaList[i] as bTower).Update(timeLapsed, m_waveMgr.EnemyList, m_imvMgr, m_sndMana, m_sndGold, m_sndArrow, m_sndCannon);
+					(m_imvMgr.ObrariaList[i] as bTower).Update(timeLapsed, m_waveMgr.EnemyList, m_imvMgr, m_sndMana, m_sndGold, m_sndArrow, m_sndCannon, m_sndGlue);
 				}
 			}
 

@@ -221,7 +221,7 @@ namespace WormTD
         /// earn mana or gold on a timer. Every other kind fires at enemies in range.
         /// </summary>
         public void Update(float tick, List<enyWTDnormal> enemyList, ObrariaManager imvMgr,
-            MediaPlayer alchemist, MediaPlayer gold, MediaPlayer arrow, MediaPlayer cannon)
+            MediaPlayer alchemist, MediaPlayer gold, MediaPlayer arrow, MediaPlayer cannon, MediaPlayer glue)
         {
             // A stun skips income and attacks completely. The income timer and attack cooldown
             // stay frozen until m_stopTimeNow drops to zero or below.
@@ -251,7 +251,7 @@ namespace WormTD
                         // separately and the remainder is kept, so income does not drift with
                         // frame rate. Example: rate 1.67 s and 3.5 s accumulated pays twice and
                         // leaves about 0.17 s.
-                        while (m_atkRateNow > rate)
+                        while (m_atkRateNow >= rate)
                         {
                             m_atkRateNow -= rate;
                             m_profile.AddManaNow(m_manaVal[m_level]);
@@ -274,7 +274,7 @@ namespace WormTD
                             m_atkRateNow += tick;
                             return;
                         }
-                        while (m_atkRateNow > rate)
+                        while (m_atkRateNow >= rate)
                         {
                             m_atkRateNow -= rate;
                             m_profile.AddGoldNow(m_goldVal[m_level]);
@@ -297,9 +297,10 @@ namespace WormTD
                         }
 
                         // For attacking kinds, m_goldSpeed holds the number of extra targets, not
-                        // a gold rate. A volley stops after bulletCount + 1 enemies. Example: a
-                        // value of 2 lets one volley hit up to 3 enemies.
-                        int bulletCount = (int)m_goldSpeed[m_level];
+                        // a gold rate; Load divided it by 1000 like a time, so it is scaled back. A
+                        // volley stops after bulletCount + 1 enemies. Example: a value of 2 lets
+                        // one volley hit up to 3 enemies.
+                        int bulletCount = (int)Math.Round(m_goldSpeed[m_level] * 1000);
                         for (int i = 0; i < enemyList.Count; i++)
                         {
                             if (IsAllowToAttack(enemyList[i]))
@@ -327,11 +328,15 @@ namespace WormTD
                                     i = enemyList.Count;
                                 }
 
-                                // Each hit plays a sound. Cannon kinds use the cannon sound and
-                                // all other attacking kinds use the arrow sound.
+                                // Each hit plays a sound. Cannon kinds use the cannon sound, glue
+                                // kinds the glue sound and all other attacking kinds the arrow sound.
                                 if ((m_id == 3) || (m_id == 13) || (m_id == 16) || (m_id == 19))
                                 {
                                     cannon.Start();
+                                }
+                                else if ((m_id == 4) || (m_id == 14) || (m_id == 17) || (m_id == 20))
+                                {
+                                    glue.Start();
                                 }
                                 else
                                 {
@@ -994,14 +999,14 @@ namespace WormTD
 				float res = m_bullet[m_level].Power;
                 switch(m_id)
                 {
-                    // The bullet's base power is multiplied by 0.05 per level of the upgrade
-                    // matching the tower family. Other kinds return the base power unchanged, and
-                    // no bullet means 0.
-                    case 2 : case 12: case 15: case 18: res *= (m_profile.UpgLevel[0] * 0.05f);
+                    // The bullet's base power gains 5% per level of the upgrade matching the tower
+                    // family, as the damage in enyWTDnormal.Hit does. Other kinds return the base
+                    // power unchanged, and no bullet means 0.
+                    case 2 : case 12: case 15: case 18: res *= (1 + m_profile.UpgLevel[0] * 0.05f);
                         break;
-                    case 3 : case 13: case 16: case 19: res *= (m_profile.UpgLevel[2] * 0.05f);
+                    case 3 : case 13: case 16: case 19: res *= (1 + m_profile.UpgLevel[2] * 0.05f);
                         break;
-                    case 4 : case 14: case 17: case 20: res *= (m_profile.UpgLevel[4] * 0.05f);
+                    case 4 : case 14: case 17: case 20: res *= (1 + m_profile.UpgLevel[4] * 0.05f);
                         break;
                 }
 				return res;
