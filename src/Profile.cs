@@ -800,12 +800,14 @@ namespace WormTD {
 		
 		//add user name in enter user name scene
 		public bool AddUserName() {
-			// An empty name is rejected here; AddUserNameFailCode is not set by this method.
+			// An empty name is rejected here; only a name another slot holds sets
+			// AddUserNameFailCode (1).
 			if (m_editText != "") {
 				//check if name is currently used
 				for (int i = 0; i < 3; i++) {
 					if (i != m_idx) {
 						if (m_subProfileList[i].Name == m_editText) {
+							AddUserNameFailCode = 1;
 							return false;
 						}
 					}

@@ -87,6 +87,36 @@ namespace WormTD.Tests
 		/// <summary>Name of the innermost open form, or of the screen when none is open.</summary>
 		public string ActiveName { get { return Screen.ActiveName; } }
 
+		/// <summary>The innermost open form of the active screen, or the screen when none is open.</summary>
+		public Screen Form
+		{
+			get
+			{
+				Screen s = Screen;
+				while (s.ActiveIdx != -1)
+					s = s.ScreenList[s.ActiveIdx];
+				return s;
+			}
+		}
+
+		/// <summary>The element of that name in the innermost open form.</summary>
+		public Obraria Element(string name)
+		{
+			return Get<ObrariaManager>(Form, "m_imvMgr").GetObraria(name);
+		}
+
+		/// <summary>Taps the middle of each named element's click area in turn.</summary>
+		public void TapOn(params string[] names)
+		{
+			foreach (string name in names)
+			{
+				Obraria e = Element(name);
+				Assert.True(e != null, name);
+				float[] a = Get<float[]>(e, "m_areaClick");
+				Tap((a[0] + a[2]) / 2, (a[1] + a[3]) / 2);
+			}
+		}
+
 		public void Dispose()
 		{
 			Activity.PerformPause();
