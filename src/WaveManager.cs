@@ -63,6 +63,7 @@ namespace WormTD
 			m_enemyList.Clear();
 			m_wavePlayed = 0;
 			m_survivalWaveCount = 1;
+			m_survivalWaveIdx = 0;
 			m_waveDataList[m_wavePlayed].StartPlay();
 		}
 		/// <summary>
