@@ -139,13 +139,14 @@ namespace WormTD.Tests
 		}
 
 		[Fact]
-		public void TutorStepsFromBuildingToGameSpeed()
+		public void NewProfileIsTaughtFromBuildingToGameSpeed()
 		{
-			using (GameRun run = PlayTests.InLevel(0, 1, null, "0 0, 0 2000", "0 5000"))
+			using (GameRun run = GameRun.AtMainMenu())
 			{
 				Profile p = run.Profile;
-				p.TutorLvl = 3;
-				run.TapOn("eqpWpn2", "btnStart");
+				run.TapOn("btnProfile1", "key_a", "key_n", "key_n", "btnOk");
+				Assert.Equal(3, p.TutorLvl);
+				run.TapOn("btnMode0", "btnMap1", "btnSub1", "btnPlay", "eqpWpn2", "btnStart");
 				Assert.Equal("ttrBuildTwr", run.ActiveName);
 				run.Back();
 				Assert.Equal("ttrBuildTwr", run.ActiveName);
@@ -159,6 +160,7 @@ namespace WormTD.Tests
 				Assert.Equal(6, p.TutorLvl);
 				Assert.Equal("Lvl01", run.ActiveName);
 				run.TapOn("platform1", "cldSlot1");
+				// Once a wave waits, the next-wave hint; tapping that button brings the speed hint.
 				Assert.True(OpensForm(run, "ttrNext", 300));
 				int worms = PlayTests.Worms(run).Count;
 				TapLevel(run, "btnNextWave");
