@@ -11,7 +11,7 @@ namespace WormTD.Tests
 	public class MapMenuTests
 	{
 		/// <summary>The map menu with profile 3 made as the main menu makes it.</summary>
-		static GameRun AtMapMenu()
+		internal static GameRun AtMapMenu()
 		{
 			GameRun run = GameRun.AtMainMenu();
 			run.Profile.ActiveIdx = 3;
@@ -24,15 +24,6 @@ namespace WormTD.Tests
 		static Obraria Element(Screen screen, string name)
 		{
 			return GameRun.Get<ObrariaManager>(screen, "m_imvMgr").GetObraria(name);
-		}
-
-		static void TapOn(GameRun run, params string[] names)
-		{
-			foreach (string name in names)
-			{
-				float[] a = GameRun.Get<float[]>(Element(run.Screen, name), "m_areaClick");
-				run.Tap((a[0] + a[2]) / 2, (a[1] + a[3]) / 2);
-			}
 		}
 
 		static List<bPath> Paths(Screen game)
@@ -55,17 +46,20 @@ namespace WormTD.Tests
 		{
 			using (GameRun run = AtMapMenu())
 			{
-				TapOn(run, "btnMode0", "btnMap1", "btnSub1", "btnPlay");
+				run.TapOn("btnMode0", "btnMap1", "btnSub1", "btnPlay");
 				Assert.Equal(Common.SCR_LEVEL_01, run.ScreenIdx);
 				Assert.Equal("frmEquip", run.ActiveName);
 				Assert.Equal("level01.png", GameRun.Get<string>(Element(run.Screen, "Background"), "m_texName"));
 				Assert.Equal(new[] { 0, 220, 854, 220 }, Paths(run.Screen).Single().PointList.SelectMany(p => new[] { (int)p.X, (int)p.Y }));
 				Assert.Equal(new[] { "0 0", "0 0" }, Waves(run.Screen).Select(w => string.Join(" ", w.TypeList)));
+				// a platform builds only while a tower slot is chosen
+				run.TapOn("btnStart", "platform1");
+				Assert.DoesNotContain(GameRun.Get<ObrariaManager>(run.Screen, "m_imvMgr").ObrariaList, o => o is bTower);
 
 				// another map and sub-level: its own background, paths and waves
 				SetScore(run, 0, 1, 3, 1);
 				run.Screens.ChangeScreen(Common.SCR_MAP_MENU);
-				TapOn(run, "btnMap2", "btnSub3", "btnPlay");
+				run.TapOn("btnMap2", "btnSub3", "btnPlay");
 				Assert.Equal(Common.SCR_LEVEL_01, run.ScreenIdx);
 				Assert.Equal("frmEquip", run.ActiveName);
 				Assert.Equal("level02.png", GameRun.Get<string>(Element(run.Screen, "Background"), "m_texName"));
@@ -80,21 +74,21 @@ namespace WormTD.Tests
 		{
 			using (GameRun run = AtMapMenu())
 			{
-				TapOn(run, "btnMap2", "btnMode1", "btnMode2");
+				run.TapOn("btnMap2", "btnMode1", "btnMode2");
 				Assert.Equal(1, run.Profile.LvlSelect);
 				Assert.Equal(0, run.Profile.GameMode);
 
 				SetScore(run, 0, 1, 3, 1);
-				TapOn(run, "btnMap2");
+				run.TapOn("btnMap2");
 				Assert.Equal(2, run.Profile.LvlSelect);
 				Assert.Equal("Map 2 - Laboratory", run.Profile.ParseScrptTxt.Parse(((ImvScriptText)Element(run.Screen, "txtLvlName")).ScriptText));
 
 				// normal and survival open once the last easy map is cleared; a mode starts at map 1
 				SetScore(run, 0, 10, 3, 2);
-				TapOn(run, "btnMode2");
+				run.TapOn("btnMode2");
 				Assert.Equal(2, run.Profile.GameMode);
 				Assert.Equal(1, run.Profile.LvlSelect);
-				TapOn(run, "btnMode0", "btnMap1");
+				run.TapOn("btnMode0", "btnMap1");
 
 				// stars of map 1: none, none, one
 				List<string> shown = new List<string>();
@@ -117,7 +111,7 @@ namespace WormTD.Tests
 				Assert.False(run.Activity.IsFinishing);
 
 				run.Screens.ChangeScreen(Common.SCR_MAP_MENU);
-				TapOn(run, "btnBack");
+				run.TapOn("btnBack");
 				Assert.Equal(Common.SCR_MAIN_MENU, run.ScreenIdx);
 			}
 		}
@@ -127,7 +121,7 @@ namespace WormTD.Tests
 		{
 			using (GameRun run = AtMapMenu())
 			{
-				TapOn(run, "btnPlay");
+				run.TapOn("btnPlay");
 				WTDscreenGame game = (WTDscreenGame)run.Screen;
 				bPath path = Paths(game).Single();
 				WaveData wave = Waves(game)[0];
@@ -145,7 +139,7 @@ namespace WormTD.Tests
 		{
 			using (GameRun run = AtMapMenu())
 			{
-				TapOn(run, "btnPlay");
+				run.TapOn("btnPlay");
 				WTDscreenGame game = (WTDscreenGame)run.Screen;
 				HashSet<int> types = new HashSet<int>();
 				for (int mode = 0; mode < 3; mode++)
@@ -161,7 +155,7 @@ namespace WormTD.Tests
 							for (int n = 0; n < platforms.Count; n++)
 							{
 								Assert.Equal("platform" + (n + 1), platforms[n].Name);
-								Assert.Equal(new[] { "|createTwr " + (n + 1) }, ((ImvScriptButton)platforms[n]).EffectScript);
+								Assert.Equal(new[] { "|createTwr " + (n + 1) }, GameRun.Get<List<string>>(platforms[n], "m_trueScript"));
 							}
 
 							// survival loops over the last five waves, so it needs five
