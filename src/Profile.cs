@@ -327,10 +327,11 @@ namespace WormTD {
 		}
 		
 		public bool IsAwdLockSelect(byte id) {
+			// IsAwdLock counts awards from 1, as AwdSelect does.
 			if (id > 0) {
-				return m_subProfileList[id-1].IsAwdLock(m_awdSelect);
+				return m_subProfileList[id-1].IsAwdLock(AwdSelect);
 			} else {
-				return m_subProfileList[m_idx].IsAwdLock(m_awdSelect);
+				return m_subProfileList[m_idx].IsAwdLock(AwdSelect);
 			}
 		}
 		
