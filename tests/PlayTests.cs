@@ -160,6 +160,24 @@ namespace WormTD.Tests
 		}
 
 		[Fact]
+		public void EverySlotTypeAndUpgradeTargetHasATowerWithItsBullets()
+		{
+			using (GameRun run = GameRun.AtMainMenu())
+			{
+				TowerManager towers = GameRun.Get<TowerManager>(run.Screens, "m_towerMgr");
+				Assert.Equal(new[] { 2, 3, 4, 5, 6, 12, 13, 14, 15, 16, 17, 18, 19, 20 }, towers.TowerList.Select(t => (int)t.Id).OrderBy(i => i));
+				foreach (bTower t in towers.TowerList)
+				{
+					Assert.All(t.UpgChangeList, name => Assert.NotNull(towers.GetTemplateByName(name)));
+					// Gold mines and alchemists shoot nothing; every other tower at each level.
+					Assert.All(t.Bullet, b => Assert.Equal(t.Id == 5 || t.Id == 6, b == null));
+				}
+				// Each base tower and each "2" changes into the next stage.
+				Assert.Equal(new[] { 1, 1, 1, 2, 2, 2 }, new byte[] { 2, 3, 4, 12, 13, 14 }.Select(id => towers.GetTemplateByType(id).UpgChangeList.Count));
+			}
+		}
+
+		[Fact]
 		public void TowerIsBuiltOnAFreePlatformForGoldAndNotWithoutEnough()
 		{
 			using (GameRun run = InLevel(new byte[] { 2 }))
