@@ -189,6 +189,10 @@ namespace WormTD.Tests
 				Assert.Equal(2, Tower(run, 1).Id);
 				Assert.Equal(300, p.GetGoldNow(0));
 				Assert.Equal(2, p.TowerIdxList[0]);
+				// The strip of platform1 below its tower takes no second tower.
+				float[] a = GameRun.Get<float[]>(run.Element("platform1"), "m_areaClick");
+				run.Tap((a[0] + a[2]) / 2, a[3] - 2);
+				Assert.Single(Elements(run).OfType<bTower>());
 				p.AddGoldNow(-250);
 				run.TapOn("platform2");
 				Assert.Null(Tower(run, 2));
