@@ -157,8 +157,8 @@ namespace WormTD.Tests
 				enyWTDnormal worm = waves.EnemyList[1];
 				worm.NowHP = 50;
 				run.Frames(30);
-				// 20 HP a second.
-				Assert.InRange(worm.NowHP, 65, 75);
+				// 15 HP a second.
+				Assert.InRange(worm.NowHP, 60, 70);
 			}
 		}
 
