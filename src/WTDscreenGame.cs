@@ -102,10 +102,11 @@ namespace WormTD
 
 		protected void StartLevel()
 		{
-			// Resets ghosts, waves, profile and entries. No form is open afterwards, except that
-			// tutor step 3 opens its build hint.
+			// Resets ghosts, waves, bullets, profile and entries. No form is open afterwards,
+			// except that tutor step 3 opens its build hint.
 			m_ghostCount = 0;
 			m_waveMgr.StartPlay(m_profile.GameMode);
+			m_bulletMgr.BulletList.Clear();
 			m_profile.RestartLevel();
 			m_imvMgr.RestartLevel();
 			m_activeIdx = -1;

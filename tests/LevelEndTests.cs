@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -115,6 +116,23 @@ namespace WormTD.Tests
 				run.Back();
 				run.TapOn("btnMap");
 				Assert.Equal(Common.SCR_MAP_MENU, run.ScreenIdx);
+			}
+		}
+
+		[Fact]
+		public void RestartDropsTheBulletsOfTheLastRun()
+		{
+			using (GameRun run = PlayTests.InLevel(0, 1, new byte[] { 2 }, "0 0, 0 0"))
+			{
+				PlayTests.Build(run, 1, 1);
+				Screen game = GameRun.Get<List<Screen>>(run.Screens, "m_screenList")[Common.SCR_LEVEL_01];
+				List<bBullet> bullets = GameRun.Get<BulletManager>(game, "m_bulletMgr").BulletList;
+				Assert.True(PlayTests.RunUntil(run, () => bullets.Count > 0, 300));
+				run.TapOn("btnPause", "btnRestart");
+				float[] a = GameRun.Get<float[]>(run.Element("btnStart"), "m_areaClick");
+				run.Touch(Android.Views.MotionEventActions.Down, a[0] + 1, a[1] + 1);
+				run.Touch(Android.Views.MotionEventActions.Up, a[0] + 1, a[1] + 1);
+				Assert.Empty(bullets);
 			}
 		}
 
