@@ -801,8 +801,9 @@ namespace WormTD {
 		
 		//add user name in enter user name scene
 		public bool AddUserName() {
-			// An empty name is rejected here; only a name another slot holds sets
-			// AddUserNameFailCode (1).
+			// Each attempt starts from AddUserNameFailCode 0 (an empty name); only a name
+			// another slot holds sets it to 1.
+			AddUserNameFailCode = 0;
 			if (m_editText != "") {
 				//check if name is currently used
 				for (int i = 0; i < 3; i++) {

@@ -795,7 +795,7 @@ namespace WormTD
                         m_profile.AddShieldNow(0, -2);
 						break;
 					// Types 17, 20, 21 and 22 take 3 shield points off, and types 18 and 19 take
-					// 6. Every other type takes 1.
+					// 6. The ghost (23) takes none; every other type takes 1.
 					case 17:
 					case 20:
 					case 21:

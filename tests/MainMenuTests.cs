@@ -61,6 +61,9 @@ namespace WormTD.Tests
 				Assert.False(run.Profile.IsExist(2));
 				run.TapOn("btnFailOk");
 				Assert.Equal("frmCreate", run.ActiveName);
+				run.TapOn("key_bck", "key_bck", "key_bck", "btnOk");
+				Assert.Equal("frmFail", run.ActiveName);
+				Assert.Equal("Sorry, the server is\ralready full", Shown(run, "txtFail"));
 			}
 		}
 

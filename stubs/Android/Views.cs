@@ -5,9 +5,7 @@ namespace Android.Views
 
 	public class View
 	{
-		public View(Context context) { Context = context; }
-
-		public Context Context { get; }
+		public View(Context context) { }
 
 		public virtual bool OnTouchEvent(MotionEvent e) { return false; }
 	}
@@ -17,7 +15,6 @@ namespace Android.Views
 		Down = 0,
 		Up = 1,
 		Move = 2,
-		Cancel = 3,
 	}
 
 	public class MotionEvent
@@ -38,7 +35,6 @@ namespace Android.Views
 			return new MotionEvent(action, x, y);
 		}
 
-		public MotionEventActions Action { get { return m_action; } }
 		public MotionEventActions ActionMasked { get { return m_action; } }
 
 		public float GetX() { return m_x; }

@@ -29,14 +29,10 @@ namespace OpenTK.Platform.Android
 		public int Height { get { return Size.Height; } }
 
 		protected virtual void OnLoad(EventArgs e) { }
-		protected virtual void OnUnload(EventArgs e) { }
-		protected virtual void OnResize(EventArgs e) { }
-		protected virtual void OnUpdateFrame(FrameEventArgs e) { }
 		protected virtual void OnRenderFrame(FrameEventArgs e) { }
 
 		public void Run() { m_running = true; }
 		public void SwapBuffers() { }
-		public void MakeCurrent() { }
 		public virtual void Pause() { m_paused = true; }
 		public virtual void Resume() { m_paused = false; }
 
@@ -45,18 +41,15 @@ namespace OpenTK.Platform.Android
 		{
 			Size = new Size(width, height);
 			OnLoad(EventArgs.Empty);
-			OnResize(EventArgs.Empty);
 		}
 
 		public void RunFrame(double seconds)
 		{
 			if (!m_running || m_paused)
 				return;
-			var e = new FrameEventArgs(seconds);
-			OnUpdateFrame(e);
-			OnRenderFrame(e);
+			OnRenderFrame(new FrameEventArgs(seconds));
 		}
 
-		public void DestroySurface() { OnUnload(EventArgs.Empty); }
+		public void DestroySurface() { }
 	}
 }
