@@ -120,7 +120,6 @@ namespace WormTD.Tests
 		public void Dispose()
 		{
 			Activity.PerformPause();
-			View.DestroySurface();
 			Activity.PerformDestroy();
 		}
 	}

@@ -66,7 +66,6 @@ namespace Host
 
 			if (!paused)
 				act.PerformPause();
-			view.DestroySurface();
 			act.PerformDestroy();
 			return 0;
 		}

@@ -49,7 +49,5 @@ namespace OpenTK.Platform.Android
 				return;
 			OnRenderFrame(new FrameEventArgs(seconds));
 		}
-
-		public void DestroySurface() { }
 	}
 }
