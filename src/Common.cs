@@ -15,11 +15,7 @@ namespace WormTD
 		public const int 	HEIGHT   = 480;
 		public const float 	WIDTH_DIV_2 = Common.WIDTH / 2.0f;
 		public const float 	HEIGHT_DIV_2 = Common.HEIGHT / 2.0f;
-		/// <summary>
-		/// The numerator is 3, not 2, so this value is 3/854 (about 0.00351), not the 2/854 the
-		/// name suggests.
-		/// </summary>
-		public const float 	TWO_DIV_WIDTH  = 3.0f / Common.WIDTH;
+		public const float 	TWO_DIV_WIDTH  = 2.0f / Common.WIDTH;
 		public const float 	TWO_DIV_HEIGHT = 2.0f / Common.HEIGHT;
 		/// <summary>
 		/// Mutable global alpha, unlike the constants around it.

@@ -66,9 +66,8 @@ namespace WormTD
                 m_lineList.Add(new List<bPointF>());
                 int count2 = int.Parse(sr.ReadLine());
                 // A polyline of n points yields n-1 segments, each needing two vertices; for
-                // example, 4 points give 6 vertices. A polyline with zero points makes this
-                // negative.
-                m_lineCount += (count2 - 1) * 2;
+                // example, 4 points give 6 vertices. One point or none gives no segment.
+                m_lineCount += Math.Max(count2 - 1, 0) * 2;
                 for (int j = 0; j < count2; j++)
                 {
                     string[] line2 = sr.ReadLine().Split(' ');
@@ -80,6 +79,8 @@ namespace WormTD
             int ctr = 0;
             for (int i = 0; i < m_lineList.Count; i++)
             {
+                if (m_lineList[i].Count < 2)
+                    continue;
                 m_rect[ctr++] = m_lineList[i][0].X;
                 m_rect[ctr++] = m_lineList[i][0].Y;
 

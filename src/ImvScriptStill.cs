@@ -26,18 +26,18 @@ namespace WormTD
         }
 
         /// <summary>
-        /// Only the script and TexData lists grow. No texture is loaded, so Draw, which indexes
-        /// m_texListId[i], expects Load to have built the texture lists for the same count.
+        /// The texture is loaded at once, so Draw finds it at the same index as the script.
         /// </summary>
         public void Add(string script, string texName, bool isAtlas, string atlasTex)
         {
             m_scriptList.Add(script);
             m_texDataList.Add(new TexData(texName, isAtlas, atlasTex));
+            LoadScriptTexture(m_texDataList.Count - 1);
         }
 
         /// <summary>
-        /// Removes the pair but not the loaded texture id or UV at that index. A negative idx is
-        /// not guarded, and RemoveAt throws on it.
+        /// Removes the pair with its loaded texture id and UV. A negative idx is not guarded, and
+        /// RemoveAt throws on it.
         /// </summary>
         public void Remove(int idx)
         {
@@ -46,6 +46,8 @@ namespace WormTD
 
             m_scriptList.RemoveAt(idx);
             m_texDataList.RemoveAt(idx);
+            m_texListId.RemoveAt(idx);
+            m_texListUV.RemoveAt(idx);
         }
 
         public void EditScript(int idx, string script)

@@ -48,12 +48,14 @@ namespace WormTD {
 			
 			m_scriptText = sr.ReadLine();
 			
-			// m_font must be set here; base.Load leaves it null when the font name is unknown, and
-			// this call would throw.
+			// base.Load leaves m_font null when the font name is unknown; ProcessScript then
+			// builds nothing, as Draw draws nothing.
 			ProcessScript();
 		}
 		
 		public void ProcessScript() {
+			if(m_font == null)
+				return;
 			m_text.Clear();
 			m_text.Add(m_profile.ParseScrptTxt.Parse(m_scriptText));
 			

@@ -99,6 +99,9 @@ namespace WormTD {
 		}
 		
 		protected virtual int CreateTextAtBaseLoad() {
+			// An unknown font name leaves m_font null; nothing is built, as Draw draws nothing.
+			if(m_font == null)
+				return 0;
 			// Multiplied by 6 because BFont returns glyphs while Draw needs vertices.
 			return m_font.CreateText(m_text, m_xPos, m_yPos, m_scaleX, m_scaleY, m_align, ref m_rect, ref m_texUV)*6;
 		}

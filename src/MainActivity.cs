@@ -237,7 +237,7 @@ namespace WormTD
 				
 				//WpnLock
 				dataArraylen = br.ReadByte();
-				for(int j=0;j<m_profile.SubProfileList[i].WpnLockList.Count;j++)
+				for(int j=0;j<dataArraylen;j++)
 				{
 					m_profile.SubProfileList[i].WpnLockList[j] = br.ReadBoolean();
 
@@ -251,14 +251,14 @@ namespace WormTD
 				
 				//AwdLock
 				dataArraylen = br.ReadByte();
-				for(int j=0;j<m_profile.SubProfileList[i].AwdLockList.Count;j++)
+				for(int j=0;j<dataArraylen;j++)
 				{
 					m_profile.SubProfileList[i].AwdLockList[j] = br.ReadBoolean();
 				}
 
 				//EnyTotal
 				dataArraylen = br.ReadByte();
-				for(int j=0;j<m_profile.SubProfileList[i].EnyTotalList.Count;j++)
+				for(int j=0;j<dataArraylen;j++)
 				{
 					m_profile.SubProfileList[i].EnyTotalList[j] = br.ReadInt32();
 	
@@ -266,7 +266,7 @@ namespace WormTD
 
 				//TowerTotal
 				dataArraylen = br.ReadByte();
-				for(int j=0;j<m_profile.SubProfileList[i].TwrTotalList.Count;j++)
+				for(int j=0;j<dataArraylen;j++)
 				{
 					m_profile.SubProfileList[i].TwrTotalList[j] = br.ReadInt32();
 	

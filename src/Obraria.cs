@@ -5,8 +5,8 @@ namespace WormTD
 {
 	/// <summary>
 	/// Base drawable element: a textured quad with position, size, scale, rotation and flip, loaded
-	/// from a layout stream. The texture is loaded before Load is called, so the flip bits still
-	/// hold their default of 0 when the UVs are chosen.
+	/// from a layout stream. Load runs before LoadTexture, so the flip bits are read before the
+	/// UVs are chosen.
 	/// </summary>
 	public class Obraria
 	{
@@ -347,23 +347,23 @@ namespace WormTD
 			{								
 			case Common.IMV_TYPE_STILL:						
 				imv = new ImvStill(m_texMgr, name);
-				imv.LoadTexture(texName, texAtlas, texSubName);
 				imv.Load(sr);								
+				imv.LoadTexture(texName, texAtlas, texSubName);
 				break; 
 			case Common.IMV_TYPE_MOVE:
 				imv = new ImvMove(m_texMgr, name);
-				imv.LoadTexture(texName, texAtlas, texSubName);
 				imv.Load(sr);
+				imv.LoadTexture(texName, texAtlas, texSubName);
 				break;
 			case Common.IMV_TYPE_BUTTON:
 				imv = new ImvButton(m_texMgr, name);		
-				imv.LoadTexture(texName, texAtlas, texSubName);
 				imv.Load(sr);														
+				imv.LoadTexture(texName, texAtlas, texSubName);
 				break;
 			case Common.IMV_TYPE_MSG_BOX:
 				imv = new ImvMessageBox(m_texMgr, name);
-				imv.LoadTexture(texName, texAtlas, texSubName);
 				imv.Load(sr);
+				imv.LoadTexture(texName, texAtlas, texSubName);
 				break;
 			// Text, template and line elements skip LoadTexture, although the texture header lines
 			// are still read.
@@ -377,8 +377,8 @@ namespace WormTD
 				break;
 			case Common.IMV_TYPE_SCRIPT_BUTTON:
 				imv = new ImvScriptButton(profile, m_texMgr, name);
-				imv.LoadTexture(texName, texAtlas, texSubName);
 				imv.Load(sr);
+				imv.LoadTexture(texName, texAtlas, texSubName);
 				break;
 			case Common.IMV_TYPE_TEMPLATE_PARENT:
 				imv = new ImvTemplateParent(profile, fntMgr, m_texMgr, name);
@@ -390,8 +390,8 @@ namespace WormTD
 				break;
 			case Common.IMV_TYPE_SCRIPT_STILL:
 				imv = new ImvScriptStill(profile, m_texMgr, name);
-				imv.LoadTexture(texName, texAtlas, texSubName);
 				imv.Load(sr);
+				imv.LoadTexture(texName, texAtlas, texSubName);
 				break;
 			case Common.IMV_TYPE_LINE:
 				imv = new ImvLine(m_texMgr, name);
@@ -405,10 +405,8 @@ namespace WormTD
 			
 		public virtual bool IsInside(float x, float y)
 		{
-			// Y grows downward here, so m_rect[1] is the top and m_rect[5] is the bottom. The
-			// check requires y between bottom and top, which needs m_rect[5] <= m_rect[1]; with a
-			// positive height that only happens if the height is 0.
-			return x >= m_rect[0] && x <= m_rect[2] && y >= m_rect[5] && y <= m_rect[1];
+			// Y grows downward here, so m_rect[1] is the top and m_rect[5] is the bottom.
+			return x >= m_rect[0] && x <= m_rect[2] && y >= m_rect[1] && y <= m_rect[5];
 		}
 		
 		public string Name

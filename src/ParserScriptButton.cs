@@ -356,11 +356,10 @@ namespace WormTD
                                         k += 1;
                                         argType = (byte)GetBracketVal(text, ref k);
 
-                                        // Comparisons scan forward for the first '=', '<' or '>'
-                                        // after the brackets. The number after it is read by
-                                        // GetLastValueInt, which drops spaces, so "= 3" and "=3"
-                                        // are the same. lvlScore has no '!' test, so a '!' there
-                                        // is skipped and the '=' after it is used.
+                                        // Comparisons scan forward for the first '=', '!', '<'
+                                        // or '>' after the brackets. The number after it is read
+                                        // by GetLastValueInt, which drops spaces, so "= 3" and
+                                        // "=3" are the same.
                                         for (int l = k; l < text.Length; l++)
                                         {
                                             switch (text[l])
@@ -369,6 +368,10 @@ namespace WormTD
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
                                                     return (m_profile.GetLvlScore(exlIdx, lvlIdx, argType) == cond);
+                                                case '!':
+                                                    k = l + 1;
+                                                    cond = GetLastValueInt(text, ref k);
+                                                    return (m_profile.GetLvlScore(exlIdx, lvlIdx, argType) != cond);
                                                 case '<':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);

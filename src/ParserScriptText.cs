@@ -89,6 +89,9 @@ namespace WormTD
                             {
                                 n = m + 1;
                                 output += ParseTextCmd(capital, text, ref n);
+                                // n is at the first character after the command; the loop's
+                                // ++n must not skip it.
+                                --n;
                                 break;
                             }
                             else capital += text[m];
@@ -395,12 +398,12 @@ namespace WormTD
         }
 
         /// <summary>
-        /// Picks a tip from the day of the year, so the tip stays the same all day. With max 12
-        /// only cases 0 to 11 can occur; day 12 gives 0.
+        /// Picks a tip from the day of the year, so the tip stays the same all day. Each of the
+        /// cases 0 to 12 can occur.
         /// </summary>
         protected String GetTips()
         {
-            int max = 12;
+            int max = 13;
             int id = System.DateTime.Now.DayOfYear % max;
             switch (id)
             {

@@ -67,6 +67,7 @@ namespace WormTD
 			m_profile = profile;
 			m_texMgr = texMgr;
 			m_fntMgr = fntMgr;
+			m_enemyMgr = enemyMgr;
 			m_towerMgr = towerMgr;
 			m_bulletMgr = bulletMgr;
 			m_name = name;
@@ -163,7 +164,7 @@ namespace WormTD
 				int preIdx = m_activeIdx;
 				m_activeIdx = -1;
 				// The pending effect runs only when the closed child set a non-empty dialog
-				// result; otherwise a close drops it, but m_pendEffectType is not reset here.
+				// result; otherwise a close drops it with its queued scripts.
 				if (m_pendEffectType != 0 &&
 				    m_screenList[preIdx].DialogResult != "")
 				{
@@ -186,6 +187,8 @@ namespace WormTD
 				}
 				else
 				{
+					m_pendEffectType = 0;
+					m_pendEffectScript.Clear();
 					m_scrTrans.Activate(this, m_screenList[preIdx], false, "");
 				}
 				break;
@@ -482,6 +485,8 @@ namespace WormTD
 				{
 					int pre = m_activeIdx;
 					m_activeIdx = -1;
+					m_pendEffectType = 0;
+					m_pendEffectScript.Clear();
 					m_scrTrans.Activate(this, m_screenList[pre], false, "");
 				}
 				else
@@ -547,8 +552,7 @@ namespace WormTD
 			int screenListCount = int.Parse (sr.ReadLine ());
 			for (int i = 0; i < screenListCount; i++)
 			{
-				// The child gets m_fntMgr instead of the fntMgr argument, and m_enemyMgr, which
-				// the constructor never sets, so children receive null for it.
+				// The child gets m_fntMgr instead of the fntMgr argument.
 				Screen screen = new Screen(m_context, texMgr, m_fntMgr, m_enemyMgr, m_towerMgr, m_bulletMgr, m_profile, sr.ReadLine());
 				
 				screen.CurtainOpacity = float.Parse (sr.ReadLine ());

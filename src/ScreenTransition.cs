@@ -8,7 +8,7 @@ namespace WormTD
 	/// </summary>
 	public class ScreenTransition
 	{
-		protected float[] m_screenVertices = new float[8]{-1f, -1f, 1f, -1f, -1f, 1f, 1f, 1f};
+		protected float[] m_screenVertices = new float[8]{0f, 0f, 854f, 0f, 0f, 480f, 854f, 480f};
 		protected float m_durationMax;
 		protected float m_duration;
 		protected Screen m_scrSrc;
@@ -69,9 +69,9 @@ namespace WormTD
 				break;
 			}
 			
-			// The destination is told it has been entered once the time goes below zero, on the
-			// final drawn frame.
-			if(m_duration < 0f)
+			// The destination is told it has been entered once the time runs out, on the final
+			// drawn frame.
+			if(m_duration <= 0f)
 				m_scrDest.OnEnterScreen();
 
 			// Returns true while a frame was drawn; false once the transition has finished.

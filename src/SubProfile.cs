@@ -154,14 +154,13 @@ namespace WormTD
 			
 			m_tutorLvl = 0;
 			
-			// ResetSlot reads m_upgLevel[17], and ResetSkill only runs after it. The number of
-			// slots opened here therefore follows the Extra Slot level as it stood before the
-			// reset.
-			ResetSlot();
+			// ResetSlot reads m_upgLevel[17], so it runs after ResetSkill and opens the slots of
+			// a profile with no Extra Slot level.
 			ResetWpnLock();
 			
 			ResetLevel();
 			ResetSkill();
+			ResetSlot();
 			ResetDictionary();
 			ResetAward();
 		}
@@ -187,7 +186,7 @@ namespace WormTD
 		}
 		
 		/// <summary>
-		/// Only the first three weapons start available. Entries past index 8 are not touched here.
+		/// Only the first three weapons start available.
 		/// </summary>
 		protected void ResetWpnLock()
 		{
@@ -200,6 +199,10 @@ namespace WormTD
 			m_wpnLockList[6] = false;
 			m_wpnLockList[7] = false;
 			m_wpnLockList[8] = false;
+			for(int i = 9; i < m_wpnLockList.Count; i++)
+			{
+				m_wpnLockList[i] = false;
+			}
 			
 			for(int i = 0; i < m_twrTotalList.Count; i++)
 			{

@@ -47,6 +47,7 @@ namespace WormTD
 		private void LoadTexture(int resourceId, int tex_id)
 		{
 			GL.BindTexture(All.Texture2D, tex_id);
+			m_lastId = tex_id;
 			
 			GL.TexParameterx(All.Texture2D, All.TextureMagFilter, (int)All.Linear);
 			GL.TexParameterx(All.Texture2D, All.TextureMinFilter, (int)All.Linear);
@@ -56,6 +57,7 @@ namespace WormTD
 			Bitmap bmp = BitmapFactory.DecodeResource(m_context.Resources, resourceId);
 			
 			GLUtils.TexImage2D((int)All.Texture2D, 0, bmp, 0);
+			bmp.Recycle();
 		}
 		
 		public int LoadTexture(string fileName)
@@ -174,8 +176,8 @@ namespace WormTD
 		{
 			if(texId == -1) 	return false;
 			
-			// Skips redundant binds. This relies on every bind going through here, but the private
-			// LoadTexture binds directly without updating m_lastId.
+			// Skips redundant binds. The private LoadTexture binds directly, so it updates m_lastId
+			// too.
 			if(m_lastId == texId)	return true;
 			
 			GL.BindTexture(All.Texture2D, texId); 

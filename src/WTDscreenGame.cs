@@ -41,6 +41,7 @@ namespace WormTD
 		protected MediaPlayer m_sndGold;
 
 		protected bool m_isUpdate;
+		protected object m_updateLock = new object();
 
 		public WTDscreenGame(Android.Content.Context context, TextureManager texMgr, FontManager fntMgr, EnemyManager enemyMgr, TowerManager towerMgr, BulletManager bulletMgr, Profile profile, string name)
 			: base(context, texMgr, fntMgr, enemyMgr, towerMgr, bulletMgr, profile, name)
@@ -312,12 +313,9 @@ namespace WormTD
 				return;
 			}
 
-			// m_isUpdate is shared with Update, so a spell and a simulation step never run over
-			// the enemy list at the same time; the flag must be cleared on every path that sets
-			// it.
-			while(m_isUpdate)
-			{
-			}
+			// m_updateLock is shared with Update, so a spell and a simulation step never run over
+			// the enemy list at the same time; it must be released on every path that takes it.
+			System.Threading.Monitor.Enter(m_updateLock);
 			m_isUpdate = true;
 
 			float power = m_profile.GetEmblem(m_profile.SlotSelect).Power;
@@ -381,6 +379,7 @@ namespace WormTD
 			m_posRange.X = -20000;
 
 			m_isUpdate = false;
+			System.Threading.Monitor.Exit(m_updateLock);
 		}
 
 		protected override int TouchEventChild(float x, float y, MotionEvent e, ref String effectVal)
@@ -564,6 +563,9 @@ namespace WormTD
 
 		protected void NextWave()
 		{
+			// Runs from a touch, so it takes the same lock as Update before it moves the waves
+			// and towers.
+			System.Threading.Monitor.Enter(m_updateLock);
 			int enemyId = -1;
 			float recallChance = m_waveMgr.NextWave(ref enemyId);
 			if (enemyId > -1)
@@ -581,6 +583,7 @@ namespace WormTD
 					(m_imvMgr.ObrariaList[i] as bTower).Update(recallChance, m_waveMgr.EnemyList, m_imvMgr, m_sndMana, m_sndGold, m_sndArrow, m_sndCannon, m_sndGlue);
 				}
 			}
+			System.Threading.Monitor.Exit(m_updateLock);
 		}
 
 		protected void AddUpgradeDisbledButton(bTower tower)
@@ -743,9 +746,7 @@ namespace WormTD
 				return;
 			}
 
-            while(m_isUpdate)
-		    {
-		    }	
+			System.Threading.Monitor.Enter(m_updateLock);
 		    m_isUpdate = true;	
 
 			m_ghostCount = m_waveMgr.GhostCount;
@@ -802,6 +803,7 @@ namespace WormTD
 				}
 			}
 			m_isUpdate = false;	
+			System.Threading.Monitor.Exit(m_updateLock);
 		}
 
 		public void RecheckAreaClearBonus()
@@ -915,7 +917,7 @@ namespace WormTD
 			// UseEmblem.
 			if (m_profile.SlotSelect == 7 || m_profile.SlotSelect == 8)
 			{
-				int area = m_profile.GetEmblem(m_profile.SlotSelect).Area;
+				float area = m_profile.GetEmblem(m_profile.SlotSelect).Area * (1 + m_profile.UpgLevel[m_profile.SlotSelect == 7 ? Common.UPG_FIRE_RNG : Common.UPG_FROZEN_RNG] * 0.05f);
 				DrawRange(area, m_rangeHeight * area / m_rangeWidth);
 			}
 
@@ -1138,8 +1140,8 @@ namespace WormTD
 					ReadString(br, ref line2);
 					isFromFolder = ReadBool(br);
 					ReadString(br, ref line);
-					ibg.LoadTexture(line2, isFromFolder, line);
 					ibg.Load(br);
+					ibg.LoadTexture(line2, isFromFolder, line);
 					m_imvMgr.Renew(ibg);
 
 					//Platform
@@ -1153,8 +1155,8 @@ namespace WormTD
 						ReadString(br, ref line2);
 						isFromFolder = ReadBool(br);
 						ReadString(br, ref line);
-						btn.LoadTexture(line2, isFromFolder, line);
 						btn.Load(br);
+						btn.LoadTexture(line2, isFromFolder, line);
 						m_imvMgr.Add(btn);
 					}
 
@@ -1256,7 +1258,7 @@ namespace WormTD
 			//Enemy
 			StreamReader sr = new StreamReader(memory);
 
-			EnemyManager tempManager = new EnemyManager(m_profile, m_texMgr);
+				m_enemyMgr.Load(sr);
 			sr.Close();
 
 			name = "btmp.edt";

@@ -40,7 +40,7 @@ namespace WormTD
         {
             m_name = sr.ReadLine();
             string[] arr = sr.ReadLine().Split(' ');
-            m_hpMax = int.Parse(arr[0]);
+            m_hpMax = float.Parse(arr[0]);
             m_speed = int.Parse(arr[1]);
         }
 

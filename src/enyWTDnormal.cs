@@ -277,7 +277,7 @@ namespace WormTD
 				// well.
 				m_poisonDrain = bullet.Poison*(1+m_profile.UpgLevel[4]*0.05f);
 			}
-			else if(tmpTime>m_delayNow && bullet.SlowVal >= m_delayVal)
+			else if(bullet.Poison<=0 && tmpTime>m_delayNow && bullet.SlowVal >= m_delayVal)
 			{
 				m_delayNow = tmpTime;
 				m_delayMax = tmpTime;

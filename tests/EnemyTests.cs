@@ -106,6 +106,22 @@ namespace WormTD.Tests
 			}
 		}
 
+		[Fact]
+		public void PoisonGlueNeverSlowsAWormItHasPoisoned()
+		{
+			using (GameRun run = GameRun.AtMainMenu())
+			{
+				WaveManager waves = Play(run, 854, "0 0");
+				run.Frames(3);
+				enyWTDnormal worm = waves.EnemyList[0];
+				bBullet poison = GameRun.Get<BulletManager>(Game(run), "m_bulletMgr").GetTemplateByName("bltGlueP1");
+				worm.Hit(poison, waves.EnemyList, 0);
+				worm.Hit(poison, waves.EnemyList, 0);
+				Assert.True(GameRun.Get<float>(worm, "m_poisonNow") > 0);
+				Assert.Equal(0f, GameRun.Get<float>(worm, "m_delayNow"));
+			}
+		}
+
 		/// <summary>The twinhead splits into two titans, the trojan releases its hidden worms.</summary>
 		[Theory]
 		[InlineData(18, new byte[] { 17, 17 })]

@@ -31,8 +31,31 @@ namespace WormTD.Tests
 				Assert.Equal("1. Bob", Shown(run, "txtName1"));
 				Assert.Equal("1000 crystals", Shown(run, "txtCrystal1"));
 				Assert.Equal("2. Create new profile", Shown(run, "txtName2"));
+				// Text after a command is kept whole.
+				Assert.Equal("Bob!", run.Profile.ParseScrptTxt.Parse("\\if (|isExist[1]) {|name[1]} {\"\"}\"!\""));
 				run.TapOn("btnProfile1");
 				Assert.Equal(Common.SCR_MAP_MENU, run.ScreenIdx);
+			}
+		}
+
+		[Fact]
+		public void SaveWithAShorterWeaponListIsReadBack()
+		{
+			string home;
+			using (GameRun run = GameRun.AtMainMenu())
+			{
+				home = run.Home;
+				// As an earlier build with one weapon less wrote it.
+				run.Profile.SubProfileList[0].WpnLockList.RemoveAt(20);
+				run.Profile.SubProfileList[0].EnyTotalList[0] = 7;
+				run.Profile.SubProfileList[1].Name = "amy";
+				run.Activity.UpdateData();
+			}
+			using (GameRun run = GameRun.AtMainMenu(home))
+			{
+				Assert.Equal(7, run.Profile.SubProfileList[0].EnyTotalList[0]);
+				Assert.True(run.Profile.SubProfileList[0].IsWpnLock(20));
+				Assert.Equal("amy", run.Profile.SubProfileList[1].Name);
 			}
 		}
 
@@ -74,7 +97,11 @@ namespace WormTD.Tests
 			using (GameRun run = GameRun.AtMainMenu())
 			{
 				home = run.Home;
-				run.Profile.SubProfileList[1].Name = "amy";
+				SubProfile amy = run.Profile.SubProfileList[1];
+				amy.Name = "amy";
+				amy.Crystal = 100000;
+				amy.UpgradeSelectedUpg(Common.UPG_ARROW_UPG);
+				amy.UpgradeSelectedUpg(Common.UPG_SLOT);
 				run.Activity.UpdateData();
 				run.TapOn("btnDelete2");
 				Assert.Equal("frmDelete", run.ActiveName);
@@ -84,9 +111,27 @@ namespace WormTD.Tests
 				run.TapOn("btnDelete2", "btnYes");
 				Assert.Equal("MainMenu", run.ActiveName);
 				Assert.False(run.Profile.IsExist(2));
+				// Nothing of the skills stays: the builder's weapon and the extra slot are locked.
+				Assert.True(amy.IsWpnLock(12));
+				Assert.Equal(0, amy.SlotList[3].Value);
 			}
 			using (GameRun run = GameRun.AtMainMenu(home))
 				Assert.False(run.Profile.IsExist(2));
+		}
+
+		[Fact]
+		public void TransitionEndingExactlyOnTimeEntersItsScreen()
+		{
+			using (GameRun run = GameRun.AtMainMenu())
+			{
+				Screen menu = run.Screen;
+				menu.ScreenChildActivate(0);
+				ScreenTransition trans = new ScreenTransition(0.2f);
+				trans.Activate(menu, menu, true, "");
+				trans.Draw(0.1f);
+				trans.Draw(0.1f);
+				Assert.Equal(-1, menu.ActiveIdx);
+			}
 		}
 
 		[Fact]

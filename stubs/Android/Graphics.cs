@@ -3,7 +3,10 @@ namespace Android.Graphics
 {
 	using Android.Content.Res;
 
-	public class Bitmap { }
+	public class Bitmap
+	{
+		public void Recycle() { }
+	}
 
 	public static class BitmapFactory
 	{
