@@ -40,7 +40,6 @@ namespace WormTD
 		protected MediaPlayer m_sndMana;
 		protected MediaPlayer m_sndGold;
 
-		protected bool m_isUpdate;
 		protected object m_updateLock = new object();
 
 		public WTDscreenGame(Android.Content.Context context, TextureManager texMgr, FontManager fntMgr, EnemyManager enemyMgr, TowerManager towerMgr, BulletManager bulletMgr, Profile profile, string name)
@@ -49,7 +48,6 @@ namespace WormTD
 			m_selectedTower = null;
 			m_imvText = new ImvText(fntMgr, texMgr, "txtWaveNow");
 			m_sortedDraw = new SortedDraw();
-			m_isUpdate = false;
             // An X of -20000 keeps the range marker off-screen until a spell slot is chosen.
             m_posRange = new bPointF(-20000, 0);
 
@@ -316,7 +314,6 @@ namespace WormTD
 			// m_updateLock is shared with Update, so a spell and a simulation step never run over
 			// the enemy list at the same time; it must be released on every path that takes it.
 			System.Threading.Monitor.Enter(m_updateLock);
-			m_isUpdate = true;
 
 			float power = m_profile.GetEmblem(m_profile.SlotSelect).Power;
 			float area = m_profile.GetEmblem(m_profile.SlotSelect).Area;
@@ -378,7 +375,6 @@ namespace WormTD
 			m_profile.SlotSelect = 0;
 			m_posRange.X = -20000;
 
-			m_isUpdate = false;
 			System.Threading.Monitor.Exit(m_updateLock);
 		}
 
@@ -747,7 +743,6 @@ namespace WormTD
 			}
 
 			System.Threading.Monitor.Enter(m_updateLock);
-		    m_isUpdate = true;	
 
 			m_ghostCount = m_waveMgr.GhostCount;
 
@@ -802,7 +797,6 @@ namespace WormTD
 					}
 				}
 			}
-			m_isUpdate = false;	
 			System.Threading.Monitor.Exit(m_updateLock);
 		}
 
