@@ -280,11 +280,11 @@ namespace WormTD {
 							float lineDis;
 							
 							switch(alignType) {
-								case 0:
+								case Common.FNT_ALIGN_LEFT:
 									lineDis = 0;
 									break;
 								
-								case 1:
+								case Common.FNT_ALIGN_CENTER:
 									// Centre: line width posX - xPos is halved so the line
 									// straddles xPos; with width 4, every x moves left by 2.
 									lineDis = (posX - xPos)/2;
@@ -295,7 +295,7 @@ namespace WormTD {
 									}
 									break;
 								
-								case 2:
+								case Common.FNT_ALIGN_RIGHT:
 									lineDis = (posX - xPos);
 									for(int k=ix;k<index;k+=2) {
 										rect[k] -= lineDis;
@@ -337,11 +337,11 @@ namespace WormTD {
 				float dis;
 				
 				switch(alignType) {
-					case 0:
+					case Common.FNT_ALIGN_LEFT:
 						dis = 0;
 						break;
 					
-					case 1:
+					case Common.FNT_ALIGN_CENTER:
 						// The measured width includes the trailing gap after the last glyph, so
 						// centred and right-aligned text shifts slightly further left.
 						dis = (posX - xPos)/2; 
@@ -350,7 +350,7 @@ namespace WormTD {
 						}
 						break;
 					
-					case 2:
+					case Common.FNT_ALIGN_RIGHT:
 						dis = (posX - xPos);
 						for(int j=ix;j<index;j+=2) {
 							rect[j] -= dis;

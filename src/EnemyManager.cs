@@ -40,51 +40,51 @@ namespace WormTD
 			default:
 				newEny = new enyWTDnormal(m_profile,m_texMgr,null,null);
 				break;
-			case 0:
-			case 2:
-			case 3:
-			case 4:
-			case 8:
-			case 9:
-			case 10:
-			case 14:
+			case Common.ENEMY_TYPE_NORMAL:
+			case Common.ENEMY_TYPE_KNIGHT:
+			case Common.ENEMY_TYPE_FLIER:
+			case Common.ENEMY_TYPE_UMBRELLA:
+			case Common.ENEMY_TYPE_GOLD_KNIGHT:
+			case Common.ENEMY_TYPE_FIREWORKS:
+			case Common.ENEMY_TYPE_RAINCOAT:
+			case Common.ENEMY_TYPE_SPECIAL:
 				newEny = new enyWTDnormal(m_profile,m_texMgr,null,null);
 				break;
-			case 15:
+			case Common.ENEMY_TYPE_CLONE:
 				newEny = new enyWTDclone(m_profile,m_texMgr,null,null,null,null);
 				break;
-			case 5:
-			case 6:
+			case Common.ENEMY_TYPE_MEDIC:
+			case Common.ENEMY_TYPE_DRUM:
 				newEny = new enyWTDarea(m_profile,m_texMgr,null,null,null);
 				break;
-			case 11:
+			case Common.ENEMY_TYPE_STEALTH:
 				newEny = new enyWTDstealth(m_profile,m_texMgr,null,null);
 				break;
-			case 16:
+			case Common.ENEMY_TYPE_ICE:
 				newEny = new enyWTDice(m_profile,m_texMgr,null,null);
 				break;
-			case 12:
+			case Common.ENEMY_TYPE_TRIBE:
 				newEny = new enyWTDtribe(m_profile,m_texMgr,null,null,null,null);
 				break;
-			case 13:
+			case Common.ENEMY_TYPE_SMALL:
 				newEny = new enyWTDminion(m_profile,m_texMgr,null,null);
 				break;
-			case 18:
+			case Common.ENEMY_TYPE_TWINHEAD:
 				newEny = new enyWTDtwinhead(m_profile,m_texMgr,null,null,null,null);
 				break;
-			case 19:
+			case Common.ENEMY_TYPE_TROJAN:
 				newEny = new enyWTDtrojan(m_profile,m_texMgr,null,null,null,null);
 				break;
-			case 20:
+			case Common.ENEMY_TYPE_BUTTERFLY1:
 				newEny = new enyWTDbutterfly1(m_profile,m_texMgr,null,null,null);
 				break;
-			case 21:
+			case Common.ENEMY_TYPE_BUTTERFLY2:
 				newEny = new enyWTDbutterfly2(m_profile,m_texMgr,null,null,null);
 				break;
-			case 22:
+			case Common.ENEMY_TYPE_CYCLOPS:
 				newEny = new enyWTDcyclops(m_profile,m_texMgr,null,null);
 				break;
-			case 23:
+			case Common.ENEMY_TYPE_GHOST:
 				newEny = new enyWTDghost(m_profile,m_texMgr,null,null);
 				break;
 			}
@@ -106,41 +106,41 @@ namespace WormTD
 				default:
 					newEny = new enyWTDnormal(m_profile,m_texMgr,null,null);
 					break;
-				case 15:
+				case Common.ENEMY_TYPE_CLONE:
 					newEny = new enyWTDclone(m_profile,m_texMgr,null,null,null,null);
 					break;
-				case 5:
-				case 6:
+				case Common.ENEMY_TYPE_MEDIC:
+				case Common.ENEMY_TYPE_DRUM:
 					newEny = new enyWTDarea(m_profile,m_texMgr,null,null,null);
 					break;
-				case 11:
+				case Common.ENEMY_TYPE_STEALTH:
 					newEny = new enyWTDstealth(m_profile,m_texMgr,null,null);
 					break;
-				case 16:
+				case Common.ENEMY_TYPE_ICE:
 					newEny = new enyWTDice(m_profile,m_texMgr,null,null);
 					break;
-				case 12:
+				case Common.ENEMY_TYPE_TRIBE:
 					newEny = new enyWTDtribe(m_profile,m_texMgr,null,null,null,null);
 					break;
-				case 13:
+				case Common.ENEMY_TYPE_SMALL:
 					newEny = new enyWTDminion(m_profile,m_texMgr,null,null);
 					break;
-				case 18:
+				case Common.ENEMY_TYPE_TWINHEAD:
 					newEny = new enyWTDtwinhead(m_profile,m_texMgr,null,null,null,null);
 					break;
-				case 19:
+				case Common.ENEMY_TYPE_TROJAN:
 					newEny = new enyWTDtrojan(m_profile,m_texMgr,null,null,null,null);
 					break;
-				case 20:
+				case Common.ENEMY_TYPE_BUTTERFLY1:
 					newEny = new enyWTDbutterfly1(m_profile,m_texMgr,null,null,null);
 					break;
-				case 21:
+				case Common.ENEMY_TYPE_BUTTERFLY2:
 					newEny = new enyWTDbutterfly2(m_profile,m_texMgr,null,null,null);
 					break;
-				case 22:
+				case Common.ENEMY_TYPE_CYCLOPS:
 					newEny = new enyWTDcyclops(m_profile,m_texMgr,null,null);
 					break;
-				case 23:
+				case Common.ENEMY_TYPE_GHOST:
 					newEny = new enyWTDghost(m_profile,m_texMgr,null,null);
 					break;
 				}

@@ -41,7 +41,7 @@ namespace WormTD
 			m_pressedIsAtlas = false;
 			m_pressedAtlasTex = "";
 			
-			m_effectType = 0;
+			m_effectType = Common.BTN_EFCT_NONE;
 			m_effectVal = "";
 			
 			m_isNeedConfirm = false;

@@ -24,7 +24,7 @@ namespace WormTD
         public ImvLine(TextureManager texMgr, string name)
             : base(texMgr, name)
         {
-            m_type = 12;
+            m_type = Common.IMV_TYPE_LINE;
             m_lineList = new List<List<bPointF>>();
             m_colorA = m_colorR = m_colorG = m_colorB = 1f;
             m_width = 3;

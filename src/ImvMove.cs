@@ -25,8 +25,8 @@ namespace WormTD
         public ImvMove(TextureManager texMgr, string name)
             : base(texMgr, name)
         {
-            m_type = 1;
-            m_moveType = 0;
+            m_type = Common.IMV_TYPE_MOVE;
+            m_moveType = Common.MOVE_TYPE_PINGPONG;
             m_startAt = 0f;
             m_duration = 1000f;
             m_posTarget = new bPointF(0f, 0f);
@@ -37,15 +37,15 @@ namespace WormTD
         {
             switch (m_moveType)
             {
-                // Type 1 wraps around, so the sprite jumps back to the start each cycle.
-                case 1:
+                // Common.MOVE_TYPE_LOOP wraps around, so the sprite jumps back to the start each cycle.
+                case Common.MOVE_TYPE_LOOP:
                     m_nowTick += timeLapsed;
                     if (m_nowTick >= m_duration)
                         m_nowTick -= m_duration;
                     break;
-                // Type 0 ping-pongs; the overshoot is reflected, so with duration 1 and tick 1.2,
+                // Common.MOVE_TYPE_PINGPONG ping-pongs; the overshoot is reflected, so with duration 1 and tick 1.2,
                 // the tick becomes 0.8 and the direction reverses.
-                case 0:
+                case Common.MOVE_TYPE_PINGPONG:
                     if (m_isPositive)
                     {
                         m_nowTick += timeLapsed;

@@ -23,7 +23,7 @@ namespace WormTD
             : base(texMgr, name)
         {
             m_profile = profile;
-            m_type = 8;
+            m_type = Common.IMV_TYPE_SCRIPT_BUTTON;
             m_trueScript = new List<String>();
             m_falseScript = new List<String>();
             m_scriptText = "";

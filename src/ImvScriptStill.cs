@@ -17,7 +17,7 @@ namespace WormTD
             : base(texMgr, name)
         {
             m_profile = profile;
-            m_type = 11;
+            m_type = Common.IMV_TYPE_SCRIPT_STILL;
 
             m_scriptList = new List<string>();
             m_texDataList = new List<TexData>();

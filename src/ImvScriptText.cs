@@ -15,7 +15,7 @@ namespace WormTD {
 		public ImvScriptText(Profile profile, FontManager fntMgr, TextureManager texMgr, string name) : base(fntMgr, texMgr, name) {
 			m_profile = profile;
 			
-			m_type = 7;
+			m_type = Common.IMV_TYPE_SCRIPT_TEXT;
 			
 			m_scriptText = "";
 		}

@@ -34,11 +34,11 @@ namespace WormTD {
 		public ImvText(FontManager fntMgr, TextureManager texMgr, string name) : base(texMgr, name) {
 			m_fntMgr = fntMgr;
 			
-			m_type = 6;
+			m_type = Common.IMV_TYPE_TEXT;
 			
 			m_text = new List<string>();
 			
-			m_align = 0;
+			m_align = Common.FNT_ALIGN_LEFT;
 			
 			m_colorA = m_colorR = m_colorG = m_colorB = 1.0f;
 		}

@@ -45,7 +45,7 @@ namespace WormTD
 		{
 			m_texMgr  	= texMgr;
 			m_name     = name;	
-			m_type 		= 0;
+			m_type 		= Common.IMV_TYPE_STILL;
 			m_isAtlas 	= false;
 			
 			m_texId = -1;

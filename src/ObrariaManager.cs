@@ -44,20 +44,20 @@ namespace WormTD
 				case Common.IMV_TYPE_TEMPLATE_PARENT:
 					break;
 				case Common.IMV_TYPE_BUTTON:
-					// A button reporting a completed tap with effect type 13 is not returned, and
+					// A button reporting a completed tap with effect Common.BTN_EFCT_PASS_TO_BACK_BUTTON is not returned, and
 					// the search goes on to elements below it.
 					if(((ImvButton)m_obrariaList[i]).OnTouchEvent(x, y, e))
-						if(((ImvButton)m_obrariaList[i]).EffectType != 13)
+						if(((ImvButton)m_obrariaList[i]).EffectType != Common.BTN_EFCT_PASS_TO_BACK_BUTTON)
 							return m_obrariaList[i];
 					break;
 				case Common.IMV_TYPE_SCRIPT_BUTTON:
 					if(((ImvScriptButton)m_obrariaList[i]).OnTouchEvent(x, y, e))
-						if(((ImvScriptButton)m_obrariaList[i]).EffectType != 13)
+						if(((ImvScriptButton)m_obrariaList[i]).EffectType != Common.BTN_EFCT_PASS_TO_BACK_BUTTON)
 							return m_obrariaList[i];
 					break;
 				case Common.IMV_TYPE_TEMPLATE_CHILD:
 					if(((ImvTemplateChild)m_obrariaList[i]).OnTouchEvent(x, y, e))
-						if(((ImvTemplateChild)m_obrariaList[i]).EffectType != 13)
+						if(((ImvTemplateChild)m_obrariaList[i]).EffectType != Common.BTN_EFCT_PASS_TO_BACK_BUTTON)
 							return m_obrariaList[i];
 					break;
 				}

@@ -103,9 +103,9 @@ namespace WormTD
                     m_profile.SetTowerType(xtraIdx, ParseCmdData(cmprVal));
                     break;
                 case "createTwr":
-                    return 100;
+                    return Common.WTD_CREATE_TOWER;
                 case "selectTwr":
-                    return 101;
+                    return Common.WTD_SELECT_TOWER;
                 case "gameSpeed":
                     m_profile.GameSpeed = byte.Parse(cmprVal);
                     break;
@@ -113,7 +113,7 @@ namespace WormTD
                     m_profile.FlushLevelData();
                     break;
                 case "nextWave":
-                    return 104;
+                    return Common.WTD_NEXT_WAVE;
                 case "gameMode":
                     m_profile.GameMode = byte.Parse(cmprVal);
                     break;
@@ -121,7 +121,7 @@ namespace WormTD
                     m_profile.FlopWpn(byte.Parse(cmprVal));
                     break;
                 case "startLevel":
-                    return 105;
+                    return Common.WTD_START_LEVEL;
                 case "sltSelectIdx":
                     m_profile.SlotSelectIdx = byte.Parse(cmprVal);
                     break;

@@ -118,10 +118,10 @@ namespace WormTD {
 			
 			//save game object
 			m_twrIdxList = new List<int>();
-			// 100 tower positions, all starting at value 1, which SellTower and RestartLevel also
+			// 100 tower positions, all starting at Common.SLOT_TYPE_EMPTY, which SellTower and RestartLevel also
 			// use for an empty position.
 			for (int i = 0; i < 100; i++) {
-				m_twrIdxList.Add(1);
+				m_twrIdxList.Add(Common.SLOT_TYPE_EMPTY);
 			}
 			
 			//Profile 1 Data
@@ -130,10 +130,10 @@ namespace WormTD {
 			profileSet = new SubProfile();
 			profileSet.Name = "ARCADIA";
 			profileSet.Crystal = 1000;
-			// Slot 0 starts with preset scores on the first level of mode 0.
-			profileSet.MapDataList[0][0].SetScore(0, 2);
-			profileSet.MapDataList[0][0].SetScore(1, 3);
-			profileSet.MapDataList[0][0].SetScore(2, 1);
+			// Slot 0 starts with preset scores on the first level of Common.GAME_MODE_EASY.
+			profileSet.MapDataList[Common.GAME_MODE_EASY][0].SetScore(0, 2);
+			profileSet.MapDataList[Common.GAME_MODE_EASY][0].SetScore(1, 3);
+			profileSet.MapDataList[Common.GAME_MODE_EASY][0].SetScore(2, 1);
 			m_subProfileList.Add(profileSet);
 			
 			//Profile 2 Data
@@ -174,7 +174,7 @@ namespace WormTD {
 					for (int k = 0; k < 3; k++) {
 						
 						//1 star
-						if (i == 1) crystal = 1000 + 350*j; //beginner
+						if (i == Common.GAME_MODE_NORMAL) crystal = 1000 + 350*j; //normal
 						else crystal = 500 + 250*j; //others
 						m_crystalGained[i][j].Add(new List<int>());
 						m_crystalGained[i][j][k].Add(crystal);
@@ -201,7 +201,7 @@ namespace WormTD {
 			m_sellPrice = 0;
 			
 			for (int i = 0; i < m_twrIdxList.Count; i++) {
-				m_twrIdxList[i] = 1;
+				m_twrIdxList[i] = Common.SLOT_TYPE_EMPTY;
 			}
 			
 			//empty all defences
@@ -214,12 +214,12 @@ namespace WormTD {
 		protected void InitEmblemData() {
 			
 			m_embDataList = new List<bEmblem>();
-			m_embDataList.Add(new bEmblem(7));
+			m_embDataList.Add(new bEmblem(Common.SLOT_TYPE_FIRE));
 			m_embDataList[0].CostList.Add(100);
 			m_embDataList[0].PowerList.Add(20);
 			m_embDataList[0].AreaList.Add(75);
 			
-			m_embDataList.Add(new bEmblem(8));
+			m_embDataList.Add(new bEmblem(Common.SLOT_TYPE_FROST));
 			m_embDataList[1].CostList.Add(100);
 			m_embDataList[1].PowerList.Add(5);
 			m_embDataList[1].AreaList.Add(75);
@@ -585,11 +585,11 @@ namespace WormTD {
 		
 		//GET TOWER IDX VALUE
 		public int GetTowerType(int idx) {
-			// An out-of-range index reads as 1, the empty-position value, and does not throw.
+			// An out-of-range index reads as Common.SLOT_TYPE_EMPTY, the empty-position value, and does not throw.
 			if (idx < m_twrIdxList.Count) {
 				return m_twrIdxList[idx];
 			}
-			return 1;
+			return Common.SLOT_TYPE_EMPTY;
 		}
 		
 		//SET TOWER IDX VALUE
@@ -603,9 +603,9 @@ namespace WormTD {
 		//calculate how many star you got in this level by shield data
 		public byte GetLevelStar() {
 			int shieldCurr = GetShieldNow(0);
-			// The star threshold includes extra shield gained from upgrade 20, so buying that
+			// The star threshold includes extra shield gained from upgrade Common.UPG_SHIELD, so buying that
 			// upgrade raises the bar for 3 stars.
-			int shieldMax = m_subProfileList[m_idx].ShieldMax+m_subProfileList[m_idx].UpgLevel[20]; // base + extra gained from upgrage
+			int shieldMax = m_subProfileList[m_idx].ShieldMax+m_subProfileList[m_idx].UpgLevel[Common.UPG_SHIELD]; // base + extra gained from upgrage
 			// With shieldMax 10: 10 or more gives 3 stars, 5 to 9 gives 2, 1 to 4 gives 1, and 0
 			// gives none. Integer division rounds the half down.
 			if (shieldCurr >= shieldMax) {
@@ -648,7 +648,7 @@ namespace WormTD {
 		//sell tower
 		public void SellTower(int twrIdx) {
 			if (twrIdx < m_twrIdxList.Count) {
-				m_twrIdxList[twrIdx] = 1;
+				m_twrIdxList[twrIdx] = Common.SLOT_TYPE_EMPTY;
 			}
 		}
 		
@@ -711,7 +711,7 @@ namespace WormTD {
 		
 		public void FlushLevelData() {
 			//endless mode
-			if (m_subProfileList[m_idx].GameMode == 2) {
+			if (m_subProfileList[m_idx].GameMode == Common.GAME_MODE_SURVIVAL) {
 				if (m_subProfileList[m_idx].MapDataList[m_subProfileList[m_idx].GameMode][m_lvlSelect].GetScore(m_subLvlSelect) < m_subProfileList[m_idx].ScoreNow) {
 					m_subProfileList[m_idx].MapDataList[m_subProfileList[m_idx].GameMode][m_lvlSelect].SetScore(m_subLvlSelect, m_subProfileList[m_idx].ScoreNow);
 				}
@@ -1160,17 +1160,17 @@ namespace WormTD {
 		public string NewTowerName {
 			get {
 				switch (m_newTowerIdx) {
-				case 3: //unlock cannon tower
+				case Common.SLOT_TYPE_CANNON: //unlock cannon tower
 					return "CANNON TOWER Unlocked";
-				case 4: //unlock corrosive tower
+				case Common.SLOT_TYPE_GLUE: //unlock corrosive tower
 					return "GLUE TOWER Unlocked";
-				case 5: //unlock gold mine
+				case Common.SLOT_TYPE_GOLD_MINE: //unlock gold mine
 					return "GOLD MINE Unlocked";
-				case 6: //unlock alchemist
+				case Common.SLOT_TYPE_ALCHEMIST: //unlock alchemist
 					return "ALCHEMIST Unlocked";
-				case 7: //unlock fire emblem
+				case Common.SLOT_TYPE_FIRE: //unlock fire emblem
 					return "FIRE EMBLEM Unlocked";
-				case 8: //unlock frost emblem
+				case Common.SLOT_TYPE_FROST: //unlock frost emblem
 					return "FROST EMBLEM Unlocked";
 				}
 				
@@ -1181,17 +1181,17 @@ namespace WormTD {
 		public string NewTowerInfo {
 			get {
 				switch (m_newTowerIdx) {
-				case 3: //unlock cannon tower
+				case Common.SLOT_TYPE_CANNON: //unlock cannon tower
 					return "More fire power bring onto battle.\rFrom now on we can use cannon,\rto damage any other worms nearby.\rLet's put it in a good use.";
-				case 4: //unlock corrosive tower
+				case Common.SLOT_TYPE_GLUE: //unlock corrosive tower
 					return "Our research have a new idea.\rBy using glue as a bullet, we can\rslow down those worms movement.\rHope we can use in the future.\r";
-				case 5: //unlock gold mine
+				case Common.SLOT_TYPE_GOLD_MINE: //unlock gold mine
 					return "Our researcher has learn from the\rpeople here to build a Gold Mine.\rGold Mine can bring us more gold to\rbuild or upgrade Towers.";
-				case 6: //unlock alchemist
+				case Common.SLOT_TYPE_ALCHEMIST: //unlock alchemist
 					return "We need Mana to use an Emblem.\rLuckily the Alchemist teached us\rhow to make an Alchemist Tower\rthat can extract Mana.";
-				case 7: //unlock fire emblem
+				case Common.SLOT_TYPE_FIRE: //unlock fire emblem
 					return "As a token of their gratitude, the\rAlchemist gift us the Fire Emblem.\rThis Emblem can create an explosion\rto the enemy by consuming Mana.";
-				case 8: //unlock frost emblem
+				case Common.SLOT_TYPE_FROST: //unlock frost emblem
 					return "Another Emblem has been found.\rFrost Emblem can frost any worms\rinto an ice and will also stop their\rmovements for a few seconds.";
 				}
 				

@@ -36,7 +36,7 @@ namespace WormTD
 		/// Two triangles covering an 854x480 area, drawn as a triangle strip to dim this screen
 		/// behind an active child.
 		/// </summary>
-		protected float[] m_screenVertices = {0.0f, 0.0f, 854.0f, 0.0f,	 0.0f, 480.0f, 854.0f, 480.0f};
+		protected float[] m_screenVertices = {0.0f, 0.0f, Common.WIDTH, 0.0f,	 0.0f, Common.HEIGHT, Common.WIDTH, Common.HEIGHT};
 
 		protected List<Screen> m_screenList;
 		protected int m_activeIdx;
@@ -82,16 +82,16 @@ namespace WormTD
 			                            fntMgr, m_imvMgr);
 
 			m_screenList = new List<Screen>();
-			m_scrTrans = new ScreenTransition(0.2f);
+			m_scrTrans = new ScreenTransition(Common.SCR_TRANS_DUR_ZOOM);
 
 			// promt dialog confirm
-			m_pendEffectType = 0;
+			m_pendEffectType = Common.BTN_EFCT_NONE;
 			m_pendEffectVal = "";
 			m_pendEffectScript = new List<string>();
 			m_dialogResult = "";
 
 			// for logo
-			m_screenState = 0;
+			m_screenState = Common.SCR_STATE_NONE;
 
 			// for button sound
 			m_sndBtn = MediaPlayer.Create (context, Resource.Raw.buttonsound);
@@ -132,7 +132,7 @@ namespace WormTD
 		/// </summary>
 		protected int TouchEventNow(Obraria result, ref string effectVal)
 		{
-			int effectType = 0;
+			int effectType = Common.BTN_EFCT_NONE;
 			bool isNeedConfirm = false;
 			string formConfirm = "";
 
@@ -160,12 +160,12 @@ namespace WormTD
 
 			int result = m_screenList[m_activeIdx].OnTouchEvent (x, y, e, ref effectVal);
 			switch (result) {
-			case 2: // close child screen
+			case Common.BTN_EFCT_CHANGE_SCR_BACK: // close child screen
 				int preIdx = m_activeIdx;
 				m_activeIdx = -1;
 				// The pending effect runs only when the closed child set a non-empty dialog
 				// result; otherwise a close drops it with its queued scripts.
-				if (m_pendEffectType != 0 &&
+				if (m_pendEffectType != Common.BTN_EFCT_NONE &&
 				    m_screenList[preIdx].DialogResult != "")
 				{
 					// process pending effect if have
@@ -173,12 +173,12 @@ namespace WormTD
 
 					// process child
 					ret = TouchEventExecuteEffect(ref effectVal, m_pendEffectVal, m_pendEffectType);
-					// A screen change (4) or director action (11) leaves this screen, so the close
+					// A screen change (Common.BTN_EFCT_CHANGE_SCR) or director action (Common.BTN_EFCT_RESTART_LEVEL) leaves this screen, so the close
 					// transition and OnReturnFromBack are skipped.
 					switch (ret) 
 					{
-					case 4:
-					case 11:
+					case Common.BTN_EFCT_CHANGE_SCR:
+					case Common.BTN_EFCT_RESTART_LEVEL:
 						return ret;
 					}
 					m_scrTrans.Activate(this, m_screenList[preIdx], false, "");
@@ -187,16 +187,16 @@ namespace WormTD
 				}
 				else
 				{
-					m_pendEffectType = 0;
+					m_pendEffectType = Common.BTN_EFCT_NONE;
 					m_pendEffectScript.Clear();
 					m_scrTrans.Activate(this, m_screenList[preIdx], false, "");
 				}
 				break;
-			case 4: // go to other screen, director
-				return 4;
-			case 3: // quit game
-				return 3; 
-			case 6: // got to specified screen
+			case Common.BTN_EFCT_CHANGE_SCR: // go to other screen, director
+				return Common.BTN_EFCT_CHANGE_SCR;
+			case Common.BTN_EFCT_EXIT_GAME: // quit game
+				return Common.BTN_EFCT_EXIT_GAME; 
+			case Common.BTN_EFCT_CHANGE_SCR_EQUAL: // got to specified screen
 				// Only the first space-separated word names the target; the full string goes on to
 				// the transition.
 				string[] target = effectVal.Split(' ');
@@ -213,10 +213,10 @@ namespace WormTD
 					}
 				}
 				break;
-			case 11:
+			case Common.BTN_EFCT_RESTART_LEVEL:
 				return result;
 			default:
-				if (result > 99)
+				if (result > Common.BTN_EFCT_LIMIT)
 				{
 					return result;
 				}
@@ -329,9 +329,9 @@ namespace WormTD
 			for (int i = 0; i < m_pendEffectScript.Count; i++)
 			{
 				int tmp = m_profile.ParserScrptBtn.ParseCommand (m_pendEffectScript [i]);
-				// Only codes above 99 are kept, and a later one overrides an earlier one, so the
+				// Only codes above Common.BTN_EFCT_LIMIT are kept, and a later one overrides an earlier one, so the
 				// last such command wins.
-				if (tmp > 99)
+				if (tmp > Common.BTN_EFCT_LIMIT)
 				{
 					ret = tmp;
 				}
@@ -351,7 +351,7 @@ namespace WormTD
 			{
 				// ========================================
 				// change screen
-				case 1:
+				case Common.BTN_EFCT_CHANGE_SCR_NEXT:
 				{
 					string[] target = effectVal.Split(' ');
 
@@ -369,14 +369,14 @@ namespace WormTD
 				// confirm dialog
 				break;
 				
-				case 2:
+				case Common.BTN_EFCT_CHANGE_SCR_BACK:
 				{
 					m_dialogResult = effectVal;
 				}
 				// ========================================
 				// dialog delete profile
 				break;
-				case 5:
+				case Common.BTN_EFCT_DELETE_PROFILE:
 				{
 					// int.Parse throws if effectVal is not a whole number, so these effect values
 					// must be numeric in the screen data.
@@ -386,25 +386,25 @@ namespace WormTD
 				// dialog upgrade
 				break;
 				
-				case 7:
+				case Common.BTN_EFCT_SET_UPG_SLCT_IDX:
 				{
 					m_profile.UpgSelect = int.Parse(effectVal);
 				}
 				break;
 				
-				case 8:
+				case Common.BTN_EFCT_SET_DCT_SLCT_IDX:
 				{
 					m_profile.DctSelect = int.Parse(effectVal);
 				}
 				break;
 				
-				case 9:
+				case Common.BTN_EFCT_SET_AWD_SLCT_IDX:
 				{
 					m_profile.AwdSelect = int.Parse(effectVal);
 				}
 				break;
 				
-				case 10:
+				case Common.BTN_EFCT_UPGRADE_SELECTED_UPG:
 				{
 					m_profile.UpgradeSelectedUpg();
 				}
@@ -412,18 +412,18 @@ namespace WormTD
 				
 				// ========================================
 				// go to map/level/start fight/director
-				case 4:
+				case Common.BTN_EFCT_CHANGE_SCR:
 				{
 					realEffectVal = effectVal;
-					return 4;
+					return Common.BTN_EFCT_CHANGE_SCR;
 				}
 				// ========================================
 				// director
-				case 11:
+				case Common.BTN_EFCT_RESTART_LEVEL:
 				{
 					return effectType;
 				}
-				case 14:
+				case Common.BTN_EFCT_KEYBOARD:
 				{
 					m_profile.KeyboardPressed(effectVal);
 				}
@@ -485,7 +485,7 @@ namespace WormTD
 				{
 					int pre = m_activeIdx;
 					m_activeIdx = -1;
-					m_pendEffectType = 0;
+					m_pendEffectType = Common.BTN_EFCT_NONE;
 					m_pendEffectScript.Clear();
 					m_scrTrans.Activate(this, m_screenList[pre], false, "");
 				}
@@ -565,7 +565,7 @@ namespace WormTD
 		{
 			m_imvMgr.ProcessAllScript ();
 			
-			m_screenState = 0;
+			m_screenState = Common.SCR_STATE_NONE;
 			// Entering a screen always starts with no child active, whatever was open when it was
 			// left.
 			m_activeIdx = -1;

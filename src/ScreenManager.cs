@@ -49,7 +49,7 @@ namespace WormTD
 
 			m_isLoaded = false;
 			// Starts on the logo; only Logo.scr needs to load before the first draw.
-			m_activeIdx = 0;
+			m_activeIdx = Common.SCR_LOGO;
 		}
 
 
@@ -95,8 +95,8 @@ namespace WormTD
 			string effectVal = "";
 
 			int result = m_screenList[m_activeIdx].OnTouchEvent(x, y, e, ref effectVal);
-			// Only code 4 switches top-level screens; all other codes go back to the caller.
-			if (result == 4)
+			// Only Common.BTN_EFCT_CHANGE_SCR switches top-level screens; all other codes go back to the caller.
+			if (result == Common.BTN_EFCT_CHANGE_SCR)
 			{	
 				// Game speed is zeroed on every top-level switch so a level never starts running.
 				m_profile.GameSpeed = 0;
@@ -108,25 +108,25 @@ namespace WormTD
 					// resets the current screen.
 					case "scrLogo":
 					{
-						m_activeIdx = 0;
+						m_activeIdx = Common.SCR_LOGO;
 						break;
 					}
 					
 					case "scrMain":
 					{
-						m_activeIdx = 1;
+						m_activeIdx = Common.SCR_MAIN_MENU;
 						break;
 					}
 					
 					case "scrMap":
 					{
-						m_activeIdx = 2;
+						m_activeIdx = Common.SCR_MAP_MENU;
 						break;
 					}
 					
 					case "scrLvl01":
 					{
-						m_activeIdx = 3;
+						m_activeIdx = Common.SCR_LEVEL_01;
 						break;
 					}
 				}
@@ -155,7 +155,7 @@ namespace WormTD
 		public void Pause()
 		{
 			// pause leave the game
-			if (m_activeIdx == 3)
+			if (m_activeIdx == Common.SCR_LEVEL_01)
 			{
 				((WTDscreenGame)m_screenList[m_activeIdx]).Pause();
 			}
@@ -191,7 +191,7 @@ namespace WormTD
 			// Width and height lines are skipped; screens always use the fixed 854x480 vertices.
 			sr.ReadLine (); // width
 			sr.ReadLine (); // height
-			m_screenList[1].Load (m_fntMgr, texMgr, sr);
+			m_screenList[Common.SCR_MAIN_MENU].Load (m_fntMgr, texMgr, sr);
 			sr.Close ();
 			
 			// load MapMenu
@@ -200,7 +200,7 @@ namespace WormTD
 			m_fntMgr.Load (texMgr, sr);
 			sr.ReadLine (); // width
 			sr.ReadLine (); // height
-			m_screenList[2].Load (m_fntMgr, texMgr, sr);
+			m_screenList[Common.SCR_MAP_MENU].Load (m_fntMgr, texMgr, sr);
 			sr.Close ();
 			
 			//level 01
@@ -209,7 +209,7 @@ namespace WormTD
 			m_fntMgr.Load (texMgr, sr);
 			sr.ReadLine (); // width
 			sr.ReadLine (); // height
-			m_screenList[3].Load (m_fntMgr, texMgr, sr);
+			m_screenList[Common.SCR_LEVEL_01].Load (m_fntMgr, texMgr, sr);
 			sr.Close ();
 
 			// Set only after every file has loaded; an exception in any Load leaves it false.
@@ -226,7 +226,7 @@ namespace WormTD
 			m_fntMgr.Load (texMgr, sr);
 			sr.ReadLine (); // width
 			sr.ReadLine (); // height
-			m_screenList[0].Load (m_fntMgr, texMgr, sr);
+			m_screenList[Common.SCR_LOGO].Load (m_fntMgr, texMgr, sr);
 			sr.Close ();
 		}
 

@@ -8,7 +8,7 @@ namespace WormTD
 	/// </summary>
 	public class ScreenTransition
 	{
-		protected float[] m_screenVertices = new float[8]{0f, 0f, 854f, 0f, 0f, 480f, 854f, 480f};
+		protected float[] m_screenVertices = new float[8]{0f, 0f, Common.WIDTH, 0f, 0f, Common.HEIGHT, Common.WIDTH, Common.HEIGHT};
 		protected float m_durationMax;
 		protected float m_duration;
 		protected Screen m_scrSrc;
@@ -36,9 +36,9 @@ namespace WormTD
 			m_effectVal		= effectVal.Split(' ');
 			
 			if(m_effectVal.Length > 1)
-				m_duration = m_durationMax = 0.4f;
+				m_duration = m_durationMax = Common.SCR_TRANS_DUR_SLIDE;
 			else
-				m_duration = m_durationMax = 0.2f;
+				m_duration = m_durationMax = Common.SCR_TRANS_DUR_ZOOM;
 		}
 		
 		//It will return whether the transition is done
@@ -100,11 +100,11 @@ namespace WormTD
 			GL.EnableClientState(All.TextureCoordArray);
 
 			GL.PushMatrix();
-			GL.Translate(427f, 240f, 0f);
+			GL.Translate(Common.WIDTH_DIV_2, Common.HEIGHT_DIV_2, 0f);
 			// Zooms about the point (427, 240): scale 2 at delta 0 down to 1 at delta 1, as the
 			// screen fades in.
 			GL.Scale(2f - delta, 2f - delta, 0f);
-			GL.Translate(-427f, -240f, 0f);
+			GL.Translate(-Common.WIDTH_DIV_2, -Common.HEIGHT_DIV_2, 0f);
 			m_scrDest.DrawNormal(timeLapsed);
 			GL.PopMatrix();
 			
@@ -117,16 +117,16 @@ namespace WormTD
 		{
 			GL.PushMatrix();
 			if(isLeft)
-				GL.Translate(-854f * delta, 0f, 0f);
+				GL.Translate(-Common.WIDTH * delta, 0f, 0f);
 			else
-				GL.Translate(854f * delta, 0f, 0f);
+				GL.Translate(Common.WIDTH * delta, 0f, 0f);
 			
 			m_scrSrc.DrawNormal(timeLapsed);
 			
 			if(isLeft)
-				GL.Translate(854f, 0f, 0f);	//854 = 427 * 2 width
+				GL.Translate(Common.WIDTH, 0f, 0f);	//854 = 427 * 2 width
 			else
-				GL.Translate(-854f, 0f, 0f);
+				GL.Translate(-Common.WIDTH, 0f, 0f);
 			
 			m_scrDest.DrawNormal(timeLapsed);
 			

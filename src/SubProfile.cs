@@ -120,7 +120,7 @@ namespace WormTD
 			
 			m_name = "";
 			
-			m_gameMode = 0;
+			m_gameMode = Common.GAME_MODE_EASY;
 			
 			m_shieldMax = m_shieldNow = 3;
 			m_goldNow = m_goldStart = 400;
@@ -145,7 +145,7 @@ namespace WormTD
 		protected void ResetProfile()
 		{
 			m_name = "";
-			m_gameMode = 0;
+			m_gameMode = Common.GAME_MODE_EASY;
 			m_crystal = 1000;
 			m_totalCrystal = m_crystal;
 			m_shieldMax = m_shieldNow = 3;
@@ -166,21 +166,21 @@ namespace WormTD
 		}
 		
 		/// <summary>
-		/// Opens the first 3 slots plus one per Extra Slot level (skill 17), empty (1), and locks
-		/// the rest (0). Example: Extra Slot level 2 opens slots 0 to 4 and locks slots 5 and 6.
+		/// Opens the first 3 slots plus one per Extra Slot level (Common.UPG_SLOT), empty (Common.SLOT_TYPE_EMPTY), and locks
+		/// the rest (Common.SLOT_TYPE_LOCKED). Example: Extra Slot level 2 opens slots 0 to 4 and locks slots 5 and 6.
 		/// Any weapon already placed is dropped.
 		/// </summary>
 		public void ResetSlot()
 		{
 			for(int i = 0; i < m_slotList.Count; i++)
 			{
-				if(i < 3 + m_upgLevel[17])
+				if(i < 3 + m_upgLevel[Common.UPG_SLOT])
 				{
-					m_slotList[i].Value = 1;
+					m_slotList[i].Value = Common.SLOT_TYPE_EMPTY;
 				}
 				else
 				{
-					m_slotList[i].Value = 0;
+					m_slotList[i].Value = Common.SLOT_TYPE_LOCKED;
 				}
 			}
 		}
@@ -212,14 +212,14 @@ namespace WormTD
 		
 		/// <summary>
 		/// Per-match start values derived from skill levels. Shield is 3 plus the Fortify level
-		/// (20). Gold is 400 plus 10 per Golden Age level (18), so level 5 starts with 450. Mana is
-		/// 1000 plus 25 per Abundance level (19).
+		/// (Common.UPG_SHIELD). Gold is 400 plus 10 per Golden Age level (Common.UPG_COIN_START), so level 5 starts with 450. Mana is
+		/// 1000 plus 25 per Abundance level (Common.UPG_MANA_START).
 		/// </summary>
 		public void RestartLevel()
 		{
-			m_shieldNow = m_shieldMax + m_upgLevel[20];
+			m_shieldNow = m_shieldMax + m_upgLevel[Common.UPG_SHIELD];
 			m_manaNow = ManaMaxInGame;
-			m_goldNow = m_goldStart + m_upgLevel[18] * 10;
+			m_goldNow = m_goldStart + m_upgLevel[Common.UPG_COIN_START] * 10;
 			m_scoreNow = 0;
 		}
 		
@@ -345,36 +345,36 @@ namespace WormTD
 			}
 			
 			// EtcUpg
-			for(int i = 0; i < m_upgCost[18].Count; i++)
+			for(int i = 0; i < m_upgCost[Common.UPG_COIN_START].Count; i++)
 			{
-				m_upgCost[18][i] = (i + 1) * 1000;
-				m_upgCost[19][i] = (i + 1) * 1000;
+				m_upgCost[Common.UPG_COIN_START][i] = (i + 1) * 1000;
+				m_upgCost[Common.UPG_MANA_START][i] = (i + 1) * 1000;
 			}
 			// Only the first 10 prices of the builder skills and Extra Slot are overridden.
 			// IsUpgUpgradable caps these skills below level 10 anyway.
 			for(int i = 0; i < 10; i++)
 			{
-				m_upgCost[6][i] = (i + 1) * 1000;
-				m_upgCost[8][i] = (i + 1) * 1000;
-				m_upgCost[7][i] = (i + 1) * 1000;
-				m_upgCost[17][i] = (i + 1) * 1000;
+				m_upgCost[Common.UPG_ARROW_UPG][i] = (i + 1) * 1000;
+				m_upgCost[Common.UPG_GLUE_UPG][i] = (i + 1) * 1000;
+				m_upgCost[Common.UPG_CANNON_UPG][i] = (i + 1) * 1000;
+				m_upgCost[Common.UPG_SLOT][i] = (i + 1) * 1000;
 			}
 			// Level Max
-			for(int i = 0; i < m_upgCost[9].Count; i++)
+			for(int i = 0; i < m_upgCost[Common.UPG_COST].Count; i++)
 			{
-				m_upgCost[9][i] = (i + 1) * 1500;
+				m_upgCost[Common.UPG_COST][i] = (i + 1) * 1500;
 			}
 			// Level Max
-			for(int i = 0; i < m_upgCost[10].Count; i++)
+			for(int i = 0; i < m_upgCost[Common.UPG_STEAL_EXP].Count; i++)
 			{
-				m_upgCost[10][i] = (i + 1) * 1500;
-				m_upgCost[21][i] = (i + 1) * 1500;
-				m_upgCost[22][i] = (i + 1) * 1500;
+				m_upgCost[Common.UPG_STEAL_EXP][i] = (i + 1) * 1500;
+				m_upgCost[Common.UPG_STEAL_COIN][i] = (i + 1) * 1500;
+				m_upgCost[Common.UPG_STEAL_MANA][i] = (i + 1) * 1500;
 			}
 			// Level Max
-			for(int i = 0; i < m_upgCost[20].Count; i++)
+			for(int i = 0; i < m_upgCost[Common.UPG_SHIELD].Count; i++)
 			{
-				m_upgCost[20][i] = (i + 1) * 750;
+				m_upgCost[Common.UPG_SHIELD][i] = (i + 1) * 750;
 			}
 			
 			m_upgLevel = new List<int>();
@@ -978,7 +978,7 @@ namespace WormTD
 			m_slotList = new List<TowerSlot>();
 			
 			// There are always 7 slots. The starting layout places weapons 2 to 7 in slots 0 to 5
-			// and locks slot 6. The first loop's value of 1 is overwritten right after.
+			// and locks slot 6. The first loop's Common.SLOT_TYPE_EMPTY is overwritten right after.
 			for(int i = 0; i < 7; i++)
 			{
 				m_slotList.Add(new TowerSlot());
@@ -986,18 +986,18 @@ namespace WormTD
 			
 			for(int i = 0; i < 3; i++)
 			{
-				m_slotList[i].Value = 1;
+				m_slotList[i].Value = Common.SLOT_TYPE_EMPTY;
 			}
 			
-			m_slotList[0].Value = 2;
-			m_slotList[1].Value = 3;
-			m_slotList[2].Value = 4;
+			m_slotList[0].Value = Common.SLOT_TYPE_ARROW;
+			m_slotList[1].Value = Common.SLOT_TYPE_CANNON;
+			m_slotList[2].Value = Common.SLOT_TYPE_GLUE;
 			
-			m_slotList[3].Value = 5;
-			m_slotList[4].Value = 6;
-			m_slotList[5].Value = 7;
+			m_slotList[3].Value = Common.SLOT_TYPE_GOLD_MINE;
+			m_slotList[4].Value = Common.SLOT_TYPE_ALCHEMIST;
+			m_slotList[5].Value = Common.SLOT_TYPE_FIRE;
 			
-			m_slotList[6].Value = 0;
+			m_slotList[6].Value = Common.SLOT_TYPE_LOCKED;
 		}
 		
 		/// <summary>
@@ -1008,7 +1008,7 @@ namespace WormTD
 		{
 			if(lvl == 0) return false;
 			// Survival
-			if(m_gameMode == 2) return false;
+			if(m_gameMode == Common.GAME_MODE_SURVIVAL) return false;
 			
 			return m_lvlDataList[m_gameMode][lvl - 1].GetScore(2) < 1 ? true : false;
 		}
@@ -1020,7 +1020,7 @@ namespace WormTD
 		public int GetLevelScore(int lvl, int subLvl)
 		{
 			// Survival
-			if(m_gameMode == 2)
+			if(m_gameMode == Common.GAME_MODE_SURVIVAL)
 			{
 				if(subLvl != 0 || (subLvl == 0 && m_lvlDataList[m_gameMode][lvl].GetScore(subLvl) < 3))
 				{
@@ -1036,7 +1036,7 @@ namespace WormTD
 		public bool IsModeNormalUnlock()
 		{
 			// Easy
-			return m_lvlDataList[0][m_lvlCount - 1].GetScore(2) > 0 ? true : false;
+			return m_lvlDataList[Common.GAME_MODE_EASY][m_lvlCount - 1].GetScore(2) > 0 ? true : false;
 		}
 		/// <summary>
 		/// The index is shifted by one: 0 is never locked, and n reads award n - 1.
@@ -1102,81 +1102,81 @@ namespace WormTD
 			{
 				switch(id)
 				{
-				case 9:
-				case 10:
+				case Common.UPG_COST:
+				case Common.UPG_STEAL_EXP:
 					// Master Builder and Extra Experience need all three builder skills at level 4
 					// or more.
-					if(m_upgLevel[6] < 4 || m_upgLevel[7] < 4 || m_upgLevel[8] < 4)
+					if(m_upgLevel[Common.UPG_ARROW_UPG] < 4 || m_upgLevel[Common.UPG_CANNON_UPG] < 4 || m_upgLevel[Common.UPG_GLUE_UPG] < 4)
 					{
 						return 1;
 					}
 					break;
-				case 6:
-					if(m_upgLevel[0] < 10 || m_upgLevel[1] < 10)
+				case Common.UPG_ARROW_UPG:
+					if(m_upgLevel[Common.UPG_ARROW_PWR] < 10 || m_upgLevel[Common.UPG_ARROW_SPD] < 10)
 					{
 						return 1;
 					}
-					else if(m_upgLevel[6] > 5)
+					else if(m_upgLevel[Common.UPG_ARROW_UPG] > 5)
 					{
 						return 3;
 					}
 					break;
-				case 7:
-					if(m_upgLevel[2] < 10 || m_upgLevel[3] < 10)
+				case Common.UPG_CANNON_UPG:
+					if(m_upgLevel[Common.UPG_CANNON_PWR] < 10 || m_upgLevel[Common.UPG_CANNON_RNG] < 10)
 					{
 						return 1;
 					}
-					else if(m_upgLevel[7] > 5)
+					else if(m_upgLevel[Common.UPG_CANNON_UPG] > 5)
 					{
 						return 3;
 					}
 					break;
-				case 8:
-					if(m_upgLevel[4] < 10 || m_upgLevel[5] < 10)
+				case Common.UPG_GLUE_UPG:
+					if(m_upgLevel[Common.UPG_GLUE_PWR] < 10 || m_upgLevel[Common.UPG_GLUE_RNG] < 10)
 					{
 						return 1;
 					}
-					else if(m_upgLevel[8] > 5)
+					else if(m_upgLevel[Common.UPG_GLUE_UPG] > 5)
 					{
 						return 3;
 					}
 					break;
-				case 17:
-					if(m_upgLevel[11] < 5 || m_upgLevel[12] < 5)
+				case Common.UPG_SLOT:
+					if(m_upgLevel[Common.UPG_FIRE_PWR] < 5 || m_upgLevel[Common.UPG_FIRE_RNG] < 5)
 					{
 						return 1;
 					}
-					else if(m_upgLevel[17] > 3)
+					else if(m_upgLevel[Common.UPG_SLOT] > 3)
 					{
 						return 3;
 					}
 					break;
-				case 20:
-					if(m_upgLevel[15] < 5 || m_upgLevel[16] < 5)
+				case Common.UPG_SHIELD:
+					if(m_upgLevel[Common.UPG_FROZEN_PWR] < 5 || m_upgLevel[Common.UPG_FROZEN_RNG] < 5)
 					{
 						return 1;
 					}
 					break;
-				case 18:
-					if(m_upgLevel[13] < 10)
+				case Common.UPG_COIN_START:
+					if(m_upgLevel[Common.UPG_COIN_SPEED] < 10)
 					{
 						return 1;
 					}
 					break;
-				case 19:
-					if(m_upgLevel[14] < 10)
+				case Common.UPG_MANA_START:
+					if(m_upgLevel[Common.UPG_MANA_SPEED] < 10)
 					{
 						return 1;
 					}
 					break;
-				case 21:
-					if(m_upgLevel[17] < 2 || m_upgLevel[18] < 5)
+				case Common.UPG_STEAL_COIN:
+					if(m_upgLevel[Common.UPG_SLOT] < 2 || m_upgLevel[Common.UPG_COIN_START] < 5)
 					{
 						return 1;
 					}
 					break;
-				case 22:
-					if(m_upgLevel[20] < 5 || m_upgLevel[19] < 5)
+				case Common.UPG_STEAL_MANA:
+					if(m_upgLevel[Common.UPG_SHIELD] < 5 || m_upgLevel[Common.UPG_MANA_START] < 5)
 					{
 						return 1;
 					}
@@ -1198,34 +1198,34 @@ namespace WormTD
 			
 			switch(id)
 			{
-			case 6:
+			case Common.UPG_ARROW_UPG:
 				// The first level of a builder skill unlocks one weapon, and level 4 and above
 				// unlocks two more. Unlocking a weapon that is already available changes nothing.
 				if(m_upgLevel[id] > 3)
 				{
-					UnlockWpn(15);
-					UnlockWpn(18);
+					UnlockWpn(Common.SLOT_TYPE_ARROW_3a);
+					UnlockWpn(Common.SLOT_TYPE_ARROW_3b);
 				}
-				UnlockWpn(12);
+				UnlockWpn(Common.SLOT_TYPE_ARROW_2);
 				break;
-			case 7:
+			case Common.UPG_CANNON_UPG:
 				if(m_upgLevel[id] > 3)
 				{
-					UnlockWpn(16);
-					UnlockWpn(19);
+					UnlockWpn(Common.SLOT_TYPE_CANNON_3a);
+					UnlockWpn(Common.SLOT_TYPE_CANNON_3b);
 				}
-				UnlockWpn(13);
+				UnlockWpn(Common.SLOT_TYPE_CANNON_2);
 				break;
-			case 8:
+			case Common.UPG_GLUE_UPG:
 				if(m_upgLevel[id] > 3)
 				{
-					UnlockWpn(17);
-					UnlockWpn(20);
+					UnlockWpn(Common.SLOT_TYPE_GLUE_3a);
+					UnlockWpn(Common.SLOT_TYPE_GLUE_3b);
 				}
-				UnlockWpn(14);
+				UnlockWpn(Common.SLOT_TYPE_GLUE_2);
 				break;
 			// Award 38 ("Unlock all Slot") is granted when Extra Slot reaches 4.
-			case 17:
+			case Common.UPG_SLOT:
 				if(m_upgLevel[id] > 3)
 				{
 					UnlockAward(38);
@@ -1242,7 +1242,7 @@ namespace WormTD
 		
 		/// <summary>
 		/// Toggles a weapon in the battle slots. If the weapon is placed, it is removed and the
-		/// later weapons shift forward. The last open slot becomes empty (1), and a locked slot (0)
+		/// later weapons shift forward. The last open slot becomes empty (Common.SLOT_TYPE_EMPTY), and a locked slot (Common.SLOT_TYPE_LOCKED)
 		/// stops the shift. If the weapon is not placed, it goes into the first empty slot. With no
 		/// empty slot, nothing changes.
 		/// </summary>
@@ -1259,9 +1259,9 @@ namespace WormTD
 						{
 							// The next slot is locked, so this one becomes the trailing empty slot
 							// and the shift ends there.
-							if(m_slotList[o + 1].Value == 0)
+							if(m_slotList[o + 1].Value == Common.SLOT_TYPE_LOCKED)
 							{
-								m_slotList[o].Value = 1;
+								m_slotList[o].Value = Common.SLOT_TYPE_EMPTY;
 								return;
 							}
 							else
@@ -1271,7 +1271,7 @@ namespace WormTD
 						}
 						else
 						{
-							m_slotList[o].Value = 1;
+							m_slotList[o].Value = Common.SLOT_TYPE_EMPTY;
 						}
 					}
 					return;
@@ -1281,7 +1281,7 @@ namespace WormTD
 			// Check where to put it
 			for(int i = 0; i < m_slotList.Count; i++)
 			{
-				if(m_slotList[i].Value == 1)
+				if(m_slotList[i].Value == Common.SLOT_TYPE_EMPTY)
 				{
 					m_slotList[i].Value = wpnId;
 					return;
@@ -1315,17 +1315,17 @@ namespace WormTD
 			
 			switch(m_gameMode)
 			{
-			case 0: // Easy
+			case Common.GAME_MODE_EASY: // Easy
 				if(isGoldClear) UnlockAward(28);
 				if(isSilverClear) UnlockAward(14);
 				if(isBronzeClear) UnlockAward(0);
 				break;
-			case 1: // Normal
+			case Common.GAME_MODE_NORMAL: // Normal
 				if(isGoldClear) UnlockAward(29);
 				if(isSilverClear) UnlockAward(15);
 				if(isBronzeClear) UnlockAward(1);
 				break;
-			case 2: // Survival
+			case Common.GAME_MODE_SURVIVAL: // Survival
 				bool isPass000 = true;
 				// The Survival award needs sub level 0 of every level to have a score of at least
 				// 4.
@@ -1351,97 +1351,97 @@ namespace WormTD
 			m_enyTotalList[idx] += 1;
 			switch(idx)
 			{
-			case 0: // Worm
+			case Common.ENEMY_TYPE_NORMAL: // Worm
 				m_scoreNow += 1;
 				if(m_enyTotalList[idx] > 1500) UnlockAward(3);
 				break;
-			case 1: // Scuter Worm
+			case Common.ENEMY_TYPE_SCUTER: // Scuter Worm
 				m_scoreNow += 2;
 				if(m_enyTotalList[idx] > 600) UnlockAward(4);
 				break;
-			case 4: // Umbrella Worm
+			case Common.ENEMY_TYPE_UMBRELLA: // Umbrella Worm
 				m_scoreNow += 2;
 				if(m_enyTotalList[idx] > 600) UnlockAward(5);
 				break;
-			case 3: // Gliding Worm
+			case Common.ENEMY_TYPE_FLIER: // Gliding Worm
 				m_scoreNow += 2;
 				if(m_enyTotalList[idx] > 600) UnlockAward(7);
 				break;
-			case 2: // Knight Worm
+			case Common.ENEMY_TYPE_KNIGHT: // Knight Worm
 				m_scoreNow += 3;
 				if(m_enyTotalList[idx] > 600) UnlockAward(6);
 				break;
-			case 7: // Racer
+			case Common.ENEMY_TYPE_RACER: // Racer
 				m_scoreNow += 5;
 				if(m_enyTotalList[idx] > 500) UnlockAward(16);
 				break;
-			case 10: // Raincoat
+			case Common.ENEMY_TYPE_RAINCOAT: // Raincoat
 				m_scoreNow += 4;
 				if(m_enyTotalList[idx] > 500) UnlockAward(17);
 				break;
-			case 9: // FireWorks
+			case Common.ENEMY_TYPE_FIREWORKS: // FireWorks
 				m_scoreNow += 4;
 				if(m_enyTotalList[idx] > 500) UnlockAward(26);
 				break;
-			case 8: // Gold Knight
+			case Common.ENEMY_TYPE_GOLD_KNIGHT: // Gold Knight
 				m_scoreNow += 5;
 				if(m_enyTotalList[idx] > 500) UnlockAward(25);
 				break;
-			case 14: // Superworm
+			case Common.ENEMY_TYPE_SPECIAL: // Superworm
 				m_scoreNow += 3;
 				if(m_enyTotalList[idx] > 500) UnlockAward(13);
 				break;
-			case 6: // WarDrum
+			case Common.ENEMY_TYPE_DRUM: // WarDrum
 				m_scoreNow += 4;
 				if(m_enyTotalList[idx] > 500) UnlockAward(8);
 				break;
-			case 5: // Medic
+			case Common.ENEMY_TYPE_MEDIC: // Medic
 				m_scoreNow += 3;
 				if(m_enyTotalList[idx] > 400) UnlockAward(11);
 				break;
-			case 11: // Stealth Worm
+			case Common.ENEMY_TYPE_STEALTH: // Stealth Worm
 				m_scoreNow += 4;
 				if(m_enyTotalList[idx] > 400) UnlockAward(12);
 				break;
-			case 16: // Ice Worm
+			case Common.ENEMY_TYPE_ICE: // Ice Worm
 				m_scoreNow += 6;
 				if(m_enyTotalList[idx] > 200) UnlockAward(30);
 				break;
-			case 12: // Tribe Leader
+			case Common.ENEMY_TYPE_TRIBE: // Tribe Leader
 				m_scoreNow += 3;
 				if(m_enyTotalList[idx] > 400) UnlockAward(10);
 				break;
-			case 13: // Landworm
+			case Common.ENEMY_TYPE_SMALL: // Landworm
 				m_scoreNow += 1;
 				if(m_enyTotalList[idx] > 2000) UnlockAward(9);
 				break;
-			case 19: // Trojan Worm
+			case Common.ENEMY_TYPE_TROJAN: // Trojan Worm
 				m_scoreNow += 7;
 				if(m_enyTotalList[idx] > 100) UnlockAward(36);
 				break;
-			case 20: // Red Butterfly
+			case Common.ENEMY_TYPE_BUTTERFLY1: // Red Butterfly
 				m_scoreNow += 8;
 				if(m_enyTotalList[idx] > 250) UnlockAward(33);
 				break;
-			case 21: // Green Butterfly
+			case Common.ENEMY_TYPE_BUTTERFLY2: // Green Butterfly
 				m_scoreNow += 8;
 				if(m_enyTotalList[idx] > 250) UnlockAward(34);
 				break;
-			case 22: // Cyclops
+			case Common.ENEMY_TYPE_CYCLOPS: // Cyclops
 				m_scoreNow += 9;
 				if(m_enyTotalList[idx] > 400) UnlockAward(32);
 				break;
-			case 17: // Titan
+			case Common.ENEMY_TYPE_LARGE: // Titan
 				m_scoreNow += 7;
 				if(m_enyTotalList[idx] > 400) UnlockAward(40);
 				break;
-			case 18: // Hydra
+			case Common.ENEMY_TYPE_TWINHEAD: // Hydra
 				if(m_enyTotalList[idx] > 200) UnlockAward(35);
 				break;
-			case 15: // Clone
+			case Common.ENEMY_TYPE_CLONE: // Clone
 				if(m_enyTotalList[idx] > 500) UnlockAward(27);
 				break;
-			case 23: // Ghost
+			case Common.ENEMY_TYPE_GHOST: // Ghost
 				if(m_enyTotalList[idx] > 250) UnlockAward(37);
 				break;
 			}
@@ -1455,25 +1455,25 @@ namespace WormTD
 			m_twrTotalList[idx] += 1;
 			switch(idx)
 			{
-			case 2: // Arrow Tower
+			case Common.SLOT_TYPE_ARROW: // Arrow Tower
 				if(m_twrTotalList[idx] > 500) UnlockAward(18);
 				break;
-			case 3: // Cannon Tower
+			case Common.SLOT_TYPE_CANNON: // Cannon Tower
 				if(m_twrTotalList[idx] > 500) UnlockAward(19);
 				break;
-			case 4: // Glue Tower
+			case Common.SLOT_TYPE_GLUE: // Glue Tower
 				if(m_twrTotalList[idx] > 500) UnlockAward(20);
 				break;
-			case 7: // Fire Emblem
+			case Common.SLOT_TYPE_FIRE: // Fire Emblem
 				if(m_twrTotalList[idx] > 1000) UnlockAward(21);
 				break;
-			case 8: // Frost Emblem
+			case Common.SLOT_TYPE_FROST: // Frost Emblem
 				if(m_twrTotalList[idx] > 1000) UnlockAward(22);
 				break;
-			case 5: // Gold Mine
+			case Common.SLOT_TYPE_GOLD_MINE: // Gold Mine
 				if(m_twrTotalList[idx] > 200) UnlockAward(23);
 				break;
-			case 6: // Alchemist
+			case Common.SLOT_TYPE_ALCHEMIST: // Alchemist
 				if(m_twrTotalList[idx] > 200) UnlockAward(24);
 				break;
 			}
@@ -1553,8 +1553,8 @@ namespace WormTD
 
 		public int ManaMaxInGame
 		{
-			// Base 1000 plus 25 per Abundance level (19). Level 4 gives 1100.
-			get{return m_manaMax + m_upgLevel[19] * 25;}
+			// Base 1000 plus 25 per Abundance level (Common.UPG_MANA_START). Level 4 gives 1100.
+			get{return m_manaMax + m_upgLevel[Common.UPG_MANA_START] * 25;}
 		}
 		public int ManaNow
 		{
@@ -1580,103 +1580,103 @@ namespace WormTD
 		{
 			switch(idx)
 			{
-			case 0:
+			case Common.UPG_ARROW_PWR:
 				return "Increase the power of Arrow type" + '\r' +
-					"Tower by 5% (" + m_upgLevel[0] * 5 + "% -> " + ((m_upgLevel[0] + 1) * 5) + "%)";
-			case 1:
+					"Tower by 5% (" + m_upgLevel[Common.UPG_ARROW_PWR] * 5 + "% -> " + ((m_upgLevel[Common.UPG_ARROW_PWR] + 1) * 5) + "%)";
+			case Common.UPG_ARROW_SPD:
 				return "Increase the speed of Arrow type" + '\r' +
-					"Tower by 5% (" + m_upgLevel[1] * 5 + "% -> " + ((m_upgLevel[1] + 1) * 5) + "%)";
-			case 2:
+					"Tower by 5% (" + m_upgLevel[Common.UPG_ARROW_SPD] * 5 + "% -> " + ((m_upgLevel[Common.UPG_ARROW_SPD] + 1) * 5) + "%)";
+			case Common.UPG_CANNON_PWR:
 				return "Increase the power of Cannon type" + '\r' +
-					"Tower by 5% (" + m_upgLevel[2] * 5 + "% -> " + ((m_upgLevel[2] + 1) * 5) + "%)";
-			case 3:
+					"Tower by 5% (" + m_upgLevel[Common.UPG_CANNON_PWR] * 5 + "% -> " + ((m_upgLevel[Common.UPG_CANNON_PWR] + 1) * 5) + "%)";
+			case Common.UPG_CANNON_RNG:
 				return "Increase explosion range of Cannon" + '\r' +
-					"type Tower by 5% (" + m_upgLevel[3] * 5 + "% -> " + ((m_upgLevel[3] + 1) * 5) + "%)";
-			case 4:
+					"type Tower by 5% (" + m_upgLevel[Common.UPG_CANNON_RNG] * 5 + "% -> " + ((m_upgLevel[Common.UPG_CANNON_RNG] + 1) * 5) + "%)";
+			case Common.UPG_GLUE_PWR:
 				return "Increase the power of Glue type" + '\r' +
-					"Tower by 5% (" + m_upgLevel[4] * 5 + "% -> " + ((m_upgLevel[4] + 1) * 5) + "%)";
-			case 5:
+					"Tower by 5% (" + m_upgLevel[Common.UPG_GLUE_PWR] * 5 + "% -> " + ((m_upgLevel[Common.UPG_GLUE_PWR] + 1) * 5) + "%)";
+			case Common.UPG_GLUE_RNG:
 				return "Make the Glue Tower stickiness effect" + '\r' +
-					"last 5% longer (" + m_upgLevel[5] * 5 + "% -> " + ((m_upgLevel[5] + 1) * 5) + "%)";
+					"last 5% longer (" + m_upgLevel[Common.UPG_GLUE_RNG] * 5 + "% -> " + ((m_upgLevel[Common.UPG_GLUE_RNG] + 1) * 5) + "%)";
 
-			case 6:
-				if(m_upgLevel[6] < 6)
+			case Common.UPG_ARROW_UPG:
+				if(m_upgLevel[Common.UPG_ARROW_UPG] < 6)
 					return "Allow Arrow type Tower to be" + '\r' + 
-                           "Upgraded to the next level (" + (m_upgLevel[6] + 3) + " -> " + (m_upgLevel[6] + 4) + ")" + '\r' + 
+                           "Upgraded to the next level (" + (m_upgLevel[Common.UPG_ARROW_UPG] + 3) + " -> " + (m_upgLevel[Common.UPG_ARROW_UPG] + 4) + ")" + '\r' + 
                            "req: Arrow Pwr 10 & To Arms 10";
 				else
 					return "Arrow type Tower upgrade now" + '\r' + 
                            "is already at maximum";
-			case 7:
-				if(m_upgLevel[7] < 6)
+			case Common.UPG_CANNON_UPG:
+				if(m_upgLevel[Common.UPG_CANNON_UPG] < 6)
 					return "Allow Cannon type Tower to be" + '\r' + 
-                           "Upgraded to the next level (" + (m_upgLevel[7] + 3) + " -> " + (m_upgLevel[7] + 4) + ")" + '\r' + 
+                           "Upgraded to the next level (" + (m_upgLevel[Common.UPG_CANNON_UPG] + 3) + " -> " + (m_upgLevel[Common.UPG_CANNON_UPG] + 4) + ")" + '\r' + 
                            "req: Cannon Pwr 10 & Crater 10";
 				else
 					return "Cannon type Tower upgrade now" + '\r' + 
                            "is already at maximum";
-			case 8:
-				if(m_upgLevel[8] < 6)
+			case Common.UPG_GLUE_UPG:
+				if(m_upgLevel[Common.UPG_GLUE_UPG] < 6)
 					return "Allow Glue type Tower to be" + '\r' + 
-                           "Upgraded to the next level (" + (m_upgLevel[8] + 3) + " -> " + (m_upgLevel[8] + 4) + ")" + '\r' + 
+                           "Upgraded to the next level (" + (m_upgLevel[Common.UPG_GLUE_UPG] + 3) + " -> " + (m_upgLevel[Common.UPG_GLUE_UPG] + 4) + ")" + '\r' + 
                            "req: Glue Pwr 10 & Delayer 10";
 				else
 					return "GLUE type Tower upgrade now" + '\r' + 
                            "is already at maximum";
-			case 9:
+			case Common.UPG_COST:
 				return "All Tower cost and upgrades become" + '\r' + 
-                       "cheaper by 5% (" + (100 - m_upgLevel[9] * 5) + "% -> " + (100 - (m_upgLevel[9] + 1) * 5) + "%)" + '\r' +
+                       "cheaper by 5% (" + (100 - m_upgLevel[Common.UPG_COST] * 5) + "% -> " + (100 - (m_upgLevel[Common.UPG_COST] + 1) * 5) + "%)" + '\r' +
 					"req: Arrow, Cannon, Glue Builder 4";
-			case 10:
+			case Common.UPG_STEAL_EXP:
 				return "Gain Extra Exp in every attack" + '\r' + 
-					"by 5% (" + m_upgLevel[10] * 5 + "% -> " + ((m_upgLevel[10] + 1) * 5) + "%)" + '\r' +
+					"by 5% (" + m_upgLevel[Common.UPG_STEAL_EXP] * 5 + "% -> " + ((m_upgLevel[Common.UPG_STEAL_EXP] + 1) * 5) + "%)" + '\r' +
 					"req: Arrow, Cannon, Glue Builder 4";
 			
-			case 11:
+			case Common.UPG_FIRE_PWR:
 				return "Increase Fire Emblem damage" + '\r' + 
-					"by 5% (" + (int)((m_upgLevel[11] * 0.05f + 1) * 20) + " -> " + (int)(((m_upgLevel[11] + 1) * 0.05f + 1) * 20f) +")";
-			case 12:
+					"by 5% (" + (int)((m_upgLevel[Common.UPG_FIRE_PWR] * 0.05f + 1) * 20) + " -> " + (int)(((m_upgLevel[Common.UPG_FIRE_PWR] + 1) * 0.05f + 1) * 20f) +")";
+			case Common.UPG_FIRE_RNG:
 				return "Increase Fire Emblem area of" + '\r' + 
-					"effect by 5% (" + (int)((m_upgLevel[12] * 0.05f + 1) * 75) + " -> " + (int)(((m_upgLevel[12] + 1) * 0.05f + 1) * 75f) + ")";
-			case 13:
+					"effect by 5% (" + (int)((m_upgLevel[Common.UPG_FIRE_RNG] * 0.05f + 1) * 75) + " -> " + (int)(((m_upgLevel[Common.UPG_FIRE_RNG] + 1) * 0.05f + 1) * 75f) + ")";
+			case Common.UPG_COIN_SPEED:
 				return "Speed Up Gold Mine production" + '\r' +
-					"by 5% (" + m_upgLevel[13] * 5 + "% -> " + ((m_upgLevel[13] + 1) * 5) + "%)";
-			case 14:
+					"by 5% (" + m_upgLevel[Common.UPG_COIN_SPEED] * 5 + "% -> " + ((m_upgLevel[Common.UPG_COIN_SPEED] + 1) * 5) + "%)";
+			case Common.UPG_MANA_SPEED:
 				return "Speed Up Alchemist production" + '\r' +
-					"by 5% (" + m_upgLevel[14] * 5 + "% -> " + ((m_upgLevel[14] + 1) * 5) + "%)";
-			case 15:
+					"by 5% (" + m_upgLevel[Common.UPG_MANA_SPEED] * 5 + "% -> " + ((m_upgLevel[Common.UPG_MANA_SPEED] + 1) * 5) + "%)";
+			case Common.UPG_FROZEN_PWR:
 				return "Longer Frost Emblem freeze effect" + '\r' +
-					"by 5% (" + ((m_upgLevel[15] * 0.05f + 1) * 5).ToString("0.00") + " sec -> " + (((m_upgLevel[15] + 1) * 0.05f + 1) * 5.0f).ToString("0.00") + " sec)";
-			case 16:
+					"by 5% (" + ((m_upgLevel[Common.UPG_FROZEN_PWR] * 0.05f + 1) * 5).ToString("0.00") + " sec -> " + (((m_upgLevel[Common.UPG_FROZEN_PWR] + 1) * 0.05f + 1) * 5.0f).ToString("0.00") + " sec)";
+			case Common.UPG_FROZEN_RNG:
 				return "Increase Frost Emblem area of" + '\r' +
-					"effect by 5% (" + (int)((m_upgLevel[16] * 0.05f + 1) * 75) + " -> " + (int)(((m_upgLevel[16] + 1) * 0.05f + 1) * 75f) +")";
+					"effect by 5% (" + (int)((m_upgLevel[Common.UPG_FROZEN_RNG] * 0.05f + 1) * 75) + " -> " + (int)(((m_upgLevel[Common.UPG_FROZEN_RNG] + 1) * 0.05f + 1) * 75f) +")";
 			
-			case 17:
-				if(m_upgLevel[17] < 4)
+			case Common.UPG_SLOT:
+				if(m_upgLevel[Common.UPG_SLOT] < 4)
 					return "Gain more Slot to carry more Tower" + '\r' + 
-						"into battle (" + (m_upgLevel[17] + 3) + " -> " + (m_upgLevel[17] + 4) + ")" + '\r' +
+						"into battle (" + (m_upgLevel[Common.UPG_SLOT] + 3) + " -> " + (m_upgLevel[Common.UPG_SLOT] + 4) + ")" + '\r' +
                         "req: Boom 5 & Wildfire 5";
 				else
 					return "All Slot is already unlocked";
-			case 18:
+			case Common.UPG_COIN_START:
 				return "Bring more Gold into the battlefield" + '\r' + 
-					"(" + (m_goldStart + m_upgLevel[18] * 10) + " -> " + (m_goldStart + (m_upgLevel[18] + 1) * 10) + ")" + '\r' +
+					"(" + (m_goldStart + m_upgLevel[Common.UPG_COIN_START] * 10) + " -> " + (m_goldStart + (m_upgLevel[Common.UPG_COIN_START] + 1) * 10) + ")" + '\r' +
 					"req: Digger 10";
-			case 19:
+			case Common.UPG_MANA_START:
 				return "Increase Mana Capacity" + '\r' + 
-					"(" + (m_manaMax + m_upgLevel[19] * 25) + " -> " + (m_manaMax + (m_upgLevel[19] + 1) * 25) + ")" + '\r' +
+					"(" + (m_manaMax + m_upgLevel[Common.UPG_MANA_START] * 25) + " -> " + (m_manaMax + (m_upgLevel[Common.UPG_MANA_START] + 1) * 25) + ")" + '\r' +
 					"req: Extract 10";
-			case 20:
-				return "Increase Shield total (" + (m_upgLevel[20] + 3) + " -> " + (m_upgLevel[20] + 4) + ")" + '\r' +
+			case Common.UPG_SHIELD:
+				return "Increase Shield total (" + (m_upgLevel[Common.UPG_SHIELD] + 3) + " -> " + (m_upgLevel[Common.UPG_SHIELD] + 4) + ")" + '\r' +
 					"req: Frost 5 & Blizzard 5";
 			
-			case 21:
+			case Common.UPG_STEAL_COIN:
 				return "Gain Extra Gold from each Worm" + '\r' +
-					"defeated by 5% (" + m_upgLevel[21] * 5 + "% -> " + ((m_upgLevel[21] + 1) * 5) + "%)" + '\r' +
+					"defeated by 5% (" + m_upgLevel[Common.UPG_STEAL_COIN] * 5 + "% -> " + ((m_upgLevel[Common.UPG_STEAL_COIN] + 1) * 5) + "%)" + '\r' +
 					"req: Extra Slot 2 & Golden Age 5";
-			case 22:
+			case Common.UPG_STEAL_MANA:
 				return "Gain Extra Mana from each Worm" + '\r' +
-					"defeated by 5% (" + m_upgLevel[22] * 5 + "% -> " + ((m_upgLevel[22] + 1) * 5) + "%)" + '\r' +
+					"defeated by 5% (" + m_upgLevel[Common.UPG_STEAL_MANA] * 5 + "% -> " + ((m_upgLevel[Common.UPG_STEAL_MANA] + 1) * 5) + "%)" + '\r' +
 					"req: Abundance 5 & Fortify 5";
 			}
 			return m_upgInfo[0];
@@ -1728,37 +1728,37 @@ namespace WormTD
 			
 			case 3:
 				return "Defeat at least 1500 Normal Worm" + '\r' +
-					"(" + m_enyTotalList[0] + " of 1500)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_NORMAL] + " of 1500)";
 			case 4:
 				return "Defeat at least 600 Scuter Worm" + '\r' +
-					"(" + m_enyTotalList[1] + " of 600)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_SCUTER] + " of 600)";
 			case 5:
 				return "Defeat at least 600 Umbrela Worm" + '\r' +
-					"(" + m_enyTotalList[4] + " of 600)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_UMBRELLA] + " of 600)";
 			case 6:
 				return "Defeat at least 600 Knight Worm" + '\r' +
-					"(" + m_enyTotalList[2] + " of 600)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_KNIGHT] + " of 600)";
 			case 7:
 				return "Defeat at least 600 Gliding Worm" + '\r' +
-					"(" + m_enyTotalList[3] + " of 600)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_FLIER] + " of 600)";
 			case 8:
 				return "Defeat at least 500 WarDrum" + '\r' +
-					"(" + m_enyTotalList[6] + " of 500)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_DRUM] + " of 500)";
 			case 9:
 				return "Defeat at least 2000 Landworm" + '\r' +
-					"(" + m_enyTotalList[13] + " of 2000)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_SMALL] + " of 2000)";
 			case 10:
 				return "Defeat at least 400 Tribe Leader" + '\r' +
-					"(" + m_enyTotalList[12] + " of 400)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_TRIBE] + " of 400)";
 			case 11:
 				return "Defeat at least 400 Medic" + '\r' +
-					"(" + m_enyTotalList[5] + " of 400)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_MEDIC] + " of 400)";
 			case 12:
 				return "Defeat at least 400 Stealth" + '\r' +
-					"(" + m_enyTotalList[11] + " of 400)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_STEALTH] + " of 400)";
 			case 13:
 				return "Defeat at least 500 Superworm" + '\r' +
-					"(" + m_enyTotalList[14] + " of 500)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_SPECIAL] + " of 500)";
 			case 14:
 				return "Clear all Level in Easy Mode with at least" + '\r' +
 					"Silver Star";
@@ -1767,42 +1767,42 @@ namespace WormTD
 					"Silver Star";
 			case 16:
 				return "Defeat at least 500 Racer Worm" + '\r' +
-					"(" + m_enyTotalList[7] + " of 500)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_RACER] + " of 500)";
 			case 17:
 				return "Defeat at least 500 Raincoat Worm" + '\r' +
-					"(" + m_enyTotalList[10] + " of 500)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_RAINCOAT] + " of 500)";
 			
 			case 18:
 				return "Build Arrow Tower at least 700 times" + '\r' +
-					"(" + m_twrTotalList[2] + " of 700)";
+					"(" + m_twrTotalList[Common.SLOT_TYPE_ARROW] + " of 700)";
 			case 19:
 				return "Build Cannon Tower at least 700 times" + '\r' +
-					"(" + m_twrTotalList[3] + " of 700)";
+					"(" + m_twrTotalList[Common.SLOT_TYPE_CANNON] + " of 700)";
 			case 20:
 				return "Build Glue Tower at least 700 times" + '\r' +
-					"(" + m_twrTotalList[4] + " of 700)";
+					"(" + m_twrTotalList[Common.SLOT_TYPE_GLUE] + " of 700)";
 			case 21:
 				return "Use Fire Emblem at least 1000 times" + '\r' +
-					"(" + m_twrTotalList[7] + " of 1000)";
+					"(" + m_twrTotalList[Common.SLOT_TYPE_FIRE] + " of 1000)";
 			case 22:
 				return "Use Frost Emblem at least 1000 times" + '\r' +
-					"(" + m_twrTotalList[8] + " of 1000)";
+					"(" + m_twrTotalList[Common.SLOT_TYPE_FROST] + " of 1000)";
 			case 23:
 				return "Build Gold Mine at least 200 times" + '\r' +
-					"(" + m_twrTotalList[5] + " of 200)";
+					"(" + m_twrTotalList[Common.SLOT_TYPE_GOLD_MINE] + " of 200)";
 			case 24:
 				return "Build Alchemist at least 200 times" + '\r' +
-					"(" + m_twrTotalList[6] + " of 200)";
+					"(" + m_twrTotalList[Common.SLOT_TYPE_ALCHEMIST] + " of 200)";
 			
 			case 25:
 				return "Defeat at least 500 Gold Knight Worm" + '\r' +
-					"(" + m_enyTotalList[8] + " of 500)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_GOLD_KNIGHT] + " of 500)";
 			case 26:
 				return "Defeat at least 500 FireWorks" + '\r' +
-					"(" + m_enyTotalList[9] + " of 500)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_FIREWORKS] + " of 500)";
 			case 27:
 				return "Defeat at least 500 Clone Worm" + '\r' +
-					"(" + m_enyTotalList[15] + " of 500)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_CLONE] + " of 500)";
 			
 			case 28:
 				return "Clear all Level in Easy Mode with at least" + '\r' +
@@ -1812,39 +1812,39 @@ namespace WormTD
 					"Golden Star";
 			case 30:
 				return "Defeat at least 200 Ice Worm" + '\r' +
-					"(" + m_enyTotalList[16] + " of 200)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_ICE] + " of 200)";
 			case 31:
 				return "Master all type of Skill in Upgrade Menu" + '\r' +
 					"at least level 1" + '\r' + 
 					"(" + LeveledUpg + " of " + m_upgLevel.Count + ")"; 
 			case 32:
 				return "Defeat at least 400 Cyclops" + '\r' +
-					"(" + m_enyTotalList[22] + " of 400)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_CYCLOPS] + " of 400)";
 			case 33:
 				return "Defeat at least 250 Red Butterfly" + '\r' +
-					"(" + m_enyTotalList[20] + " of 250)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_BUTTERFLY1] + " of 250)";
 			case 34:
 				return "Defeat at least 250 Green Butterfly" + '\r' +
-					"(" + m_enyTotalList[21] + " of 250)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_BUTTERFLY2] + " of 250)";
 			case 35:
 				return "Defeat at least 200 Hydra" + '\r' +
-					"(" + m_enyTotalList[18] + " of 200)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_TWINHEAD] + " of 200)";
 			case 36:
 				return "Defeat at least 100 Trojan" + '\r' +
-					"(" + m_enyTotalList[19] + " of 100)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_TROJAN] + " of 100)";
 			case 37:
 				return "Encounter at least 250 Ghost" + '\r' +
-					"(" + m_enyTotalList[23] + " of 250)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_GHOST] + " of 250)";
 			
 			case 38:
 				return "Unlock all Slot" + '\r' +
-					"(" + (m_upgLevel[17] + 3) + " of 7)";
+					"(" + (m_upgLevel[Common.UPG_SLOT] + 3) + " of 7)";
 			case 39:
 				return "Collect 300000 Crystal in total" + '\r' +
 					"(" + m_totalCrystal + " of 300000)";
 			case 40:
 				return "Defeat at least 400 Titan" + '\r' +
-					"(" + m_enyTotalList[17] + " of 400)";
+					"(" + m_enyTotalList[Common.ENEMY_TYPE_LARGE] + " of 400)";
 			case 41:
 				return "Collect all other Awards" + '\r' +
 					"(" + TotalUnlockedAward + " of 41)"; 

@@ -40,7 +40,7 @@ namespace WormTD
             m_rect[5] = m_rect[7] = m_areaClick[3] = y + height;
 
             m_text.Text.Add(cost);
-            m_text.CreateText(x, y + 13f, 15f, -15f, 1, 94, 64, 2, 255);
+            m_text.CreateText(x, y + 13f, 15f, -15f, Common.FNT_ALIGN_CENTER, 94, 64, 2, 255);
             m_isNeedConfirm = true;
             m_formConfirm = "frmAreYouSure";
         }

@@ -77,7 +77,7 @@ namespace WormTD
 
             // Each call appends another line of text rather than replacing it.
             m_text.Text.Add(text);
-            m_text.CreateText(x + width, y - height, 24, -24, 0, 255, 255, 255, 255);
+            m_text.CreateText(x + width, y - height, 24, -24, Common.FNT_ALIGN_LEFT, 255, 255, 255, 255);
         }
     }
 }

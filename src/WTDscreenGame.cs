@@ -161,7 +161,7 @@ namespace WormTD
 			 ref float u0, ref float v0, ref float u1, ref float v1)
 		{
 			String[] preString;
-			StreamReader sr = new StreamReader(m_texMgr.GetContext().Assets.Open(Path.GetFileNameWithoutExtension(texName) + ".inf"));
+			StreamReader sr = new StreamReader(m_texMgr.GetContext().Assets.Open(Path.GetFileNameWithoutExtension(texName) + Common.EXT_ATL_INFO));
 			sr.ReadLine();
 			width = Int32.Parse(sr.ReadLine());
 			height = Int32.Parse(sr.ReadLine());
@@ -200,9 +200,9 @@ namespace WormTD
 			// and 7, which play over their own form.
 			if (m_activeIdx == -1 || m_profile.TutorLvl == 4 || m_profile.TutorLvl == 6 || m_profile.TutorLvl == 7)
 			{
-				// While spell slots 7 or 8 are chosen, dragging moves the range marker and
+				// While spell slots SLOT_TYPE_FIRE or SLOT_TYPE_FROST are chosen, dragging moves the range marker and
 				// releasing casts it.
-				if (m_profile.SlotSelect == 7 || m_profile.SlotSelect == 8)
+				if (m_profile.SlotSelect == Common.SLOT_TYPE_FIRE || m_profile.SlotSelect == Common.SLOT_TYPE_FROST)
 				{
 					m_posRange.X = x;
 					m_posRange.Y = y;
@@ -284,7 +284,7 @@ namespace WormTD
 			switch(val)
 			{
 				// A replay from an end form restarts the level and opens no other form.
-				case 105:
+				case Common.WTD_START_LEVEL:
 					//replay
 					StartLevel();
 					return 0;
@@ -321,7 +321,7 @@ namespace WormTD
 			float sqrW, sqrH;
 			switch(m_profile.SlotSelect)
 			{
-				case 7://Meteor
+				case Common.SLOT_TYPE_FIRE://Meteor
 					// Each upgrade level adds 5%, e.g. level 4 multiplies by 1.2.
 					power *= ((m_profile.UpgLevel[Common.UPG_FIRE_PWR] * 0.05f) + 1);
 					area *= ((m_profile.UpgLevel[Common.UPG_FIRE_RNG] * 0.05f) + 1);
@@ -350,7 +350,7 @@ namespace WormTD
 
 					m_sndExplosion.Start();
 					break;
-				case 8:
+				case Common.SLOT_TYPE_FROST:
 					//Ice
 					power *= ((m_profile.UpgLevel[Common.UPG_FROZEN_PWR] * 0.05f) + 1);
 					area *= ((m_profile.UpgLevel[Common.UPG_FROZEN_RNG] * 0.05f) + 1);
@@ -384,8 +384,8 @@ namespace WormTD
 
 			switch (result)
 			{
-                // Result 11 sends the player back to the equip form for this level.
-                case 11:
+                // Result BTN_EFCT_RESTART_LEVEL sends the player back to the equip form for this level.
+                case Common.BTN_EFCT_RESTART_LEVEL:
                     RestartLevel();
                     break;
 			}
@@ -399,17 +399,17 @@ namespace WormTD
 			{
 				switch (m_profile.ParserScrptBtn.ParseCommand(m_pendEffectScript[i]))
 				{
-					case 100:
+					case Common.WTD_CREATE_TOWER:
 						CreateTower(result, m_pendEffectScript[i]);
 						break;
-					case 101:
+					case Common.WTD_SELECT_TOWER:
 						//selecting tower state
 						if (m_profile.SlotSelect == 0)
 						{
 							SelectTower((bTower)result);
 						}
 						break;
-					case 104:
+					case Common.WTD_NEXT_WAVE:
 						//play current wave
 						NextWave();
 						break;
@@ -428,10 +428,10 @@ namespace WormTD
 
 			switch (effectType)
 			{
-				case 102:
+				case Common.WTD_SELL_TOWER:
 					SellTower(effectVal);
 					break;
-				case 103:
+				case Common.WTD_UPG_TOWER:
 					UpgradeTower(effectVal);
 					break;
 			}
@@ -467,13 +467,13 @@ namespace WormTD
 		protected void SelectTower(bTower tower)
 		{
 			m_selectedTower = tower;
-			m_selectedTower.State = 1;
+			m_selectedTower.State = Common.WTD_TWR_STATE_SELECT;
 			m_profile.SellPrice = tower.SellPrice;
 			WTDbtnTowerSell btnSell = new WTDbtnTowerSell(m_fntMgr, m_texMgr, m_nameTowerSell);
-			// The sell button carries the tower name in EffectVal, and effect 102 sells the tower
+			// The sell button carries the tower name in EffectVal, and effect WTD_SELL_TOWER sells the tower
 			// with that name.
 			btnSell.Init(tower.CenterX + tower.Size.X, tower.CenterY + 2, tower.SellPrice.ToString());
-			btnSell.EffectType = 102;
+			btnSell.EffectType = Common.WTD_SELL_TOWER;
 			btnSell.EffectVal = tower.Name;
 			m_imvMgr.Add(btnSell);
 
@@ -485,22 +485,22 @@ namespace WormTD
 					{
 						switch (tower.Id)
 						{
-							case 2:
+							case Common.SLOT_TYPE_ARROW:
 								AddOneUpgradeButton(tower, "btnUpgArrow2.png");
 								break;
-							case 3:
+							case Common.SLOT_TYPE_CANNON:
 								AddOneUpgradeButton(tower, "btnUpgCannon2.png");
 								break;
-							case 4:
+							case Common.SLOT_TYPE_GLUE:
 								AddOneUpgradeButton(tower, "btnUpgGlue2.png");
 								break;
-							case 12:
+							case Common.SLOT_TYPE_ARROW_2:
 								AddTwoUpgradeButton(tower, "btnUpgArrow3a.png", "btnUpgArrow3b.png");
 								break;
-							case 13:
+							case Common.SLOT_TYPE_CANNON_2:
 								AddTwoUpgradeButton(tower, "btnUpgCannon3a.png", "btnUpgCannon3b.png");
 								break;
-							case 14:
+							case Common.SLOT_TYPE_GLUE_2:
 								AddTwoUpgradeButton(tower, "btnUpgGlue3a.png", "btnUpgGlue3b.png");
 								break;
 						}
@@ -521,35 +521,35 @@ namespace WormTD
 		{
 			switch (tower.Id)
 			{
-				case 2:
+				case Common.SLOT_TYPE_ARROW:
 					// Level-1 towers always qualify. Higher levels need at least one level of the
 					// matching builder upgrade.
 					return (tower.Level > 1 && m_profile.UpgLevel[Common.UPG_ARROW_UPG] > 0) || tower.Level < 2;
-				case 3:
+				case Common.SLOT_TYPE_CANNON:
 					return (tower.Level > 1 && m_profile.UpgLevel[Common.UPG_CANNON_UPG] > 0) || tower.Level < 2;
-				case 4:
+				case Common.SLOT_TYPE_GLUE:
 					return (tower.Level > 1 && m_profile.UpgLevel[Common.UPG_GLUE_UPG] > 0) || tower.Level < 2;
-				case 12:
+				case Common.SLOT_TYPE_ARROW_2:
 					// The builder upgrade level must exceed tower level + 1, e.g. a level-2 tower
 					// needs level 4 or more.
 					return m_profile.UpgLevel[Common.UPG_ARROW_UPG] > tower.Level + 1;
-				case 13:
+				case Common.SLOT_TYPE_CANNON_2:
 					return m_profile.UpgLevel[Common.UPG_CANNON_UPG] > tower.Level + 1;
-				case 14:
+				case Common.SLOT_TYPE_GLUE_2:
 					return m_profile.UpgLevel[Common.UPG_GLUE_UPG] > tower.Level + 1;
-				case 15://Marksman
-				case 18://Incineration
+				case Common.SLOT_TYPE_ARROW_3a://Marksman
+				case Common.SLOT_TYPE_ARROW_3b://Incineration
 					// These need the builder upgrade above tower level + 4, e.g. level 1 needs 6
 					// or more.
 					return m_profile.UpgLevel[Common.UPG_ARROW_UPG] > (tower.Level + 4);
-				case 16:
-				case 19:
+				case Common.SLOT_TYPE_CANNON_3a:
+				case Common.SLOT_TYPE_CANNON_3b:
 					return m_profile.UpgLevel[Common.UPG_CANNON_UPG] > (tower.Level + 4);
-				case 17:
-				case 20:
+				case Common.SLOT_TYPE_GLUE_3a:
+				case Common.SLOT_TYPE_GLUE_3b:
 					return m_profile.UpgLevel[Common.UPG_GLUE_UPG] > (tower.Level + 4);
-				case 5:
-				case 6:
+				case Common.SLOT_TYPE_GOLD_MINE:
+				case Common.SLOT_TYPE_ALCHEMIST:
 					return tower.Level < 2;
 			}
 
@@ -585,8 +585,8 @@ namespace WormTD
 		protected void AddUpgradeDisbledButton(bTower tower)
 		{
 			WTDbtnTowerUpg btnUpg = new WTDbtnTowerUpg(m_fntMgr, m_texMgr, m_nameTowerUpg);
-			// Effect 106 marks a button that shows the upgrade as unavailable. Only 103 upgrades.
-			btnUpg.EffectType = 106;
+			// Effect WTD_UPG_DISABLED marks a button that shows the upgrade as unavailable. Only WTD_UPG_TOWER upgrades.
+			btnUpg.EffectType = Common.WTD_UPG_DISABLED;
 			btnUpg.EffectVal = tower.Name;
 			btnUpg.Init(tower, tower, tower.CenterX - tower.Size.X, tower.CenterY, "btnUpgDisabled.png");
 			m_imvMgr.Add(btnUpg);
@@ -595,7 +595,7 @@ namespace WormTD
 		protected void AddOneUpgradeButton(bTower tower, String texName)
 		{
 			WTDbtnTowerUpg btnUpg = new WTDbtnTowerUpg(m_fntMgr, m_texMgr, m_nameTowerUpg);
-			btnUpg.EffectType = 103;
+			btnUpg.EffectType = Common.WTD_UPG_TOWER;
 			btnUpg.EffectVal = tower.Name;
 			if (tower.Level > 1)
 			{
@@ -618,13 +618,13 @@ namespace WormTD
 
 			// The two branch buttons sit 40 units above and below the tower's centre.
 			btnUpg.Init(tower, m_towerMgr.GetTemplateByName(tower.UpgChangeList[0]), tower.CenterX - tower.Size.X, tower.CenterY + 40, texName1);
-			btnUpg.EffectType = 103;
+			btnUpg.EffectType = Common.WTD_UPG_TOWER;
 			btnUpg.EffectVal = tower.Name + " " + tower.UpgChangeList[0];
 			m_imvMgr.Add(btnUpg);
 
 			btnUpg = new WTDbtnTowerUpg(m_fntMgr, m_texMgr, m_nameTowerUpg);
 			btnUpg.Init(tower, m_towerMgr.GetTemplateByName(tower.UpgChangeList[1]), tower.CenterX - tower.Size.X, tower.CenterY - 40, texName2);
-			btnUpg.EffectType = 103;
+			btnUpg.EffectType = Common.WTD_UPG_TOWER;
 			btnUpg.EffectVal = tower.Name + " " + tower.UpgChangeList[1];
 			m_imvMgr.Add(btnUpg);
 		}
@@ -636,7 +636,7 @@ namespace WormTD
 				return;
 			}
 
-			m_selectedTower.State = 0;
+			m_selectedTower.State = Common.WTD_TWR_STATE_NONE;
 			m_selectedTower = null;
 			m_imvMgr.Remove(m_nameTowerSell);
 			m_imvMgr.Remove(m_nameTowerUpg);
@@ -693,7 +693,7 @@ namespace WormTD
 			m_imvMgr.Remove(m_nameTowerUpg);
 
 			// Requires a selected tower; upgrade buttons only exist while one is selected.
-			m_selectedTower.State = 0;
+			m_selectedTower.State = Common.WTD_TWR_STATE_NONE;
 			m_selectedTower = null;
 		}
 
@@ -712,8 +712,8 @@ namespace WormTD
 				{
 					m_profile.SlotSelect = 0;
 					m_profile.GameSpeed = 0;
-					// Survival mode (GameMode 2) shows its own end form in place of the loss form.
-					if (m_profile.GameMode == 2)
+					// Survival mode (GAME_MODE_SURVIVAL) shows its own end form in place of the loss form.
+					if (m_profile.GameMode == Common.GAME_MODE_SURVIVAL)
 						ChangeFormActiveIdx("frmSurvive");
 					else
 						ChangeFormActiveIdx("frmYouLose");
@@ -803,49 +803,49 @@ namespace WormTD
 		public void RecheckAreaClearBonus()
 		{
 			//at this time, we just need to check to reward a new weapon.  This class is already set with all profile parameter
-			if (m_profile.GameMode == 0)
+			if (m_profile.GameMode == Common.GAME_MODE_EASY)
 			{
-				// Only in GameMode 0. The first matching level and sub-level unlocks its weapon
+				// Only in GAME_MODE_EASY. The first matching level and sub-level unlocks its weapon
 				// and returns, so at most one tower is granted per clear.
-				if (m_profile.IsWpnLock(4) && m_profile.LvlSelect == 1 && m_profile.SubLvlSelect == 1)
+				if (m_profile.IsWpnLock(Common.SLOT_TYPE_GLUE) && m_profile.LvlSelect == 1 && m_profile.SubLvlSelect == 1)
 				{
-					m_profile.SetNewTower(4);
+					m_profile.SetNewTower(Common.SLOT_TYPE_GLUE);
 					return;
 				}
 
-				if (m_profile.IsWpnLock(3) && m_profile.LvlSelect == 1 && m_profile.SubLvlSelect == 3)
+				if (m_profile.IsWpnLock(Common.SLOT_TYPE_CANNON) && m_profile.LvlSelect == 1 && m_profile.SubLvlSelect == 3)
 				{
-					m_profile.SetNewTower(3);
+					m_profile.SetNewTower(Common.SLOT_TYPE_CANNON);
 					return;
 				}
 
-				if (m_profile.IsWpnLock(7) && m_profile.LvlSelect == 2 && m_profile.SubLvlSelect == 1)
+				if (m_profile.IsWpnLock(Common.SLOT_TYPE_FIRE) && m_profile.LvlSelect == 2 && m_profile.SubLvlSelect == 1)
 				{
-					m_profile.SetNewTower(7);
+					m_profile.SetNewTower(Common.SLOT_TYPE_FIRE);
 					return;
 				}
 
-				if (m_profile.IsWpnLock(6) && m_profile.LvlSelect == 2 && m_profile.SubLvlSelect == 2)
+				if (m_profile.IsWpnLock(Common.SLOT_TYPE_ALCHEMIST) && m_profile.LvlSelect == 2 && m_profile.SubLvlSelect == 2)
 				{
-					m_profile.SetNewTower(6);
+					m_profile.SetNewTower(Common.SLOT_TYPE_ALCHEMIST);
 					return;
 				}
 
-				if (m_profile.IsWpnLock(5) && m_profile.LvlSelect == 3 && m_profile.SubLvlSelect == 1)
+				if (m_profile.IsWpnLock(Common.SLOT_TYPE_GOLD_MINE) && m_profile.LvlSelect == 3 && m_profile.SubLvlSelect == 1)
 				{
-					m_profile.SetNewTower(5);
+					m_profile.SetNewTower(Common.SLOT_TYPE_GOLD_MINE);
 					return;
 				}
 
-				if (m_profile.IsWpnLock(8) && m_profile.LvlSelect == 4 && m_profile.SubLvlSelect == 2)
+				if (m_profile.IsWpnLock(Common.SLOT_TYPE_FROST) && m_profile.LvlSelect == 4 && m_profile.SubLvlSelect == 2)
 				{
-					m_profile.SetNewTower(8);
+					m_profile.SetNewTower(Common.SLOT_TYPE_FROST);
 					return;
 				}
 			}
 
 			//every area clear guaranteed get new building
-			m_profile.SetNewTower(1);
+			m_profile.SetNewTower(Common.SLOT_TYPE_EMPTY);
 		}
 		
 		protected void DrawFirstLayerObraria(float timeLapsed)
@@ -876,8 +876,8 @@ namespace WormTD
 		protected void DrawTextWave(float timeLapsed)
 		{
 			m_imvText.Font = m_fntMgr.FontList[0];
-			m_imvText.CreateText(10, 3, 30, -30, 0, 255, 255, 255, 255);
-			if (m_profile.GameMode == 2)
+			m_imvText.CreateText(10, 3, 30, -30, Common.FNT_ALIGN_LEFT, 255, 255, 255, 255);
+			if (m_profile.GameMode == Common.GAME_MODE_SURVIVAL)
 				m_imvText.CreateText("Wave " + m_waveMgr.SurvivalWaveCount + '\r' + "Score : " + m_profile.GetScoreNow(0));
 			else
 				m_imvText.CreateText("Wave " + m_waveMgr.WaveNow.ToString() + "/" + m_waveMgr.WaveMax.ToString());
@@ -909,9 +909,9 @@ namespace WormTD
 
 			// Shows the spell range preview at the marker, sized like the ellipse used in
 			// UseEmblem.
-			if (m_profile.SlotSelect == 7 || m_profile.SlotSelect == 8)
+			if (m_profile.SlotSelect == Common.SLOT_TYPE_FIRE || m_profile.SlotSelect == Common.SLOT_TYPE_FROST)
 			{
-				float area = m_profile.GetEmblem(m_profile.SlotSelect).Area * (1 + m_profile.UpgLevel[m_profile.SlotSelect == 7 ? Common.UPG_FIRE_RNG : Common.UPG_FROZEN_RNG] * 0.05f);
+				float area = m_profile.GetEmblem(m_profile.SlotSelect).Area * (1 + m_profile.UpgLevel[m_profile.SlotSelect == Common.SLOT_TYPE_FIRE ? Common.UPG_FIRE_RNG : Common.UPG_FROZEN_RNG] * 0.05f);
 				DrawRange(area, m_rangeHeight * area / m_rangeWidth);
 			}
 
@@ -961,7 +961,7 @@ namespace WormTD
 		{
 			DrawScreenVeil(0, 0, 0, 0.7f);
 
-			if (m_profile.SlotSelect == 7 || m_profile.SlotSelect == 8)
+			if (m_profile.SlotSelect == Common.SLOT_TYPE_FIRE || m_profile.SlotSelect == Common.SLOT_TYPE_FROST)
 			{
 				return;
 			}
@@ -976,8 +976,8 @@ namespace WormTD
 				if (!(m_imvMgr.ObrariaList[i] is bTower) && m_imvMgr.ObrariaList[i].Name.Contains("platform"))
 				{
 					// "platform" has 8 characters, so Substring(8) is the 1-based platform number.
-					// Only platforms whose TowerIdxList entry is 1 are shown as free spots.
-					if (m_profile.TowerIdxList[Int32.Parse(m_imvMgr.ObrariaList[i].Name.Substring(8)) - 1] == 1)
+					// Only platforms whose TowerIdxList entry is SLOT_TYPE_EMPTY are shown as free spots.
+					if (m_profile.TowerIdxList[Int32.Parse(m_imvMgr.ObrariaList[i].Name.Substring(8)) - 1] == Common.SLOT_TYPE_EMPTY)
 					{
 						m_imvMgr.ObrariaList[i].Draw(timeLapsed);
 					}

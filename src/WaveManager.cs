@@ -76,41 +76,41 @@ namespace WormTD
 			default:
 				newEny = new enyWTDnormal(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr);
 				break;
-			case 15:
+			case Common.ENEMY_TYPE_CLONE:
 				newEny = new enyWTDclone(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr,m_enemyMgr,m_enemyList);
 				break;
-			case 5:
-			case 6:
+			case Common.ENEMY_TYPE_MEDIC:
+			case Common.ENEMY_TYPE_DRUM:
 				newEny = new enyWTDarea(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr,m_enemyList);
 				break;
-			case 11:
+			case Common.ENEMY_TYPE_STEALTH:
 				newEny = new enyWTDstealth(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr);
 				break;
-			case 16:
+			case Common.ENEMY_TYPE_ICE:
 				newEny = new enyWTDice(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr);
 				break;
-			case 12:
+			case Common.ENEMY_TYPE_TRIBE:
 				newEny = new enyWTDtribe(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr,m_enemyMgr,m_enemyList);
 				break;
-			case 13:
+			case Common.ENEMY_TYPE_SMALL:
 				newEny = new enyWTDminion(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr);
 				break;
-			case 18:
+			case Common.ENEMY_TYPE_TWINHEAD:
 				newEny = new enyWTDtwinhead(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr,m_enemyMgr,m_enemyList);
 				break;
-			case 19:
+			case Common.ENEMY_TYPE_TROJAN:
 				newEny = new enyWTDtrojan(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr,m_enemyMgr,m_enemyList);
 				break;
-			case 20:
+			case Common.ENEMY_TYPE_BUTTERFLY1:
 				newEny = new enyWTDbutterfly1(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr,m_enemyList);
 				break;
-			case 21:
+			case Common.ENEMY_TYPE_BUTTERFLY2:
 				newEny = new enyWTDbutterfly2(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr,m_enemyList);
 				break;
-			case 22:
+			case Common.ENEMY_TYPE_CYCLOPS:
 				newEny = new enyWTDcyclops(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr);
 				break;
-			case 23:
+			case Common.ENEMY_TYPE_GHOST:
 				newEny = new enyWTDghost(m_enemyMgr.profile,m_texMgr,m_fntMgr,m_imvMgr);
 				// A ghost is recorded as defeated as soon as it spawns. IsClear also leaves ghosts
 				// out of the count of enemies still alive.
@@ -121,7 +121,7 @@ namespace WormTD
 			newEny.Clone(m_enemyMgr.GetTemplateByType(type));
 			// Reads the profile's mode, not m_gameMode. MaxHP is doubled after Clone, and NowHP
 			// starts at the doubled value.
-			if(m_enemyMgr.profile.GameMode==1){
+			if(m_enemyMgr.profile.GameMode==Common.GAME_MODE_NORMAL){
 				newEny.NowHP = newEny.MaxHP = newEny.MaxHP*2;
 			}
 
@@ -129,14 +129,14 @@ namespace WormTD
 			m_enemyList.Add(newEny);
 		}
 		public bool IsClear(){
-			return (m_gameMode!=2 && m_wavePlayed >= m_waveDataList.Count && m_enemyList.Count<=GhostCount);
+			return (m_gameMode!=Common.GAME_MODE_SURVIVAL && m_wavePlayed >= m_waveDataList.Count && m_enemyList.Count<=GhostCount);
 		}
 		/// <summary>
 		/// Returns the type spawned this frame, or -1 if nothing spawned.
 		/// </summary>
 		public int Update(float timeLapsed,MediaPlayer dead){
 			int spawnType = -1;
-			if(m_gameMode==2){
+			if(m_gameMode==Common.GAME_MODE_SURVIVAL){
 				if(!m_isWaveEnded){
 					if(m_wavePlayed<m_waveDataList.Count && m_waveDataList[m_wavePlayed].Update(timeLapsed,ref spawnType)){
 						m_wavePlayed ++;
@@ -216,7 +216,7 @@ namespace WormTD
 		#region Next wave
 		protected bool IsUmbrellaExist(int idx){
 			for(int i=0;i<m_waveDataList[idx].TypeList.Count;i++){
-				if(m_waveDataList[idx].TypeList[i]==4 || m_waveDataList[idx].TypeList[i]==10){
+				if(m_waveDataList[idx].TypeList[i]==Common.ENEMY_TYPE_UMBRELLA || m_waveDataList[idx].TypeList[i]==Common.ENEMY_TYPE_RAINCOAT){
 					return true;
 				}
 			}
@@ -224,7 +224,7 @@ namespace WormTD
 		}
 		protected bool IsKnightExist(int idx){
 			for(int i=0;i<m_waveDataList[idx].TypeList.Count;i++){
-				if(m_waveDataList[idx].TypeList[i]==2 || m_waveDataList[idx].TypeList[i]==8){
+				if(m_waveDataList[idx].TypeList[i]==Common.ENEMY_TYPE_KNIGHT || m_waveDataList[idx].TypeList[i]==Common.ENEMY_TYPE_GOLD_KNIGHT){
 					return true;
 				}
 			}
@@ -232,7 +232,7 @@ namespace WormTD
 		}
 		protected bool IsWingExist(int idx){
 			for(int i=0;i<m_waveDataList[idx].TypeList.Count;i++){
-				if(m_waveDataList[idx].TypeList[i]==3 || m_waveDataList[idx].TypeList[i]==9){
+				if(m_waveDataList[idx].TypeList[i]==Common.ENEMY_TYPE_FLIER || m_waveDataList[idx].TypeList[i]==Common.ENEMY_TYPE_FIREWORKS){
 					return true;
 				}
 			}
@@ -243,7 +243,7 @@ namespace WormTD
 		/// the first wave has already finished.
 		/// </summary>
 		public byte CanNextWave(){
-			if(m_gameMode==2){
+			if(m_gameMode==Common.GAME_MODE_SURVIVAL){
 				if(m_wavePlayed>0 && m_wavePlayed<m_waveDataList.Count){
 					if(m_waveDataList[m_wavePlayed].PlayIdx==0){
 						return 1;
@@ -261,7 +261,7 @@ namespace WormTD
 			return 0;
 		}
 		protected int GetWavePlayedIdx(){
-			if(m_gameMode==2){//--- Survival
+			if(m_gameMode==Common.GAME_MODE_SURVIVAL){//--- Survival
 				if(m_wavePlayed>0 && m_wavePlayed<m_waveDataList.Count){
 					return m_wavePlayed;
 				}else{

@@ -167,7 +167,7 @@ namespace WormTD
         {
             // The .inf file holds one header line, then the atlas width and height, then one line
             // per region: "name p1 p2 p3 p4".
-            System.IO.StreamReader sr = new System.IO.StreamReader(m_texMgr.GetContext().Assets.Open(System.IO.Path.GetFileNameWithoutExtension(texName) + ".inf"));
+            System.IO.StreamReader sr = new System.IO.StreamReader(m_texMgr.GetContext().Assets.Open(System.IO.Path.GetFileNameWithoutExtension(texName) + Common.EXT_ATL_INFO));
             sr.ReadLine();
             width = int.Parse(sr.ReadLine());
             height = int.Parse(sr.ReadLine());

@@ -16,7 +16,7 @@ namespace WormTD
         protected byte m_id = 1;
 
         // state of tower: created (not placed yet), placed on a real platform.
-        protected byte m_state = 0;
+        protected byte m_state = Common.WTD_TWR_STATE_NONE;
 
         // size of range ellipse. Initial value = 320 x 240. Different upgrade level have different value
         protected float[] m_rangeX;
@@ -173,7 +173,7 @@ namespace WormTD
             }
             m_upgChangeList = new List<string>();
             m_rect = new float[8];
-            m_state = 0;
+            m_state = Common.WTD_TWR_STATE_NONE;
             // Placed before Load, which clears m_trueScript. This entry remains only for towers
             // that are never loaded.
             m_trueScript.Add("|selectTwr");
@@ -197,7 +197,7 @@ namespace WormTD
 			switch (m_id)
 			{
 
-				case 6:
+				case Common.SLOT_TYPE_ALCHEMIST:
 					{
 						string textToShow = "+" + (m_manaVal[m_level] * count);
 						WTDglpGoldMine _obj = new WTDglpGoldMine(m_fntMgr, m_texMgr, "Mana");
@@ -205,7 +205,7 @@ namespace WormTD
 						imvMgr.Add(_obj);
 						break;
 					}
-				case 5:
+				case Common.SLOT_TYPE_GOLD_MINE:
 					{
 						string textToShow = "+" + (m_goldVal[m_level] * count);
 						WTDglpGoldMine _obj = new WTDglpGoldMine(m_fntMgr, m_texMgr, "GoldCoin");
@@ -234,12 +234,12 @@ namespace WormTD
             int count = 0;
             switch (m_id)
             {
-                case 6:
+                case Common.SLOT_TYPE_ALCHEMIST:
                     {
-                        // The base mana period is shortened by 5% of UpgLevel[14] per level.
-                        // Example: a manaSpeed of 2 s with UpgLevel[14] = 4 gives 2 / 1.2 ≈ 1.67
+                        // The base mana period is shortened by 5% of UpgLevel[UPG_MANA_SPEED] per level.
+                        // Example: a manaSpeed of 2 s with UpgLevel[UPG_MANA_SPEED] = 4 gives 2 / 1.2 ≈ 1.67
                         // s.
-                        float rate = m_manaSpeed[m_level] / (m_profile.UpgLevel[14] * 0.05f + 1f);
+                        float rate = m_manaSpeed[m_level] / (m_profile.UpgLevel[Common.UPG_MANA_SPEED] * 0.05f + 1f);
                         // For income towers m_atkRateNow counts up. A frame that has not yet
                         // reached the period only accumulates time and earns nothing.
                         if (m_atkRateNow < rate)
@@ -264,11 +264,11 @@ namespace WormTD
                         alchemist.Start();
                         return;
                     }
-                case 5:
+                case Common.SLOT_TYPE_GOLD_MINE:
                     {
-                        // Same timing as the mana branch. Here UpgLevel[13] shortens the gold
+                        // Same timing as the mana branch. Here UpgLevel[UPG_COIN_SPEED] shortens the gold
                         // period.
-                        float rate = m_goldSpeed[m_level] / (m_profile.UpgLevel[13] * 0.05f + 1f);
+                        float rate = m_goldSpeed[m_level] / (m_profile.UpgLevel[Common.UPG_COIN_SPEED] * 0.05f + 1f);
                         if (m_atkRateNow < rate)
                         {
                             m_atkRateNow += tick;
@@ -307,9 +307,9 @@ namespace WormTD
                             {
                                 m_bulletMgr.AddBullet(m_bullet[m_level], enemyList[i], m_center.X, m_center.Y);
                                 // for upgradable bullet, shoot faster
-                                if ((m_id == 2) || (m_id == 12) || (m_id == 15) || (m_id == 18))
+                                if ((m_id == Common.SLOT_TYPE_ARROW) || (m_id == Common.SLOT_TYPE_ARROW_2) || (m_id == Common.SLOT_TYPE_ARROW_3a) || (m_id == Common.SLOT_TYPE_ARROW_3b))
                                 {
-                                    m_atkRateNow = m_atkRate[m_level] / (m_profile.UpgLevel[1] * 0.05f + 1f);
+                                    m_atkRateNow = m_atkRate[m_level] / (m_profile.UpgLevel[Common.UPG_ARROW_SPD] * 0.05f + 1f);
                                 }
                                 else
                                 {
@@ -330,11 +330,11 @@ namespace WormTD
 
                                 // Each hit plays a sound. Cannon kinds use the cannon sound, glue
                                 // kinds the glue sound and all other attacking kinds the arrow sound.
-                                if ((m_id == 3) || (m_id == 13) || (m_id == 16) || (m_id == 19))
+                                if ((m_id == Common.SLOT_TYPE_CANNON) || (m_id == Common.SLOT_TYPE_CANNON_2) || (m_id == Common.SLOT_TYPE_CANNON_3a) || (m_id == Common.SLOT_TYPE_CANNON_3b))
                                 {
                                     cannon.Start();
                                 }
-                                else if ((m_id == 4) || (m_id == 14) || (m_id == 17) || (m_id == 20))
+                                else if ((m_id == Common.SLOT_TYPE_GLUE) || (m_id == Common.SLOT_TYPE_GLUE_2) || (m_id == Common.SLOT_TYPE_GLUE_3a) || (m_id == Common.SLOT_TYPE_GLUE_3b))
                                 {
                                     glue.Start();
                                 }
@@ -357,17 +357,17 @@ namespace WormTD
 			if (enemy.NowHP <= 0)
 				return false;
 
-            if ((m_id == 2) || (m_id == 12) || (m_id == 15) || (m_id == 18))
+            if ((m_id == Common.SLOT_TYPE_ARROW) || (m_id == Common.SLOT_TYPE_ARROW_2) || (m_id == Common.SLOT_TYPE_ARROW_3a) || (m_id == Common.SLOT_TYPE_ARROW_3b))
             {
                 if (enemy.IsAntiArrow)
                     return false;
             }
-            if ((m_id == 3) || (m_id == 13) || (m_id == 16) || (m_id == 19))
+            if ((m_id == Common.SLOT_TYPE_CANNON) || (m_id == Common.SLOT_TYPE_CANNON_2) || (m_id == Common.SLOT_TYPE_CANNON_3a) || (m_id == Common.SLOT_TYPE_CANNON_3b))
 			{
                 if (enemy.IsAntiCannon)
 					return false;
 			}
-			if ((m_id == 4) || (m_id == 14) || (m_id == 17) || (m_id == 20))
+			if ((m_id == Common.SLOT_TYPE_GLUE) || (m_id == Common.SLOT_TYPE_GLUE_2) || (m_id == Common.SLOT_TYPE_GLUE_3a) || (m_id == Common.SLOT_TYPE_GLUE_3b))
 			{
                 if (enemy.IsAntiGlue)
 					return false;
@@ -431,11 +431,11 @@ namespace WormTD
             m_rectData[2 + idx] = m_rectData[8 + idx] = m_rectData[10 + idx] = m_rect[0] + m_sizeExpBar.X - borderWidth;
             m_rectData[5 + idx] = m_rectData[7 + idx] = m_rectData[11 + idx] = m_rect[1] + m_sizeExpBar.Y + posY - heightBorder;
 
-            // Fill ratio of the experience bar. UpgLevel[10] lowers the experience needed by 5%
-            // per level, matching IsExpEnough. Example: m_expNext 100 with UpgLevel[10] = 2 needs
+            // Fill ratio of the experience bar. UpgLevel[UPG_STEAL_EXP] lowers the experience needed by 5%
+            // per level, matching IsExpEnough. Example: m_expNext 100 with UpgLevel[UPG_STEAL_EXP] = 2 needs
             // 90, so 45 experience fills half the bar. The ratio is clamped to 0..1 so the fill
             // never overflows the frame.
-            float darTry = m_expNow / ((float)m_expNext[m_level] * (1f - m_profile.UpgLevel[10] * 0.05f));
+            float darTry = m_expNow / ((float)m_expNext[m_level] * (1f - m_profile.UpgLevel[Common.UPG_STEAL_EXP] * 0.05f));
             if (darTry < 0)
                 darTry = 0;
             if (darTry > 1)
@@ -494,7 +494,7 @@ namespace WormTD
             }
 
             // range
-            if (m_state == 1)
+            if (m_state == Common.WTD_TWR_STATE_SELECT)
             {
                 idx = m_idxTexRange;
 
@@ -596,7 +596,7 @@ namespace WormTD
 			ref float width, ref float height, ref float u0, ref float v0, ref float u1, 
             ref float v1)
         {
-            StreamReader atInfo = new StreamReader(m_texMgr.GetContext().Assets.Open(Path.GetFileNameWithoutExtension(texName) + ".inf"));
+            StreamReader atInfo = new StreamReader(m_texMgr.GetContext().Assets.Open(Path.GetFileNameWithoutExtension(texName) + Common.EXT_ATL_INFO));
             atInfo.ReadLine();
             width = int.Parse(atInfo.ReadLine());
             height = int.Parse(atInfo.ReadLine());
@@ -906,12 +906,12 @@ namespace WormTD
         }
 
         /// <summary>
-        /// The threshold is reduced by 5% per UpgLevel[10]. Example: 100 with UpgLevel[10] = 2
+        /// The threshold is reduced by 5% per UpgLevel[UPG_STEAL_EXP]. Example: 100 with UpgLevel[UPG_STEAL_EXP] = 2
         /// gives 90.
         /// </summary>
         public bool IsExpEnough()
         {
-            return (m_expNow >= m_expNext[m_level] * (1 - m_profile.UpgLevel[10] * 0.05f));
+            return (m_expNow >= m_expNext[m_level] * (1 - m_profile.UpgLevel[Common.UPG_STEAL_EXP] * 0.05f));
         }
         
 		#region properties
@@ -939,9 +939,9 @@ namespace WormTD
         }
         public int Cost
         {
-            // Discount of 5% per UpgLevel[9], truncated. Example: 150 with UpgLevel[9] = 2 gives
+            // Discount of 5% per UpgLevel[UPG_COST], truncated. Example: 150 with UpgLevel[UPG_COST] = 2 gives
             // 135.
-            get { return (int)(m_cost * (1f - m_profile.UpgLevel[9] * 0.05f)); }
+            get { return (int)(m_cost * (1f - m_profile.UpgLevel[Common.UPG_COST] * 0.05f)); }
         }
         public float RangeX0
         {
@@ -987,9 +987,9 @@ namespace WormTD
         }
         public int UpgCost
         {
-            // Cost of the next upgrade at the current level, with the same UpgLevel[9] discount as
+            // Cost of the next upgrade at the current level, with the same UpgLevel[UPG_COST] discount as
             // Cost.
-            get { return (int)(m_upgCost[m_level] * (1f - m_profile.UpgLevel[9] * 0.05f)); }
+            get { return (int)(m_upgCost[m_level] * (1f - m_profile.UpgLevel[Common.UPG_COST] * 0.05f)); }
         }
         public float Power
         {
@@ -1002,11 +1002,11 @@ namespace WormTD
                     // The bullet's base power gains 5% per level of the upgrade matching the tower
                     // family, as the damage in enyWTDnormal.Hit does. Other kinds return the base
                     // power unchanged, and no bullet means 0.
-                    case 2 : case 12: case 15: case 18: res *= (1 + m_profile.UpgLevel[0] * 0.05f);
+                    case Common.SLOT_TYPE_ARROW : case Common.SLOT_TYPE_ARROW_2: case Common.SLOT_TYPE_ARROW_3a: case Common.SLOT_TYPE_ARROW_3b: res *= (1 + m_profile.UpgLevel[Common.UPG_ARROW_PWR] * 0.05f);
                         break;
-                    case 3 : case 13: case 16: case 19: res *= (1 + m_profile.UpgLevel[2] * 0.05f);
+                    case Common.SLOT_TYPE_CANNON : case Common.SLOT_TYPE_CANNON_2: case Common.SLOT_TYPE_CANNON_3a: case Common.SLOT_TYPE_CANNON_3b: res *= (1 + m_profile.UpgLevel[Common.UPG_CANNON_PWR] * 0.05f);
                         break;
-                    case 4 : case 14: case 17: case 20: res *= (1 + m_profile.UpgLevel[4] * 0.05f);
+                    case Common.SLOT_TYPE_GLUE : case Common.SLOT_TYPE_GLUE_2: case Common.SLOT_TYPE_GLUE_3a: case Common.SLOT_TYPE_GLUE_3b: res *= (1 + m_profile.UpgLevel[Common.UPG_GLUE_PWR] * 0.05f);
                         break;
                 }
 				return res;

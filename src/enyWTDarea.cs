@@ -35,7 +35,7 @@ namespace WormTD
             m_areaWidth = 80;
             m_areaHeight = 60;
             m_areaTexture = "";
-            m_effectType = 0;
+            m_effectType = Common.ENEMY_AREA_EFFECT_NONE;
             m_effectVal = 0;
 
             m_areaRect = new float[12];
@@ -70,13 +70,13 @@ namespace WormTD
                 {
                     switch (m_effectType)
                     {
-                        case 1:
+                        case Common.ENEMY_AREA_EFFECT_PROTECT:
                             // Protect is called every frame with the raw value, while Heal is
                             // scaled by elapsed time so it acts as a rate.
                             m_enemyList[i].Protect(m_effectVal);
                             break;
                         // Effect type 0 or any unknown type applies nothing.
-                        case 2://Heal.
+                        case Common.ENEMY_AREA_EFFECT_HEAL://Heal.
                             m_enemyList[i].Heal(m_effectVal * mydelta);
                             break;
                         case 3://SpeedUp.

@@ -27,8 +27,8 @@ namespace WormTD
         {
             base.ProcessDeathEffect();
             // Both clones start at the dying enemy's path position and X offset.
-            m_clone1 = SpawnEnemy(0, m_posOffset.X, 0);
-            m_clone2 = SpawnEnemy(14, m_posOffset.X, 0);
+            m_clone1 = SpawnEnemy(Common.ENEMY_TYPE_NORMAL, m_posOffset.X, 0);
+            m_clone2 = SpawnEnemy(Common.ENEMY_TYPE_SPECIAL, m_posOffset.X, 0);
         }
 
         public virtual enyWTDnormal SpawnEnemy(byte type, float offsetX, float offsetY)

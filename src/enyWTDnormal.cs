@@ -227,8 +227,8 @@ namespace WormTD
 			{
 				// Each research level adds 5% to splash radius and splash damage. For example,
 				// area 50 at level 4 becomes 50 * 1.2 = 60.
-				area = (float)(bullet.Area*(1+m_profile.UpgLevel[3]*0.05f));
-				value = (float)(bullet.AreaDamage*(1+m_profile.UpgLevel[2]*0.05f));;
+				area = (float)(bullet.Area*(1+m_profile.UpgLevel[Common.UPG_CANNON_RNG]*0.05f));
+				value = (float)(bullet.AreaDamage*(1+m_profile.UpgLevel[Common.UPG_CANNON_PWR]*0.05f));;
                 effWTD = new WTDglpGoldMine(m_fntMgr, m_texMgr, "Crack");
 				x = (m_rect[2]+m_rect[0])/2;
 				y = (m_rect[5]+m_rect[1])/2;
@@ -249,14 +249,14 @@ namespace WormTD
 			value = bullet.Power;
 			switch(bullet.Type)
 			{
-			case 0:
-				value = value*(1+m_profile.UpgLevel[0]*0.05f);
+			case Common.BLT_TYPE_ARROW:
+				value = value*(1+m_profile.UpgLevel[Common.UPG_ARROW_PWR]*0.05f);
 				break;
-			case 1:
-				value = value*(1+m_profile.UpgLevel[2]*0.05f);
+			case Common.BLT_TYPE_CANNON:
+				value = value*(1+m_profile.UpgLevel[Common.UPG_CANNON_PWR]*0.05f);
 				break;
-			case 2:
-				value = value*(1+m_profile.UpgLevel[4]*0.05f);
+			case Common.BLT_TYPE_GLUE:
+				value = value*(1+m_profile.UpgLevel[Common.UPG_GLUE_PWR]*0.05f);
 				break;
 			}
 
@@ -264,7 +264,7 @@ namespace WormTD
 			if(Hit(value,ghostCount))
 				return;
 			
-			float tmpTime = bullet.SlowTime*(1+m_profile.UpgLevel[5]*0.05f);
+			float tmpTime = bullet.SlowTime*(1+m_profile.UpgLevel[Common.UPG_GLUE_RNG]*0.05f);
 			// Poison and slow are exclusive per bullet: a poison bullet never slows. A new effect
 			// replaces the current one only if it lasts longer than the time left and its SlowVal
 			// is at least as high as the current one.
@@ -273,9 +273,9 @@ namespace WormTD
 				m_poisonNow = tmpTime;
 				m_poisonMax = tmpTime;
 				m_poisonVal = bullet.SlowVal;
-				// Upgrade index 4 also scales type-2 bullet power, so it boosts poison drain as
+				// UPG_GLUE_PWR also scales BLT_TYPE_GLUE bullet power, so it boosts poison drain as
 				// well.
-				m_poisonDrain = bullet.Poison*(1+m_profile.UpgLevel[4]*0.05f);
+				m_poisonDrain = bullet.Poison*(1+m_profile.UpgLevel[Common.UPG_GLUE_PWR]*0.05f);
 			}
 			else if(bullet.Poison<=0 && tmpTime>m_delayNow && bullet.SlowVal >= m_delayVal)
 			{
@@ -292,7 +292,7 @@ namespace WormTD
 			// gives (int)11.5 = 11.
 			if(m_leavedMana > 0)
 			{
-				int mana = (int)(m_leavedMana*(1.0f + m_profile.UpgLevel[22]*0.05f));
+				int mana = (int)(m_leavedMana*(1.0f + m_profile.UpgLevel[Common.UPG_STEAL_MANA]*0.05f));
 				WTDglpGoldMine effWTD = new WTDglpGoldMine(m_fntMgr,m_texMgr,"Mana");
 				effWTD.Init((m_rect[2]+m_rect[0])/2,(m_rect[5]+m_rect[1])/2,
 				            9.6875f,15.0f,"Mana.png","+"+mana);		
@@ -301,7 +301,7 @@ namespace WormTD
 			}
 			else if(m_leavedCoin > 0)
 			{
-				int gold = (int)(m_leavedCoin*(1.0f + m_profile.UpgLevel[21]*0.05f));
+				int gold = (int)(m_leavedCoin*(1.0f + m_profile.UpgLevel[Common.UPG_STEAL_COIN]*0.05f));
 				WTDglpGoldMine effWTD = new WTDglpGoldMine(m_fntMgr,m_texMgr,"GoldCoin");
 				effWTD.Init((m_rect[2]+m_rect[0])/2,(m_rect[5]+m_rect[1])/2,
                             15.0f, 15.0f, "Coin.png", "+" + gold);
@@ -322,7 +322,7 @@ namespace WormTD
             // The .inf file is read as: one skipped line, atlas width, atlas height, then lines of
             // the form "name xx=L yy=T xx=R yy=B". Substring(3) drops a three-character prefix
             // from each value. V is flipped with 1 - y/height.
-            StreamReader sr = new StreamReader(m_texMgr.GetContext().Assets.Open(Path.GetFileNameWithoutExtension(texName) + ".inf"));
+            StreamReader sr = new StreamReader(m_texMgr.GetContext().Assets.Open(Path.GetFileNameWithoutExtension(texName) + Common.EXT_ATL_INFO));
             sr.ReadLine(); //for anno
             width = Int32.Parse(sr.ReadLine());
             height = Int32.Parse(sr.ReadLine());
@@ -359,7 +359,7 @@ namespace WormTD
         protected void LoadTextureAtlas(string texName, string atlasTex, ref int texId, ref float width, ref float height, ref float u0, ref float v0, ref float u1, ref float v1)
         {
             String[] line;
-            StreamReader sr = new StreamReader(m_texMgr.GetContext().Assets.Open(Path.GetFileNameWithoutExtension(texName) + ".inf"));
+            StreamReader sr = new StreamReader(m_texMgr.GetContext().Assets.Open(Path.GetFileNameWithoutExtension(texName) + Common.EXT_ATL_INFO));
             sr.ReadLine(); //for anno
             width = Int32.Parse(sr.ReadLine());
             height = Int32.Parse(sr.ReadLine());
@@ -539,15 +539,15 @@ namespace WormTD
 			if(!m_texMgr.ActivateTexture(m_texId))
 				return;
 			//if move up, then image faces side back
-			if(m_imageDir == 4 && m_dY>=0)
-				m_imageDir = 3;
+			if(m_imageDir == Common.IMG_DIRECTION_NW && m_dY>=0)
+				m_imageDir = Common.IMG_DIRECTION_SW;
 			//rect
 			float halfX;
 			// The sprite art faces one way, so the quad is mirrored by swapping the left and right
 			// x coordinates. The choice depends on the sign of m_dX, and the sideBack image is
 			// mirrored the opposite way. halfX ends up as the screen-left edge in both branches,
 			// and the life bar is anchored there.
-			if(m_dX<0 && m_imageDir != 4 || m_dX>=0 && m_imageDir == 4)
+			if(m_dX<0 && m_imageDir != Common.IMG_DIRECTION_NW || m_dX>=0 && m_imageDir == Common.IMG_DIRECTION_NW)
 			{
 				m_rect[0] = m_rect[4] = m_pos.X - m_halfDrawSize.X + m_posOffset.X;
 				m_rect[1] = m_rect[3] = m_pos.Y - m_halfDrawSize.Y + m_posOffset.Y;
@@ -564,7 +564,7 @@ namespace WormTD
 			}
 			//wormUV
 			for(int i=0;i<8;++i)
-				m_wormUV[i] = m_texUV[i+8*m_frameIdx+m_imageDir*8*4];
+				m_wormUV[i] = m_texUV[i+8*m_frameIdx+m_imageDir*8*Common.WTD_WORM_FRAME_COUNT];
 
 			GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_rect);
 			GL.TexCoordPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_wormUV);
@@ -674,13 +674,13 @@ namespace WormTD
 			// split the heading into 45-degree sectors. If m_dX is 0 the division gives infinity
 			// or NaN. NaN fails both tests and falls through to back or front.
 			if(dirAbs < 0.41421f)
-				m_imageDir = 0;//0:left;
+				m_imageDir = Common.IMG_DIRECTION_W;//left;
 			else if(dirAbs < 2.41421f)	
-				m_imageDir = 4;//4:sideBack
+				m_imageDir = Common.IMG_DIRECTION_NW;//sideBack
 			else if(m_dY<0.0f)
-				m_imageDir = 2;//2:back
+				m_imageDir = Common.IMG_DIRECTION_N;//back
 			else
-				m_imageDir = 1;//1:front
+				m_imageDir = Common.IMG_DIRECTION_S;//front
 
 			//frame
 			if(m_texFront.Count > 1)
@@ -782,32 +782,32 @@ namespace WormTD
 					//hit shield
 					switch(m_type)
 					{
-					case 7:
-					case 8:
-					case 9:
-					case 10:
-					// Types 7, 8, 9, 10, 11, 14, 15 and 16 take 2 shield points off when they
-					// reach the end of the path.
-					case 11:
-					case 14:
-					case 15:
-					case 16:
+					case Common.ENEMY_TYPE_RACER:
+					case Common.ENEMY_TYPE_GOLD_KNIGHT:
+					case Common.ENEMY_TYPE_FIREWORKS:
+					case Common.ENEMY_TYPE_RAINCOAT:
+					// These eight types take 2 shield points off when they reach the end of the
+					// path.
+					case Common.ENEMY_TYPE_STEALTH:
+					case Common.ENEMY_TYPE_SPECIAL:
+					case Common.ENEMY_TYPE_CLONE:
+					case Common.ENEMY_TYPE_ICE:
                         m_profile.AddShieldNow(0, -2);
 						break;
-					// Types 17, 20, 21 and 22 take 3 shield points off, and types 18 and 19 take
-					// 6. The ghost (23) takes none; every other type takes 1.
-					case 17:
-					case 20:
-					case 21:
-					case 22:
+					// The next four types take 3 shield points off, and the twinhead and trojan
+					// take 6. The ghost takes none; every other type takes 1.
+					case Common.ENEMY_TYPE_LARGE:
+					case Common.ENEMY_TYPE_BUTTERFLY1:
+					case Common.ENEMY_TYPE_BUTTERFLY2:
+					case Common.ENEMY_TYPE_CYCLOPS:
 						m_profile.AddShieldNow(0,-3);
 						break;
-					case 18:
-					case 19:
+					case Common.ENEMY_TYPE_TWINHEAD:
+					case Common.ENEMY_TYPE_TROJAN:
 						m_profile.AddShieldNow(0,-6);
 						break;
 					// A ghost has no power and takes none.
-					case 23:
+					case Common.ENEMY_TYPE_GHOST:
 						break;
 					default:
                         m_profile.AddShieldNow(0, -1);

@@ -31,7 +31,7 @@ namespace WormTD
         public void SpawnEnemy()
         {
             enyWTDminion ea = new enyWTDminion(m_profile, m_texMgr, m_fntMgr, m_imvMgr);
-            ea.Clone(m_enemyMgr.GetTemplateByType(13));
+            ea.Clone(m_enemyMgr.GetTemplateByType(Common.ENEMY_TYPE_SMALL));
             // The offsets are jittered by up to half the path size in each direction around the
             // tribe's own offset.
             ea.SetPath(m_path,

@@ -19,7 +19,7 @@ namespace WormTD
             LeaveCoinOrMana();
             // Offsets of -0.3, -0.1, 0.1 and 0.3 of the path size.
             for (int i = 0; i < 4; i++)
-                SpawnEnemy((byte)(7 + i), m_posOffset.X, m_path.Size * (i * 0.2f - 0.3f));
+                SpawnEnemy((byte)(Common.ENEMY_TYPE_RACER + i), m_posOffset.X, m_path.Size * (i * 0.2f - 0.3f));
         }
     }
 }

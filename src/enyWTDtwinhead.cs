@@ -17,8 +17,8 @@ namespace WormTD
         {
             m_profile.AddEnemyDefeated(m_type);
             LeaveCoinOrMana();
-            m_clone1 = SpawnEnemy(17, m_posOffset.X, 0);
-            m_clone2 = SpawnEnemy(17, m_posOffset.X, 0);
+            m_clone1 = SpawnEnemy(Common.ENEMY_TYPE_LARGE, m_posOffset.X, 0);
+            m_clone2 = SpawnEnemy(Common.ENEMY_TYPE_LARGE, m_posOffset.X, 0);
         }
     }
 }
