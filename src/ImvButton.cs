@@ -159,8 +159,8 @@ namespace WormTD
 				m_downDuration -= timeLapsed;
 			
 			// Alpha falls linearly, e.g. 0.1 s left of 0.2 gives 0.5.
-			float delta = m_downDuration / m_downDurationMax;
-			GL.Color4(1f, 1f, 1f, delta);
+			float alpha = m_downDuration / m_downDurationMax;
+			GL.Color4(1f, 1f, 1f, alpha);
 			
 			GL.VertexPointer(2, All.Float, 0, m_rect);
 			GL.TexCoordPointer(2, All.Float, 0, m_pressedTexUV);

@@ -52,11 +52,11 @@ namespace WormTD
         {
             base.Load(sr);
 
-            string[] line = sr.ReadLine().Split(' ');
-            m_colorA = byte.Parse(line[0]) / 255f;
-            m_colorR = byte.Parse(line[1]) / 255f;
-            m_colorG = byte.Parse(line[2]) / 255f;
-            m_colorB = byte.Parse(line[3]) / 255f;
+            string[] color = sr.ReadLine().Split(' ');
+            m_colorA = byte.Parse(color[0]) / 255f;
+            m_colorR = byte.Parse(color[1]) / 255f;
+            m_colorG = byte.Parse(color[2]) / 255f;
+            m_colorB = byte.Parse(color[3]) / 255f;
 
             m_lineList.Clear();
             int count = int.Parse(sr.ReadLine());
@@ -64,14 +64,14 @@ namespace WormTD
             for (int i = 0; i < count; i++)
             {
                 m_lineList.Add(new List<bPointF>());
-                int count2 = int.Parse(sr.ReadLine());
+                int pointCount = int.Parse(sr.ReadLine());
                 // A polyline of n points yields n-1 segments, each needing two vertices; for
                 // example, 4 points give 6 vertices. One point or none gives no segment.
-                m_lineCount += Math.Max(count2 - 1, 0) * 2;
-                for (int j = 0; j < count2; j++)
+                m_lineCount += Math.Max(pointCount - 1, 0) * 2;
+                for (int j = 0; j < pointCount; j++)
                 {
-                    string[] line2 = sr.ReadLine().Split(' ');
-                    m_lineList[i].Add(new bPointF(int.Parse(line2[0]), int.Parse(line2[1])));
+                    string[] point = sr.ReadLine().Split(' ');
+                    m_lineList[i].Add(new bPointF(int.Parse(point[0]), int.Parse(point[1])));
                 }
             }
 
@@ -108,24 +108,24 @@ namespace WormTD
         {
             base.Clone(src);
 
-            ImvLine napoleon = (ImvLine)src;
+            ImvLine srcLine = (ImvLine)src;
 
             m_lineList.Clear();
-            for (int i = 0; i < napoleon.m_lineList.Count; i++)
+            for (int i = 0; i < srcLine.m_lineList.Count; i++)
             {
                 m_lineList.Add(new List<bPointF>());
-                for (int j = 0; j < napoleon.m_lineList[i].Count; j++)
+                for (int j = 0; j < srcLine.m_lineList[i].Count; j++)
                 {
-                    m_lineList[i].Add(new bPointF(napoleon.m_lineList[i][j].X, napoleon.m_lineList[i][j].Y));
+                    m_lineList[i].Add(new bPointF(srcLine.m_lineList[i][j].X, srcLine.m_lineList[i][j].Y));
                 }
             }
 
-            m_colorA = napoleon.m_colorA;
-            m_colorR = napoleon.m_colorR;
-            m_colorG = napoleon.m_colorG;
-            m_colorB = napoleon.m_colorB;
+            m_colorA = srcLine.m_colorA;
+            m_colorR = srcLine.m_colorR;
+            m_colorG = srcLine.m_colorG;
+            m_colorB = srcLine.m_colorB;
 
-            m_lineCount = napoleon.m_lineCount;
+            m_lineCount = srcLine.m_lineCount;
         }
 
         public List<bPointF> GetLineData(int idx)

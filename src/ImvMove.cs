@@ -81,14 +81,14 @@ namespace WormTD
         {
             Update(timeLapsed);
 
-            float aux = ((float)m_nowTick / m_duration);
+            float progress = ((float)m_nowTick / m_duration);
 
 
             if (!m_texMgr.ActivateTexture(m_texId)) return;
             GL.PushMatrix();
             // The offset scales from zero at tick 0 to the full distance to the target at the end
             // of duration.
-            GL.Translate((m_posTarget.X - m_posCenter.X) * aux, (m_posTarget.Y - m_posCenter.Y) * aux, 0);
+            GL.Translate((m_posTarget.X - m_posCenter.X) * progress, (m_posTarget.Y - m_posCenter.Y) * progress, 0);
             GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_rect);
             GL.TexCoordPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_texUV);
 
@@ -126,12 +126,12 @@ namespace WormTD
         {
             base.Clone(src);
 
-            ImvMove aux = (ImvMove)src;
-            m_moveType = aux.m_moveType;
-            m_duration = aux.m_duration;
-            m_startAt = aux.m_startAt;
-            m_posTarget.X = aux.m_posTarget.X;
-            m_posTarget.Y = aux.m_posTarget.Y;
+            ImvMove srcMove = (ImvMove)src;
+            m_moveType = srcMove.m_moveType;
+            m_duration = srcMove.m_duration;
+            m_startAt = srcMove.m_startAt;
+            m_posTarget.X = srcMove.m_posTarget.X;
+            m_posTarget.Y = srcMove.m_posTarget.Y;
         }
 
         public void SetPosTargetX(int value)

@@ -238,10 +238,8 @@ namespace WormTD
 			m_width  = int.Parse(tok[0]);
 			m_height = int.Parse(tok[1]);
 			
-			// These are the right and bottom edges, not a width and height. Example: x=10 and
-			// width=50 give a right edge of 60.
-			float w  = x + m_width; 
-			float h  = y + m_height;
+			float right  = x + m_width; 
+			float bottom = y + m_height;
 			
 			tok = sr.ReadLine().Split(' ');
 			
@@ -251,9 +249,9 @@ namespace WormTD
 			m_rect   = new float[8];
 			
 			m_rect[0] = x; m_rect[1] = y;
-			m_rect[2] = w; m_rect[3] = y;
-			m_rect[4] = x; m_rect[5] = h;
-			m_rect[6] = w; m_rect[7] = h;
+			m_rect[2] = right; m_rect[3] = y;
+			m_rect[4] = x; m_rect[5] = bottom;
+			m_rect[6] = right; m_rect[7] = bottom;
 			
 			m_flipVal = byte.Parse(sr.ReadLine());
 		}
@@ -268,7 +266,7 @@ namespace WormTD
 			float x = br.ReadInt16();  float y = br.ReadInt16();
 			m_width = br.ReadInt16();  m_height = br.ReadInt16();
 			
-			float w = x + m_width; 	   float h = y + m_height;
+			float right = x + m_width; 	   float bottom = y + m_height;
 			
 			m_scale = br.ReadSingle();
 			m_rotateVal = br.ReadSingle();
@@ -276,9 +274,9 @@ namespace WormTD
 			m_rect = new float[8];
 			
 			m_rect[0] = x; 	m_rect[1] = y;
-			m_rect[2] = w; 	m_rect[3] = y;
-			m_rect[4] = x; 	m_rect[5] = h;
-			m_rect[6] = w; 	m_rect[7] = h;
+			m_rect[2] = right; 	m_rect[3] = y;
+			m_rect[4] = x; 	m_rect[5] = bottom;
+			m_rect[6] = right; 	m_rect[7] = bottom;
 			
 			m_flipVal = br.ReadByte();
 			

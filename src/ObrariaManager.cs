@@ -90,8 +90,8 @@ namespace WormTD
 		{
 			for(int i = 0; i < m_obrariaList.Count; ++i)
 			{
-				byte d = m_obrariaList[i].Type;
-				if(d == Common.IMV_TYPE_SCRIPT_TEXT)
+				byte type = m_obrariaList[i].Type;
+				if(type == Common.IMV_TYPE_SCRIPT_TEXT)
 					((ImvScriptText)m_obrariaList[i]).ProcessScript();
 			}
 		}

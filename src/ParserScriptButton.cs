@@ -144,7 +144,7 @@ namespace WormTD
         protected int ParseCmdData(string text)
         {
             string cmd = "";
-            int lvlIdx = 0, exlIdx = 0;
+            int slotIdx = 0, profileId = 0;
 
             for (int i = 0; i < text.Length; i++)
             {
@@ -162,14 +162,14 @@ namespace WormTD
                                     switch (cmd)
                                     {
                                         case "slotVal":
-                                            lvlIdx = GetBracketVal(text, ref k) - 1;
+                                            slotIdx = GetBracketVal(text, ref k) - 1;
                                             // Skips the '[' that opens the second bracket.
                                             // GetBracketVal has already stepped past the ']'.
                                             k += 1;
                                             // The byte cast keeps only the low 8 bits, so 256
                                             // becomes 0.
-                                            exlIdx = (byte)GetBracketVal(text, ref k);
-                                            return m_profile.GetSlotVal(lvlIdx, exlIdx);
+                                            profileId = (byte)GetBracketVal(text, ref k);
+                                            return m_profile.GetSlotVal(slotIdx, profileId);
                                         // Any other bracketed name returns 0 at once, and the rest
                                         // of the text is not read.
                                         default:
@@ -260,9 +260,9 @@ namespace WormTD
         protected bool IsButtonCmdIfTrue(string text)
         {
             string cmd;
-            byte argType = 0;
-            int exlIdx = 1, cond = 0;
-            byte lvlIdx = 1;
+            byte profileId = 0;
+            int idx = 1, cond = 0;
+            byte subLvlIdx = 1;
             int twrIdx = 0;
 
             for (int i = 0; i < text.Length; i++)
@@ -297,64 +297,64 @@ namespace WormTD
                                 switch (cmd)
                                 {
                                     case "isExist":
-                                        argType = (byte)GetBracketVal(text, ref k);
-                                        return m_profile.IsExist(argType);
+                                        profileId = (byte)GetBracketVal(text, ref k);
+                                        return m_profile.IsExist(profileId);
                                     case "isLvlUnlock":
                                         // Level and discount indices are written 1-based in
                                         // scripts. Award indices, below, are taken as written.
-                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        idx = GetBracketVal(text, ref k) - 1;
                                         k += 1;
-                                        argType = (byte)GetBracketVal(text, ref k);
-                                        return !m_profile.IsLvlLock(exlIdx, argType);
+                                        profileId = (byte)GetBracketVal(text, ref k);
+                                        return !m_profile.IsLvlLock(idx, profileId);
                                     case "isLvlLock":
-                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        idx = GetBracketVal(text, ref k) - 1;
                                         k += 1;
-                                        argType = (byte)GetBracketVal(text, ref k);
-                                        return m_profile.IsLvlLock(exlIdx, argType);
+                                        profileId = (byte)GetBracketVal(text, ref k);
+                                        return m_profile.IsLvlLock(idx, profileId);
                                     case "isAwdUnlock":
-                                        exlIdx = GetBracketVal(text, ref k);
+                                        idx = GetBracketVal(text, ref k);
                                         k += 1;
-                                        argType = (byte)GetBracketVal(text, ref k);
-                                        return !m_profile.IsAwdLock(exlIdx, argType);
+                                        profileId = (byte)GetBracketVal(text, ref k);
+                                        return !m_profile.IsAwdLock(idx, profileId);
                                     case "isAwdLock":
-                                        exlIdx = GetBracketVal(text, ref k);
+                                        idx = GetBracketVal(text, ref k);
                                         k += 1;
-                                        argType = (byte)GetBracketVal(text, ref k);
-                                        return m_profile.IsAwdLock(exlIdx, argType);
+                                        profileId = (byte)GetBracketVal(text, ref k);
+                                        return m_profile.IsAwdLock(idx, profileId);
                                     case "isAwdUnlockSelect":
-                                        argType = (byte)GetBracketVal(text, ref k);
-                                        return !m_profile.IsAwdLockSelect(argType);
+                                        profileId = (byte)GetBracketVal(text, ref k);
+                                        return !m_profile.IsAwdLockSelect(profileId);
                                     case "isAwdLockSelect":
-                                        argType = (byte)GetBracketVal(text, ref k);
-                                        return m_profile.IsAwdLockSelect(argType);
+                                        profileId = (byte)GetBracketVal(text, ref k);
+                                        return m_profile.IsAwdLockSelect(profileId);
                                     case "isDctUnlock":
-                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        idx = GetBracketVal(text, ref k) - 1;
                                         k += 1;
-                                        argType = (byte)GetBracketVal(text, ref k);
-                                        return !m_profile.IsDctLock(exlIdx, argType);
+                                        profileId = (byte)GetBracketVal(text, ref k);
+                                        return !m_profile.IsDctLock(idx, profileId);
                                     case "isDctLock":
-                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        idx = GetBracketVal(text, ref k) - 1;
                                         k += 1;
-                                        argType = (byte)GetBracketVal(text, ref k);
-                                        return m_profile.IsDctLock(exlIdx, argType);
+                                        profileId = (byte)GetBracketVal(text, ref k);
+                                        return m_profile.IsDctLock(idx, profileId);
                                     case "isUpgSelectUpgradable":
-                                        argType = (byte)GetBracketVal(text, ref k);
+                                        profileId = (byte)GetBracketVal(text, ref k);
                                         // An upgrade counts as possible only when
                                         // IsUpgSelectUpgradable returns 0.
-                                        return (m_profile.IsUpgSelectUpgradable(argType) == 0);
+                                        return (m_profile.IsUpgSelectUpgradable(profileId) == 0);
                                     case "isWpnLock":
                                     case "isTwrLock":
-                                        exlIdx = GetBracketVal(text, ref k);
-                                        return m_profile.IsWpnLock(exlIdx);
+                                        idx = GetBracketVal(text, ref k);
+                                        return m_profile.IsWpnLock(idx);
                                     case "isWpnUsed":
-                                        exlIdx = GetBracketVal(text, ref k);
-                                        return m_profile.IsWpnUsed(exlIdx);
+                                        idx = GetBracketVal(text, ref k);
+                                        return m_profile.IsWpnUsed(idx);
                                     case "lvlScore":
-                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        idx = GetBracketVal(text, ref k) - 1;
                                         k += 1;
-                                        lvlIdx = (byte)(GetBracketVal(text, ref k) - 1);
+                                        subLvlIdx = (byte)(GetBracketVal(text, ref k) - 1);
                                         k += 1;
-                                        argType = (byte)GetBracketVal(text, ref k);
+                                        profileId = (byte)GetBracketVal(text, ref k);
 
                                         // Comparisons scan forward for the first '=', '!', '<'
                                         // or '>' after the brackets. The number after it is read
@@ -367,19 +367,19 @@ namespace WormTD
                                                 case '=':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetLvlScore(exlIdx, lvlIdx, argType) == cond);
+                                                    return (m_profile.GetLvlScore(idx, subLvlIdx, profileId) == cond);
                                                 case '!':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetLvlScore(exlIdx, lvlIdx, argType) != cond);
+                                                    return (m_profile.GetLvlScore(idx, subLvlIdx, profileId) != cond);
                                                 case '<':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetLvlScore(exlIdx, lvlIdx, argType) < cond);
+                                                    return (m_profile.GetLvlScore(idx, subLvlIdx, profileId) < cond);
                                                 case '>': 
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetLvlScore(exlIdx, lvlIdx, argType) > cond);
+                                                    return (m_profile.GetLvlScore(idx, subLvlIdx, profileId) > cond);
                                             }
                                         }
                                         // With no operator the switch falls through to the
@@ -387,9 +387,9 @@ namespace WormTD
                                         // and the method then ends without a result.
                                         break;
                                     case "lvlSubScore":
-                                        lvlIdx = (byte)(GetBracketVal(text, ref k) - 1);
+                                        subLvlIdx = (byte)(GetBracketVal(text, ref k) - 1);
                                         k += 1;
-                                        argType = (byte)GetBracketVal(text, ref k);
+                                        profileId = (byte)GetBracketVal(text, ref k);
 
                                         for (int l = k; l < text.Length; l++)
                                         {
@@ -398,26 +398,26 @@ namespace WormTD
                                                 case '=':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetSubLvlScore(lvlIdx, argType) == cond);
+                                                    return (m_profile.GetSubLvlScore(subLvlIdx, profileId) == cond);
                                                 case '!':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetSubLvlScore(lvlIdx, argType) != cond);
+                                                    return (m_profile.GetSubLvlScore(subLvlIdx, profileId) != cond);
                                                 case '<':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetSubLvlScore(lvlIdx, argType) < cond);
+                                                    return (m_profile.GetSubLvlScore(subLvlIdx, profileId) < cond);
                                                 case '>':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetSubLvlScore(lvlIdx, argType) > cond);
+                                                    return (m_profile.GetSubLvlScore(subLvlIdx, profileId) > cond);
                                             }
                                         }
                                         break;
                                     case "upgSelect":
-                                        // argType is read only to move past the bracket. The test
+                                        // profileId is read only to move past the bracket. The test
                                         // compares the selection alone.
-                                        argType = (byte)GetBracketVal(text, ref k);
+                                        profileId = (byte)GetBracketVal(text, ref k);
 
                                         for (int l = k; l < text.Length; l++)
                                         {
@@ -443,7 +443,7 @@ namespace WormTD
                                         }
                                         break;
                                     case "dctSelect":
-                                        argType = (byte)GetBracketVal(text, ref k);
+                                        profileId = (byte)GetBracketVal(text, ref k);
 
                                         for (int l = k; l < text.Length; l++)
                                         {
@@ -469,9 +469,9 @@ namespace WormTD
                                         }
                                         break;
                                     case "slotVal":
-                                        exlIdx = GetBracketVal(text, ref k) - 1;
+                                        idx = GetBracketVal(text, ref k) - 1;
                                         k += 1;
-                                        argType = (byte)GetBracketVal(text, ref k);
+                                        profileId = (byte)GetBracketVal(text, ref k);
 
                                         for (int l = k; l < text.Length; l++)
                                         {
@@ -480,19 +480,19 @@ namespace WormTD
                                                 case '=':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetSlotVal(exlIdx, argType) == cond);
+                                                    return (m_profile.GetSlotVal(idx, profileId) == cond);
                                                 case '!':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetSlotVal(exlIdx, argType) != cond);
+                                                    return (m_profile.GetSlotVal(idx, profileId) != cond);
                                                 case '<':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetSlotVal(exlIdx, argType) < cond);
+                                                    return (m_profile.GetSlotVal(idx, profileId) < cond);
                                                 case '>':
                                                     k = l + 1;
                                                     cond = GetLastValueInt(text, ref k);
-                                                    return (m_profile.GetSlotVal(exlIdx, argType) > cond);
+                                                    return (m_profile.GetSlotVal(idx, profileId) > cond);
                                             }
                                         }
                                         break;
@@ -811,11 +811,11 @@ namespace WormTD
 
                         switch (cmd)
                         {
-                            // In this position argType is still 0, because no bracket set it.
+                            // In this position profileId is still 0, because no bracket set it.
                             case "isExist":
-                                return m_profile.IsExist(argType);
+                                return m_profile.IsExist(profileId);
                             case "isModeNormalUnlock":
-                                return m_profile.IsModeNormalUnlock(argType);
+                                return m_profile.IsModeNormalUnlock(profileId);
                             case "isCaps":
                                 return m_profile.isKeyCap;
                             case "isSyb":

@@ -44,7 +44,7 @@ namespace WormTD
                     // A code ends at a space or at its closing bracket; with no bracket the id
                     // defaults to 0, so "|goldNow " reads id 0.
                     case '|':
-                        String capital = "";
+                        String name = "";
                         String id = "0";
                         for (int m = n + 1; m < text.Length; ++m)
                         {
@@ -71,30 +71,30 @@ namespace WormTD
                                 n = m;
                                 break;
                             }
-                            else capital += text[m];
+                            else name += text[m];
                         }
                     // Reached both by the goto after "]" and by falling out of the loop; an empty
                     // id, as from "[]", makes Int32.Parse throw.
                     S:
-                        output += ParseTextCode(capital, Int32.Parse(id));
+                        output += ParseTextCode(name, Int32.Parse(id));
                         break;
                     // The command name runs up to the first space; parsing resumes just past that
                     // space so the command can read its own arguments and move n forward.
                     case '\\':
-                        capital = "";
+                        name = "";
                         id = "";
                         for (int m = n + 1; m < text.Length; ++m)
                         {
                             if (text[m] == ' ')
                             {
                                 n = m + 1;
-                                output += ParseTextCmd(capital, text, ref n);
+                                output += ParseTextCmd(name, text, ref n);
                                 // n is at the first character after the command; the loop's
                                 // ++n must not skip it.
                                 --n;
                                 break;
                             }
-                            else capital += text[m];
+                            else name += text[m];
                         }
                         break;
                 }
@@ -140,7 +140,7 @@ namespace WormTD
                 switch (text[n])
                 {
                     case '|':
-                        String capital = "";
+                        String name = "";
                         String param = "";
                         for (int m = n + 1; m < text.Length; ++m)
                         {
@@ -158,10 +158,10 @@ namespace WormTD
                                 }
                                 break;
                             }
-                            else capital += text[m];
+                            else name += text[m];
                         }
                     S:
-                        switch (capital)
+                        switch (name)
                         {
                             // The parameter goes through byte.Parse, so it must be 0 to 255 and
                             // present.

@@ -20,15 +20,15 @@ namespace WormTD
 		/// list order is. With Path_000 and Path_001 taken, it returns Path_002.
 		/// </summary>
 		protected string GetFreeName(){
-			string newName = "Path_";
+			string prefix = "Path_";
 			int cnt = 0;
 			for(int i=0;i<m_pathList.Count;i++){
-				if(m_pathList[i].Name == newName+cnt.ToString("000")){
+				if(m_pathList[i].Name == prefix+cnt.ToString("000")){
 					cnt ++;
 					i=-1;
 				}
 			}
-			return newName+cnt.ToString("000");
+			return prefix+cnt.ToString("000");
 		}
 		public bPath CreateNewPath(){
 			bPath newPath = new bPath(GetFreeName());

@@ -328,12 +328,12 @@ namespace WormTD
 			//for template child button script
 			for (int i = 0; i < m_pendEffectScript.Count; i++)
 			{
-				int tmp = m_profile.ParserScrptBtn.ParseCommand (m_pendEffectScript [i]);
+				int code = m_profile.ParserScrptBtn.ParseCommand (m_pendEffectScript [i]);
 				// Only codes above Common.BTN_EFCT_LIMIT are kept, and a later one overrides an earlier one, so the
 				// last such command wins.
-				if (tmp > Common.BTN_EFCT_LIMIT)
+				if (code > Common.BTN_EFCT_LIMIT)
 				{
-					ret = tmp;
+					ret = code;
 				}
 			}
 			m_pendEffectScript.Clear ();

@@ -1326,17 +1326,17 @@ namespace WormTD
 				if(isBronzeClear) UnlockAward(1);
 				break;
 			case Common.GAME_MODE_SURVIVAL: // Survival
-				bool isPass000 = true;
+				bool isSurvivalClear = true;
 				// The Survival award needs sub level 0 of every level to have a score of at least
 				// 4.
 				for(int i = 0; i < m_lvlDataList[m_gameMode].Count; i++)
 				{
 					if(m_lvlDataList[m_gameMode][i].GetScore(0) < 4)
 					{
-						isPass000 = false;
+						isSurvivalClear = false;
 					}
 				}
-				if(isPass000) UnlockAward(2);
+				if(isSurvivalClear) UnlockAward(2);
 				break;
 			}
 		}

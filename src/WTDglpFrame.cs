@@ -37,13 +37,13 @@ namespace WormTD
 
             // For example, 4 frames over 2 seconds at t=1.1 gives frame 2. When t reaches the
             // lifetime the index equals the count, and drawing stops.
-            int aux = (int)(m_frameCount * m_timeNow / m_lifeTime);
-            if (aux == m_frameCount) return;
+            int frameIdx = (int)(m_frameCount * m_timeNow / m_lifeTime);
+            if (frameIdx == m_frameCount) return;
 
             for (int i = 0; i < 8; i++)
             {
                 // Each frame takes eight UV floats, stored consecutively in m_frameTexUV.
-                m_texUV[i] = m_frameTexUV[i + aux * 8];
+                m_texUV[i] = m_frameTexUV[i + frameIdx * 8];
             }
 
             GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_rect);

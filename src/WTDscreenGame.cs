@@ -160,7 +160,7 @@ namespace WormTD
 		protected void LoadTextureAtlas(String texName, String atlasTex, ref int texId, ref float width, ref float height,
 			 ref float u0, ref float v0, ref float u1, ref float v1)
 		{
-			String[] preString;
+			String[] data;
 			StreamReader sr = new StreamReader(m_texMgr.GetContext().Assets.Open(Path.GetFileNameWithoutExtension(texName) + Common.EXT_ATL_INFO));
 			sr.ReadLine();
 			width = Int32.Parse(sr.ReadLine());
@@ -168,16 +168,16 @@ namespace WormTD
 
 			while (!sr.EndOfStream)
 			{
-				preString = sr.ReadLine().Split(' ');
-				if (preString[0] == atlasTex)
+				data = sr.ReadLine().Split(' ');
+				if (data[0] == atlasTex)
 				{
 					// Each field has a three-character prefix before its pixel value. V is flipped
 					// to GL's bottom-up origin, e.g. atlas height 512 with y 128 gives v = 1 -
 					// 0.25 = 0.75; atlas width 512 with x 128 gives u = 0.25.
-					u0 = Int32.Parse(preString[1].Substring(3)) / width;
-					v0 = 1.0f - (Int32.Parse(preString[2].Substring(3)) / height);
-					u1 = Int32.Parse(preString[3].Substring(3)) / width;
-					v1 = 1.0f - (Int32.Parse(preString[4].Substring(3)) / height);
+					u0 = Int32.Parse(data[1].Substring(3)) / width;
+					v0 = 1.0f - (Int32.Parse(data[2].Substring(3)) / height);
+					u1 = Int32.Parse(data[3].Substring(3)) / width;
+					v1 = 1.0f - (Int32.Parse(data[4].Substring(3)) / height);
 					texId = m_texMgr.LoadTexture(texName);
 					sr.Close();
 					
@@ -185,8 +185,8 @@ namespace WormTD
 					// replaced by the entry's half-extents in pixels, e.g. x from 100 to 164 gives
 					// width 32. Height is negated, so it is positive when the second y is smaller
 					// than the first.
-					width = (float.Parse(preString[3].Substring(3)) - Int32.Parse(preString[1].Substring(3))) / 2;
-					height = -(float.Parse(preString[4].Substring(3)) - Int32.Parse(preString[2].Substring(3))) / 2;
+					width = (float.Parse(data[3].Substring(3)) - Int32.Parse(data[1].Substring(3))) / 2;
+					height = -(float.Parse(data[4].Substring(3)) - Int32.Parse(data[2].Substring(3))) / 2;
 					break;
 				}
 			}
@@ -447,13 +447,13 @@ namespace WormTD
 				return;
 			}
 
-			String[] preString = script.Split(' ');
+			String[] tokens = script.Split(' ');
 
 			bTower tower = new bTower(m_profile, m_texMgr, m_fntMgr, imv.Name, m_bulletMgr);
 				tower.Clone(m_towerMgr.GetTemplateByType((byte)m_profile.SlotSelect));
 				// The script's second token is a 1-based platform number and is stored 0-based.
 				// The tower name adds that index, so each platform's tower has its own name.
-				tower.PlatformIdx = Int32.Parse(preString[1]) - 1;
+				tower.PlatformIdx = Int32.Parse(tokens[1]) - 1;
 				tower.Name = imv.Name + tower.PlatformIdx;
 				// Centres the tower on its platform and lifts it by 56% of its height so it stands
 				// on the platform.
@@ -563,7 +563,7 @@ namespace WormTD
 			// and towers.
 			System.Threading.Monitor.Enter(m_updateLock);
 			int enemyId = -1;
-			float recallChance = m_waveMgr.NextWave(ref enemyId);
+			float skippedTime = m_waveMgr.NextWave(ref enemyId);
 			if (enemyId > -1)
 			{
 				if (m_profile.SetNewEnemy(enemyId) && m_activeIdx == -1)
@@ -576,7 +576,7 @@ namespace WormTD
 			{
 				if (m_imvMgr.ObrariaList[i] is bTower)
 				{
-					(m_imvMgr.ObrariaList[i] as bTower).Update(recallChance, m_waveMgr.EnemyList, m_imvMgr, m_sndMana, m_sndGold, m_sndArrow, m_sndCannon, m_sndGlue);
+					(m_imvMgr.ObrariaList[i] as bTower).Update(skippedTime, m_waveMgr.EnemyList, m_imvMgr, m_sndMana, m_sndGold, m_sndArrow, m_sndCannon, m_sndGlue);
 				}
 			}
 			System.Threading.Monitor.Exit(m_updateLock);
@@ -660,8 +660,8 @@ namespace WormTD
 		{
 			// Gold and experience are checked before gold is taken, so a refused upgrade costs
 			// nothing.
-			String[] preString = name.Split(' ');
-			bTower oldTower = (bTower)m_imvMgr.GetObraria(preString[0]);
+			String[] names = name.Split(' ');
+			bTower oldTower = (bTower)m_imvMgr.GetObraria(names[0]);
 
 			if (m_profile.GetGoldNow(0) < oldTower.UpgCost || !oldTower.IsExpEnough())
 			{
@@ -670,7 +670,7 @@ namespace WormTD
 
 			m_profile.AddGoldNow(-oldTower.UpgCost);
 
-			if (preString.Length == 1)
+			if (names.Length == 1)
             {
                 oldTower.LevelUp();
             }
@@ -678,14 +678,14 @@ namespace WormTD
 			{
 				// The replacement keeps the old platform, name and position. It is added after the
 				// old tower, so removing by the name removes the old one.
-				bTower tower = new bTower(m_profile, m_texMgr, m_fntMgr, preString[1], m_bulletMgr);
-				tower.Clone(m_towerMgr.GetTemplateByName(preString[1]));
+				bTower tower = new bTower(m_profile, m_texMgr, m_fntMgr, names[1], m_bulletMgr);
+				tower.Clone(m_towerMgr.GetTemplateByName(names[1]));
 				tower.PlatformIdx = oldTower.PlatformIdx;
 				tower.Name = oldTower.Name;
 				tower.SetPosX(oldTower.PosX);
 				tower.SetPosY(oldTower.PosY);
 				m_imvMgr.Add(tower);
-				m_imvMgr.Remove(preString[0]);
+				m_imvMgr.Remove(names[0]);
 			}
 
 			m_imvMgr.Remove(m_nameTowerSell);
@@ -1113,17 +1113,17 @@ namespace WormTD
 			BinaryReader br = new BinaryReader(m_context.Assets.Open("lvl.ldt"));
 			// The count is one unsigned byte.
 			byte cnt = br.ReadByte();
-			String tempString = "";
+			String levelName = "";
 			String line = "";
-			String line2 = "";
+			String texName = "";
 			for (int i = 0; i < cnt; i++)
 			{
-				ReadString(br, ref tempString);
-				if (tempString == name)
+				ReadString(br, ref levelName);
+				if (levelName == name)
 				{
 				
 					ImvStill ibg;
-					bool isFromFolder;
+					bool isAtlas;
 					int countBtn;
 					ImvScriptButton btn;
 
@@ -1131,11 +1131,11 @@ namespace WormTD
 					ReadString(br, ref line);
 					ibg = new ImvStill(m_texMgr, line);
 					br.ReadByte();
-					ReadString(br, ref line2);
-					isFromFolder = ReadBool(br);
+					ReadString(br, ref texName);
+					isAtlas = ReadBool(br);
 					ReadString(br, ref line);
 					ibg.Load(br);
-					ibg.LoadTexture(line2, isFromFolder, line);
+					ibg.LoadTexture(texName, isAtlas, line);
 					m_imvMgr.Renew(ibg);
 
 					//Platform
@@ -1146,11 +1146,11 @@ namespace WormTD
 						ReadString(br, ref line);
 						btn = new ImvScriptButton(m_profile, m_texMgr, line);
 						br.ReadByte();
-						ReadString(br, ref line2);
-						isFromFolder = ReadBool(br);
+						ReadString(br, ref texName);
+						isAtlas = ReadBool(br);
 						ReadString(br, ref line);
 						btn.Load(br);
-						btn.LoadTexture(line2, isFromFolder, line);
+						btn.LoadTexture(texName, isAtlas, line);
 						m_imvMgr.Add(btn);
 					}
 
@@ -1170,10 +1170,10 @@ namespace WormTD
 					ReadString(br, ref line);
 					ImvStill ibg = new ImvStill(m_texMgr, line);
 					br.ReadByte();
-					ReadString(br, ref line2);
-					bool isFromFolder = ReadBool(br);
+					ReadString(br, ref texName);
+					bool isAtlas = ReadBool(br);
 					ReadString(br, ref line);
-					ibg.LoadTexture(line2, isFromFolder, line);
+					ibg.LoadTexture(texName, isAtlas, line);
 					ibg.Load(br);
 
 					//Platform
@@ -1183,10 +1183,10 @@ namespace WormTD
 						ReadString(br, ref line);
 						ImvScriptButton btn = new ImvScriptButton(m_profile, m_texMgr, line);
 						br.ReadByte();
-						ReadString(br, ref line2);
-						isFromFolder = ReadBool(br);
+						ReadString(br, ref texName);
+						isAtlas = ReadBool(br);
 						ReadString(br, ref line);
-						btn.LoadTexture(line2, isFromFolder, line);
+						btn.LoadTexture(texName, isAtlas, line);
 						btn.Load(br);
 					}
 

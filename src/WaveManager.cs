@@ -302,11 +302,11 @@ namespace WormTD
 		/// Spawns the next pending enemy at once and returns the seconds that were skipped.
 		/// </summary>
 		public float NextWave(ref int spawnType){
-			int tmpPlayIdx = GetWavePlayedIdx();
-			if(tmpPlayIdx>=m_waveDataList.Count){
+			int waveIdx = GetWavePlayedIdx();
+			if(waveIdx>=m_waveDataList.Count){
 				return 0;
 			}
-			return m_waveDataList[tmpPlayIdx].ProceedToNearestEnemy(ref spawnType);
+			return m_waveDataList[waveIdx].ProceedToNearestEnemy(ref spawnType);
 		}
 		#endregion
 		#endregion

@@ -114,9 +114,9 @@ namespace WormTD
                         // since sin(0.5π) = 1. It falls to 0 at launch (ratio 1) and at impact
                         // (ratio 0). Only the Y rows of the quad are shifted, so the hitbox
                         // position m_pos stays on the straight line.
-                        float hosei = (float)System.Math.Sin((double)distance * System.Math.PI) * 50;
-                        m_rect[1] = m_rect[3] = m_rect[3] - hosei;
-                        m_rect[5] = m_rect[7] = m_rect[7] - hosei;
+                        float lift = (float)System.Math.Sin((double)distance * System.Math.PI) * 50;
+                        m_rect[1] = m_rect[3] = m_rect[3] - lift;
+                        m_rect[5] = m_rect[7] = m_rect[7] - lift;
                         break;
                 }
 
@@ -199,12 +199,12 @@ namespace WormTD
 
         public virtual void LoadTexture()
         {
-            float u0_ = 0, v0_ = 0, u1_ = 0, v1_ = 0;
+            float u0 = 0, v0 = 0, u1 = 0, v1 = 0;
 
-            LoadTextureAtlas(m_texName, m_atlasTex, ref m_texId, ref m_size.X, ref m_size.Y, ref u0_, ref v0_, ref u1_, ref v1_);
+            LoadTextureAtlas(m_texName, m_atlasTex, ref m_texId, ref m_size.X, ref m_size.Y, ref u0, ref v0, ref u1, ref v1);
             m_texUV = new float[]
             {
-                u0_, v0_, u1_, v0_, u0_, v1_, u1_, v1_
+                u0, v0, u1, v0, u0, v1, u1, v1
             };
         }
 

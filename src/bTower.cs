@@ -200,17 +200,17 @@ namespace WormTD
 				case Common.SLOT_TYPE_ALCHEMIST:
 					{
 						string textToShow = "+" + (m_manaVal[m_level] * count);
-						WTDglpGoldMine _obj = new WTDglpGoldMine(m_fntMgr, m_texMgr, "Mana");
-						_obj.Init(m_center.X, m_center.Y, 9.6875f, 15, "Mana.png", textToShow);
-						imvMgr.Add(_obj);
+						WTDglpGoldMine glyph = new WTDglpGoldMine(m_fntMgr, m_texMgr, "Mana");
+						glyph.Init(m_center.X, m_center.Y, 9.6875f, 15, "Mana.png", textToShow);
+						imvMgr.Add(glyph);
 						break;
 					}
 				case Common.SLOT_TYPE_GOLD_MINE:
 					{
 						string textToShow = "+" + (m_goldVal[m_level] * count);
-						WTDglpGoldMine _obj = new WTDglpGoldMine(m_fntMgr, m_texMgr, "GoldCoin");
-						_obj.Init(m_center.X, m_center.Y, 15, 15, "Coin.png", textToShow);
-						imvMgr.Add(_obj);
+						WTDglpGoldMine glyph = new WTDglpGoldMine(m_fntMgr, m_texMgr, "GoldCoin");
+						glyph.Init(m_center.X, m_center.Y, 15, 15, "Coin.png", textToShow);
+						imvMgr.Add(glyph);
 						break;
 					}
 			}
@@ -435,11 +435,11 @@ namespace WormTD
             // per level, matching IsExpEnough. Example: m_expNext 100 with UpgLevel[UPG_STEAL_EXP] = 2 needs
             // 90, so 45 experience fills half the bar. The ratio is clamped to 0..1 so the fill
             // never overflows the frame.
-            float darTry = m_expNow / ((float)m_expNext[m_level] * (1f - m_profile.UpgLevel[Common.UPG_STEAL_EXP] * 0.05f));
-            if (darTry < 0)
-                darTry = 0;
-            if (darTry > 1)
-                darTry = 1;
+            float expRatio = m_expNow / ((float)m_expNext[m_level] * (1f - m_profile.UpgLevel[Common.UPG_STEAL_EXP] * 0.05f));
+            if (expRatio < 0)
+                expRatio = 0;
+            if (expRatio > 1)
+                expRatio = 1;
 
             idx += 2 * 6;
             m_rectData[idx] = m_rectData[4 + idx] = m_rectData[6 + idx] = m_rect[0] + borderWidth;
@@ -447,7 +447,7 @@ namespace WormTD
 
             // The fill width scales the inner width, which is the bar width minus both borders, by
             // the ratio.
-            m_rectData[2 + idx] = m_rectData[8 + idx] = m_rectData[10 + idx] = m_rect[0] + (m_sizeExpBar.X - borderWidth * 2) * darTry + borderWidth;
+            m_rectData[2 + idx] = m_rectData[8 + idx] = m_rectData[10 + idx] = m_rect[0] + (m_sizeExpBar.X - borderWidth * 2) * expRatio + borderWidth;
             m_rectData[5 + idx] = m_rectData[7 + idx] = m_rectData[11 + idx] = m_rect[1] + m_sizeExpBar.Y + posY - heightBorder;
 
             idx += 2 * 6;
@@ -545,43 +545,43 @@ namespace WormTD
         {
             base.Clone(src);
 
-            bTower _src = (bTower)src;
-            m_id = _src.m_id;
+            bTower srcTower = (bTower)src;
+            m_id = srcTower.m_id;
             // These go through the range setters so that the squared radii used by IsInRange are
             // recomputed.
-            RangeX0 = _src.m_rangeX[0];
-            RangeY0 = _src.m_rangeY[0];
-            RangeX1 = _src.m_rangeX[1];
-            RangeY1 = _src.m_rangeY[1];
-            RangeX2 = _src.m_rangeX[2];
-            RangeY2 = _src.m_rangeY[2];
-            m_ability = _src.m_ability;
-            m_cost = _src.m_cost;
-            m_bullet = _src.m_bullet;
-            m_expAdder = _src.m_expAdder;
+            RangeX0 = srcTower.m_rangeX[0];
+            RangeY0 = srcTower.m_rangeY[0];
+            RangeX1 = srcTower.m_rangeX[1];
+            RangeY1 = srcTower.m_rangeY[1];
+            RangeX2 = srcTower.m_rangeX[2];
+            RangeY2 = srcTower.m_rangeY[2];
+            m_ability = srcTower.m_ability;
+            m_cost = srcTower.m_cost;
+            m_bullet = srcTower.m_bullet;
+            m_expAdder = srcTower.m_expAdder;
             for (int i = 0; i < m_atkRate.Length; i++)
             {
-                m_atkRate[i] = _src.m_atkRate[i];
-                m_expNext[i] = _src.m_expNext[i];
-                m_upgCost[i] = _src.m_upgCost[i];
-                m_goldSpeed[i] = _src.m_goldSpeed[i];
-                m_goldVal[i] = _src.m_goldVal[i];
-                m_manaSpeed[i] = _src.m_manaSpeed[i];
-                m_manaVal[i] = _src.m_manaVal[i];
+                m_atkRate[i] = srcTower.m_atkRate[i];
+                m_expNext[i] = srcTower.m_expNext[i];
+                m_upgCost[i] = srcTower.m_upgCost[i];
+                m_goldSpeed[i] = srcTower.m_goldSpeed[i];
+                m_goldVal[i] = srcTower.m_goldVal[i];
+                m_manaSpeed[i] = srcTower.m_manaSpeed[i];
+                m_manaVal[i] = srcTower.m_manaVal[i];
             }
-            m_upgChangeList = _src.m_upgChangeList;
-            m_size.X = _src.m_size.X;
-            m_size.Y = _src.m_size.Y;
+            m_upgChangeList = srcTower.m_upgChangeList;
+            m_size.X = srcTower.m_size.X;
+            m_size.Y = srcTower.m_size.Y;
 
-            m_texDataId = _src.m_texDataId;
-            m_rectData = _src.m_rectData;
-            m_texDataUV = _src.m_texDataUV;
-            m_sizeExpBar = _src.m_sizeExpBar;
+            m_texDataId = srcTower.m_texDataId;
+            m_rectData = srcTower.m_rectData;
+            m_texDataUV = srcTower.m_texDataUV;
+            m_sizeExpBar = srcTower.m_sizeExpBar;
 
-            m_idxTexStar = _src.m_idxTexStar;
-            m_idxTexRange = _src.m_idxTexRange;
-            m_idxTexStop = _src.m_idxTexStop;
-            m_platformIdx = _src.m_platformIdx;
+            m_idxTexStar = srcTower.m_idxTexStar;
+            m_idxTexRange = srcTower.m_idxTexRange;
+            m_idxTexStop = srcTower.m_idxTexStop;
+            m_platformIdx = srcTower.m_platformIdx;
         }
 
         /// <summary>

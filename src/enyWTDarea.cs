@@ -49,10 +49,10 @@ namespace WormTD
             // While frozen the aura does nothing and does not animate.
             if (m_frostNow > 0f) return base.Update(timeLapsed);
 
-            float mydelta = timeLapsed;
+            float healDelta = timeLapsed;
             // The slowdown scales only the heal amount; the pulse animation uses real time.
             if (m_delayNow > 0)
-                mydelta *= m_delayVal;
+                healDelta *= m_delayVal;
 
             m_areaStep += timeLapsed * 0.5f;
             // This keeps the pulse scale in the range 0.5 to 1, so the inner ring never shrinks to
@@ -77,7 +77,7 @@ namespace WormTD
                             break;
                         // Effect type 0 or any unknown type applies nothing.
                         case Common.ENEMY_AREA_EFFECT_HEAL://Heal.
-                            m_enemyList[i].Heal(m_effectVal * mydelta);
+                            m_enemyList[i].Heal(m_effectVal * healDelta);
                             break;
                         case 3://SpeedUp.
                             m_enemyList[i].SpeedUp();
@@ -144,30 +144,29 @@ namespace WormTD
             m_radSqrX = m_areaWidth * m_areaWidth;
             m_radSqrY = m_areaHeight * m_areaHeight;
 
-            float x0 = 0f;
-            float x1 = 0f;
-            float y0 = 0f;
-            float y1 = 0f;
-            float ww = 0f;
-            float hh = 0f;
+            float width = 0f;
+            float height = 0f;
+            float u0 = 0f;
+            float u1 = 0f;
+            float v0 = 0f;
+            float v1 = 0f;
             LoadTextureAtlas("worm2.png", m_areaTexture, ref m_texId,
-                ref x0, ref x1, ref y0, ref ww, ref y1, ref hh);
+                ref width, ref height, ref u0, ref v0, ref u1, ref v1);
 
-            // The atlas out-parameters are mapped in the order shown, forming two triangles that
-            // cover the sub-texture.
-            m_areaUV[0] = y0;
-            m_areaUV[1] = ww;
-            m_areaUV[2] = y1;
-            m_areaUV[3] = ww;
-            m_areaUV[4] = y0;
-            m_areaUV[5] = hh;
+            // The UVs form two triangles that cover the sub-texture.
+            m_areaUV[0] = u0;
+            m_areaUV[1] = v0;
+            m_areaUV[2] = u1;
+            m_areaUV[3] = v0;
+            m_areaUV[4] = u0;
+            m_areaUV[5] = v1;
 
-            m_areaUV[6] = y0;
-            m_areaUV[7] = hh;
-            m_areaUV[8] = y1;
-            m_areaUV[9] = ww;
-            m_areaUV[10] = y1;
-            m_areaUV[11] = hh;
+            m_areaUV[6] = u0;
+            m_areaUV[7] = v1;
+            m_areaUV[8] = u1;
+            m_areaUV[9] = v0;
+            m_areaUV[10] = u1;
+            m_areaUV[11] = v1;
         }
 
         public override void Save(StreamWriter sw)
@@ -185,19 +184,19 @@ namespace WormTD
         {
             base.Clone(enemy);
 
-            enyWTDarea napoleon = (enyWTDarea)enemy;
+            enyWTDarea srcArea = (enyWTDarea)enemy;
 
-            m_areaWidth = napoleon.m_areaWidth;
-            m_areaHeight = napoleon.m_areaHeight;
-            m_areaTexture = napoleon.m_areaTexture;
-            m_effectType = napoleon.m_effectType;
-            m_effectVal = napoleon.m_effectVal;
-            m_radSqrX = napoleon.m_radSqrX;
-            m_radSqrY = napoleon.m_radSqrY;
+            m_areaWidth = srcArea.m_areaWidth;
+            m_areaHeight = srcArea.m_areaHeight;
+            m_areaTexture = srcArea.m_areaTexture;
+            m_effectType = srcArea.m_effectType;
+            m_effectVal = srcArea.m_effectVal;
+            m_radSqrX = srcArea.m_radSqrX;
+            m_radSqrY = srcArea.m_radSqrY;
 
             for (int i = 0; i < 12; i++)
             {
-                m_areaUV[i] = napoleon.m_areaUV[i];
+                m_areaUV[i] = srcArea.m_areaUV[i];
             }
         }
 

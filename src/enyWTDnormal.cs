@@ -542,10 +542,10 @@ namespace WormTD
 			if(m_imageDir == Common.IMG_DIRECTION_NW && m_dY>=0)
 				m_imageDir = Common.IMG_DIRECTION_SW;
 			//rect
-			float halfX;
+			float leftX;
 			// The sprite art faces one way, so the quad is mirrored by swapping the left and right
 			// x coordinates. The choice depends on the sign of m_dX, and the sideBack image is
-			// mirrored the opposite way. halfX ends up as the screen-left edge in both branches,
+			// mirrored the opposite way. leftX ends up as the screen-left edge in both branches,
 			// and the life bar is anchored there.
 			if(m_dX<0 && m_imageDir != Common.IMG_DIRECTION_NW || m_dX>=0 && m_imageDir == Common.IMG_DIRECTION_NW)
 			{
@@ -553,14 +553,14 @@ namespace WormTD
 				m_rect[1] = m_rect[3] = m_pos.Y - m_halfDrawSize.Y + m_posOffset.Y;
 				m_rect[2] = m_rect[6] = m_pos.X + m_halfDrawSize.X + m_posOffset.X;
 				m_rect[5] = m_rect[7] = m_pos.Y + m_halfDrawSize.Y + m_posOffset.Y;
-				halfX = m_rect[0];
+				leftX = m_rect[0];
 			}else
 			{
 				m_rect[0] = m_rect[4] = m_pos.X + m_halfDrawSize.X + m_posOffset.X;
 				m_rect[1] = m_rect[3] = m_pos.Y - m_halfDrawSize.Y + m_posOffset.Y;
 				m_rect[2] = m_rect[6] = m_pos.X - m_halfDrawSize.X + m_posOffset.X;
 				m_rect[5] = m_rect[7] = m_pos.Y + m_halfDrawSize.Y + m_posOffset.Y;
-				halfX = m_rect[2];
+				leftX = m_rect[2];
 			}
 			//wormUV
 			for(int i=0;i<8;++i)
@@ -577,7 +577,7 @@ namespace WormTD
 			else
 			{
 				GL.DrawArrays (OpenTK.Graphics.ES11.All.TriangleStrip, 0, 4);
-				DrawData(halfX);
+				DrawData(leftX);
 			}
 		}//eee Draw
 
@@ -971,11 +971,11 @@ namespace WormTD
 				return;
 			m_dX = m_path.PointList[m_moveIdx + 1].X - m_path.PointList[m_moveIdx].X;
 			m_dY = m_path.PointList[m_moveIdx + 1].Y - m_path.PointList[m_moveIdx].Y;
-			double vectorLendth = System.Math.Sqrt(m_dX*m_dX + m_dY*m_dY);
+			double vectorLength = System.Math.Sqrt(m_dX*m_dX + m_dY*m_dY);
 			// Progress runs from 0 to 1 over each segment, so speed is divided by the segment
 			// length. For example, speed 40 on a 200-unit segment gives 0.2 per second, which is 5
 			// s.
-			m_moveSpeed = (float)(m_speed/vectorLendth);
+			m_moveSpeed = (float)(m_speed/vectorLength);
 			m_moveProgress = 0.0f;
 		}//eee CalcMovement
 

@@ -30,19 +30,19 @@ namespace WormTD
 
         public void SpawnEnemy()
         {
-            enyWTDminion ea = new enyWTDminion(m_profile, m_texMgr, m_fntMgr, m_imvMgr);
-            ea.Clone(m_enemyMgr.GetTemplateByType(Common.ENEMY_TYPE_SMALL));
+            enyWTDminion minion = new enyWTDminion(m_profile, m_texMgr, m_fntMgr, m_imvMgr);
+            minion.Clone(m_enemyMgr.GetTemplateByType(Common.ENEMY_TYPE_SMALL));
             // The offsets are jittered by up to half the path size in each direction around the
             // tribe's own offset.
-            ea.SetPath(m_path,
+            minion.SetPath(m_path,
                 m_posOffset.X + (float)(m_path.Size * m_random.NextDouble() - m_path.Size / 2),
                 m_posOffset.Y + (float)(m_path.Size * m_random.NextDouble() - m_path.Size / 2));
-            ea.MoveIdx = m_moveIdx;
-            ea.CalcMovement();
-            ea.MoveProgress = m_moveProgress;
-            ea.Update(0f);
+            minion.MoveIdx = m_moveIdx;
+            minion.CalcMovement();
+            minion.MoveProgress = m_moveProgress;
+            minion.Update(0f);
 
-            m_enemyList.Add(ea);
+            m_enemyList.Add(minion);
         }
 
         public override int Update(float timeLapsed)
