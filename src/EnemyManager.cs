@@ -29,14 +29,14 @@ namespace WormTD
 		/// that was never loaded from a file. It is cached, so later lookups return that same
 		/// object.
 		/// </summary>
-		public enyWTDnormal GetTemplateByType(byte value){
+		public enyWTDnormal GetTemplateByType(byte type){
 			for(int i=0;i<m_templateList.Count;i++){
-				if(m_templateList[i].Type==value){
+				if(m_templateList[i].Type==type){
 					return m_templateList[i];
 				}
 			}
 			enyWTDnormal newEny=null;
-			switch(value){
+			switch(type){
 			default:
 				newEny = new enyWTDnormal(m_profile,m_texMgr,null,null);
 				break;

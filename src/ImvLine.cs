@@ -19,7 +19,7 @@ namespace WormTD
 
         protected float m_colorB;
 
-        protected int m_lineCount;
+        protected int m_vertexCount;
 
         public ImvLine(TextureManager texMgr, string name)
             : base(texMgr, name)
@@ -42,8 +42,7 @@ namespace WormTD
             OpenTK.Graphics.ES11.GL.LineWidth(m_width);
             OpenTK.Graphics.ES11.GL.Color4(m_colorR, m_colorG, m_colorB, m_colorA);
             OpenTK.Graphics.ES11.GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_rect);
-            // m_lineCount counts vertices, two per segment, not lines.
-            OpenTK.Graphics.ES11.GL.DrawArrays(OpenTK.Graphics.ES11.All.Lines, 0, m_lineCount);
+            OpenTK.Graphics.ES11.GL.DrawArrays(OpenTK.Graphics.ES11.All.Lines, 0, m_vertexCount);
             OpenTK.Graphics.ES11.GL.Color4(1f, 1f, 1f, 1f);
             OpenTK.Graphics.ES11.GL.Enable(OpenTK.Graphics.ES11.All.Texture2D);
         }
@@ -60,14 +59,14 @@ namespace WormTD
 
             m_lineList.Clear();
             int count = int.Parse(sr.ReadLine());
-            m_lineCount = 0;
+            m_vertexCount = 0;
             for (int i = 0; i < count; i++)
             {
                 m_lineList.Add(new List<bPointF>());
                 int pointCount = int.Parse(sr.ReadLine());
                 // A polyline of n points yields n-1 segments, each needing two vertices; for
                 // example, 4 points give 6 vertices. One point or none gives no segment.
-                m_lineCount += Math.Max(pointCount - 1, 0) * 2;
+                m_vertexCount += Math.Max(pointCount - 1, 0) * 2;
                 for (int j = 0; j < pointCount; j++)
                 {
                     string[] point = sr.ReadLine().Split(' ');
@@ -75,7 +74,7 @@ namespace WormTD
                 }
             }
 
-            m_rect = new float[m_lineCount * 2];
+            m_rect = new float[m_vertexCount * 2];
             int ctr = 0;
             for (int i = 0; i < m_lineList.Count; i++)
             {
@@ -125,7 +124,7 @@ namespace WormTD
             m_colorG = srcLine.m_colorG;
             m_colorB = srcLine.m_colorB;
 
-            m_lineCount = srcLine.m_lineCount;
+            m_vertexCount = srcLine.m_vertexCount;
         }
 
         public List<bPointF> GetLineData(int idx)

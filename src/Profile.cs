@@ -56,9 +56,9 @@ namespace WormTD {
 		//21 name of newly created user
 		protected string m_editText;
 		//22
-		protected bool m_isEditTexCursor;
+		protected bool m_isEditTextCursor;
 		//23
-		protected float m_editTextCursor;
+		protected float m_editTextCursorTime;
 		//26
 		protected int m_slotSelect;
 		//26
@@ -97,8 +97,8 @@ namespace WormTD {
 			m_userName = "";
 			m_editText = "";
 			AddUserNameFailCode = 0;
-			m_isEditTexCursor = true;
-			m_editTextCursor = 0.0f;
+			m_isEditTextCursor = true;
+			m_editTextCursorTime = 0.0f;
 			isKeyCap = false;
 			isKeySyb = false;
 			
@@ -336,11 +336,11 @@ namespace WormTD {
 		}
 		
 		//get dct lock state
-		public bool IsDctLock(int awd, byte id) {
+		public bool IsDctLock(int dct, byte id) {
 			if (id > 0) {
-				return m_subProfileList[id-1].IsDctLock(awd);
+				return m_subProfileList[id-1].IsDctLock(dct);
 			} else {
-				return m_subProfileList[m_idx].IsDctLock(awd);
+				return m_subProfileList[m_idx].IsDctLock(dct);
 			}
 		}
 		
@@ -789,13 +789,13 @@ namespace WormTD {
 		
 		public void Update(float timeLapsed) {
 			//update cursor text for enter user name scene
-			m_editTextCursor += timeLapsed;
+			m_editTextCursorTime += timeLapsed;
 			// Toggles the cursor every 0.4 s. The loop keeps the timing right when one frame spans
 			// more than one interval.
-			while (m_editTextCursor > 0.4f) {
-				m_editTextCursor -= 0.4f;
+			while (m_editTextCursorTime > 0.4f) {
+				m_editTextCursorTime -= 0.4f;
 				
-				m_isEditTexCursor = !m_isEditTexCursor;
+				m_isEditTextCursor = !m_isEditTextCursor;
 			}
 		}
 		
@@ -1217,7 +1217,7 @@ namespace WormTD {
 			get {
 				// A cursor or a space is appended so the drawn width stays the same while the
 				// cursor blinks.
-				if (m_isEditTexCursor == true) {
+				if (m_isEditTextCursor == true) {
 					return m_editText+'|';
 				} else {
 					return m_editText+' ';

@@ -44,10 +44,10 @@ namespace WormTD
 		/// Binds a slot and uploads a bundled drawable into it, with linear filtering and edge
 		/// clamping so atlas neighbours do not bleed in at the borders.
 		/// </summary>
-		private void LoadTexture(int resourceId, int tex_id)
+		private void LoadTexture(int resourceId, int texId)
 		{
-			GL.BindTexture(All.Texture2D, tex_id);
-			m_lastId = tex_id;
+			GL.BindTexture(All.Texture2D, texId);
+			m_lastId = texId;
 			
 			GL.TexParameterx(All.Texture2D, All.TextureMagFilter, (int)All.Linear);
 			GL.TexParameterx(All.Texture2D, All.TextureMinFilter, (int)All.Linear);

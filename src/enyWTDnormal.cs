@@ -1020,7 +1020,7 @@ namespace WormTD
 			get{return m_posOffset.Y;}
 			set{m_posOffset.Y = value;}
 		}
-		public List<string> texSide
+		public List<string> texLeft
 		{	
 			get{return m_texLeft;}
 		}
