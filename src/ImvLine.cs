@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using OpenTK.Graphics.ES11;
 
 namespace WormTD
 {
@@ -38,13 +39,13 @@ namespace WormTD
         {
             // Texturing must be off for plain coloured lines and is turned back on afterwards,
             // because other sprites expect it enabled.
-            OpenTK.Graphics.ES11.GL.Disable(OpenTK.Graphics.ES11.All.Texture2D);
-            OpenTK.Graphics.ES11.GL.LineWidth(m_width);
-            OpenTK.Graphics.ES11.GL.Color4(m_colorR, m_colorG, m_colorB, m_colorA);
-            OpenTK.Graphics.ES11.GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_rect);
-            OpenTK.Graphics.ES11.GL.DrawArrays(OpenTK.Graphics.ES11.All.Lines, 0, m_vertexCount);
-            OpenTK.Graphics.ES11.GL.Color4(1f, 1f, 1f, 1f);
-            OpenTK.Graphics.ES11.GL.Enable(OpenTK.Graphics.ES11.All.Texture2D);
+            GL.Disable(All.Texture2D);
+            GL.LineWidth(m_width);
+            GL.Color4(m_colorR, m_colorG, m_colorB, m_colorA);
+            GL.VertexPointer(2, All.Float, 0, m_rect);
+            GL.DrawArrays(All.Lines, 0, m_vertexCount);
+            GL.Color4(1f, 1f, 1f, 1f);
+            GL.Enable(All.Texture2D);
         }
 
         public override void Load(StreamReader sr)

@@ -81,7 +81,7 @@ namespace WormTD
         {
             Update(timeLapsed);
 
-            float progress = ((float)m_nowTick / m_duration);
+            float progress = m_nowTick / m_duration;
 
 
             if (!m_texMgr.ActivateTexture(m_texId)) return;
@@ -89,11 +89,11 @@ namespace WormTD
             // The offset scales from zero at tick 0 to the full distance to the target at the end
             // of duration.
             GL.Translate((m_posTarget.X - m_posCenter.X) * progress, (m_posTarget.Y - m_posCenter.Y) * progress, 0);
-            GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_rect);
-            GL.TexCoordPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_texUV);
+            GL.VertexPointer(2, All.Float, 0, m_rect);
+            GL.TexCoordPointer(2, All.Float, 0, m_texUV);
 
             if (m_rotateVal == 0)
-                GL.DrawArrays(OpenTK.Graphics.ES11.All.TriangleStrip, 0, 4);
+                GL.DrawArrays(All.TriangleStrip, 0, 4);
             else
             {
                 GL.PushMatrix();
@@ -101,7 +101,7 @@ namespace WormTD
                 GL.Translate((m_rect[0] + m_rect[2]) / 2, (m_rect[1] + m_rect[7]) / 2, 0);
                 GL.Rotate(m_rotateVal, 0, 0, 1f);
                 GL.Translate(-(m_rect[0] + m_rect[2]) / 2, -(m_rect[1] + m_rect[7]) / 2, 0);
-                GL.DrawArrays(OpenTK.Graphics.ES11.All.TriangleStrip, 0, 4);
+                GL.DrawArrays(All.TriangleStrip, 0, 4);
                 GL.PopMatrix();
             }
             GL.PopMatrix();

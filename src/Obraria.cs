@@ -100,10 +100,10 @@ namespace WormTD
 					// Example: x=128 in a 512 wide atlas gives u=0.25. V is measured from the
 					// bottom, so y=128 in a 512 high atlas gives v=0.75.
 					float left = int.Parse(tok[1].Substring(3)) 	/ imgWidth;
-					float top =  (float)1.0 - int.Parse(tok[2].Substring(3)) 	/ imgHeight;
+					float top =  1.0f - int.Parse(tok[2].Substring(3)) 	/ imgHeight;
 					
 					float right  = int.Parse(tok[3].Substring(3)) 	/ imgWidth;
-					float bottom =  (float)1.0 - int.Parse(tok[4].Substring(3)) 	/ imgHeight;
+					float bottom =  1.0f - int.Parse(tok[4].Substring(3)) 	/ imgHeight;
 					
 					// Bit 1 flips horizontally and bit 2 flips vertically. Both bits set swap both
 					// axes.
@@ -448,7 +448,7 @@ namespace WormTD
 		
 		public float CenterX
 		{
-			get { return (m_rect[0] + m_rect[2]) / (float)2.0; }
+			get { return (m_rect[0] + m_rect[2]) / 2.0f; }
 		}
 		
 		/// <summary>
@@ -456,7 +456,7 @@ namespace WormTD
 		/// </summary>
 		public float CenterY
 		{
-			get { return (m_rect[1] + m_rect[5]) / (float)2.0; }
+			get { return (m_rect[1] + m_rect[5]) / 2.0f; }
 		}
 	}
 }

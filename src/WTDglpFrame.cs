@@ -46,9 +46,9 @@ namespace WormTD
                 m_texUV[i] = m_frameTexUV[i + frameIdx * 8];
             }
 
-            GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_rect);
-            GL.TexCoordPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_texUV);
-            GL.DrawArrays(OpenTK.Graphics.ES11.All.TriangleStrip, 0, 4);
+            GL.VertexPointer(2, All.Float, 0, m_rect);
+            GL.TexCoordPointer(2, All.Float, 0, m_texUV);
+            GL.DrawArrays(All.TriangleStrip, 0, 4);
         }
 
         public void Init(float x, float y, float width, float height, string texName, float lifeTime)

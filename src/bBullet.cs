@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using OpenTK.Graphics.ES11;
 
 namespace WormTD
 {
@@ -114,7 +115,7 @@ namespace WormTD
                         // since sin(0.5π) = 1. It falls to 0 at launch (ratio 1) and at impact
                         // (ratio 0). Only the Y rows of the quad are shifted, so the hitbox
                         // position m_pos stays on the straight line.
-                        float lift = (float)System.Math.Sin((double)distance * System.Math.PI) * 50;
+                        float lift = (float)System.Math.Sin(distance * System.Math.PI) * 50;
                         m_rect[1] = m_rect[3] = m_rect[3] - lift;
                         m_rect[5] = m_rect[7] = m_rect[7] - lift;
                         break;
@@ -141,24 +142,24 @@ namespace WormTD
             float x = (m_rect[2] + m_rect[0]) / 2;
             float y = (m_rect[5] + m_rect[1]) / 2;
 
-            OpenTK.Graphics.ES11.GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_rect);
-            OpenTK.Graphics.ES11.GL.TexCoordPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_texUV);
+            GL.VertexPointer(2, All.Float, 0, m_rect);
+            GL.TexCoordPointer(2, All.Float, 0, m_texUV);
 
             switch (m_type)
             {
                 case (byte)bWTDStage.BULLET_TYPE.NORMAL:    // 普通
-                    OpenTK.Graphics.ES11.GL.DrawArrays(OpenTK.Graphics.ES11.All.TriangleStrip, 0, 4);
+                    GL.DrawArrays(All.TriangleStrip, 0, 4);
                     break;
                 default:
                     // 弾丸の画像を回転させる
-                    OpenTK.Graphics.ES11.GL.PushMatrix();
+                    GL.PushMatrix();
                     // The rotation is about the quad's centre and not the origin: translate there,
                     // rotate, then translate back.
-                    OpenTK.Graphics.ES11.GL.Translate(x, y, 0);
-                    OpenTK.Graphics.ES11.GL.Rotate(m_angle, 0f, 0f, 1f);
-                    OpenTK.Graphics.ES11.GL.Translate(-x, -y, 0);
-                    OpenTK.Graphics.ES11.GL.DrawArrays(OpenTK.Graphics.ES11.All.TriangleStrip, 0, 4);
-                    OpenTK.Graphics.ES11.GL.PopMatrix();
+                    GL.Translate(x, y, 0);
+                    GL.Rotate(m_angle, 0f, 0f, 1f);
+                    GL.Translate(-x, -y, 0);
+                    GL.DrawArrays(All.TriangleStrip, 0, 4);
+                    GL.PopMatrix();
                     break;
             }
         }
@@ -178,10 +179,10 @@ namespace WormTD
                 {
                     // Each field has a 3-character prefix that is skipped before parsing. v is
                     // flipped because GL texture rows start at the bottom.
-                    u0 = (float)int.Parse(str[1].Substring(3)) / width;
-                    v0 = 1.0f - (float)int.Parse(str[2].Substring(3)) / height;
-                    u1 = (float)int.Parse(str[3].Substring(3)) / width;
-                    v1 = 1.0f - (float)int.Parse(str[4].Substring(3)) / height;
+                    u0 = int.Parse(str[1].Substring(3)) / width;
+                    v0 = 1.0f - int.Parse(str[2].Substring(3)) / height;
+                    u1 = int.Parse(str[3].Substring(3)) / width;
+                    v1 = 1.0f - int.Parse(str[4].Substring(3)) / height;
                     texId = m_texMgr.LoadTexture(texName);
                     sr.Close();
                     // Once the UVs are computed, width and height are reused as half of the

@@ -32,7 +32,7 @@ namespace WormTD
 			int cnt = br.ReadInt16();
 			m_pointList.Clear();
 			for(int i=0;i<cnt;i++){
-				m_pointList.Add(new bPointF((int)br.ReadInt16(),(int)br.ReadInt16()));
+				m_pointList.Add(new bPointF(br.ReadInt16(),br.ReadInt16()));
 			}
 		}
 		/// <summary>

@@ -435,7 +435,7 @@ namespace WormTD
             // per level, matching IsExpEnough. Example: m_expNext 100 with UpgLevel[UPG_STEAL_EXP] = 2 needs
             // 90, so 45 experience fills half the bar. The ratio is clamped to 0..1 so the fill
             // never overflows the frame.
-            float expRatio = m_expNow / ((float)m_expNext[m_level] * (1f - m_profile.UpgLevel[Common.UPG_STEAL_EXP] * 0.05f));
+            float expRatio = m_expNow / (m_expNext[m_level] * (1f - m_profile.UpgLevel[Common.UPG_STEAL_EXP] * 0.05f));
             if (expRatio < 0)
                 expRatio = 0;
             if (expRatio > 1)

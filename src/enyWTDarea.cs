@@ -97,8 +97,8 @@ namespace WormTD
         public override void Draw()
         {
             if (!m_texMgr.ActivateTexture(m_texId)) return;
-            GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_areaRect);
-            GL.TexCoordPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_areaUV);
+            GL.VertexPointer(2, All.Float, 0, m_areaRect);
+            GL.TexCoordPointer(2, All.Float, 0, m_areaUV);
 
             // The same buffer is rewritten three times: the full aura, a pulsing ring and a
             // half-size ring, each as two triangles.
@@ -107,21 +107,21 @@ namespace WormTD
             m_areaRect[2] = m_areaRect[8] = m_areaRect[10] = PosX + m_areaWidth;
             m_areaRect[5] = m_areaRect[7] = m_areaRect[11] = PosY + m_areaHeight;
 
-            GL.DrawArrays(OpenTK.Graphics.ES11.All.Triangles, 0, 6);
+            GL.DrawArrays(All.Triangles, 0, 6);
 
             m_areaRect[0] = m_areaRect[4] = m_areaRect[6] = PosX - m_areaWidth * m_areaStep;
             m_areaRect[1] = m_areaRect[3] = m_areaRect[9] = PosY - m_areaHeight * m_areaStep;
             m_areaRect[2] = m_areaRect[8] = m_areaRect[10] = PosX + m_areaWidth * m_areaStep;
             m_areaRect[5] = m_areaRect[7] = m_areaRect[11] = PosY + m_areaHeight * m_areaStep;
 
-            GL.DrawArrays(OpenTK.Graphics.ES11.All.Triangles, 0, 6);
+            GL.DrawArrays(All.Triangles, 0, 6);
 
             m_areaRect[0] = m_areaRect[4] = m_areaRect[6] = PosX - m_areaWidth * m_areaStep * 0.5f;
             m_areaRect[1] = m_areaRect[3] = m_areaRect[9] = PosY - m_areaHeight * m_areaStep * 0.5f;
             m_areaRect[2] = m_areaRect[8] = m_areaRect[10] = PosX + m_areaWidth * m_areaStep * 0.5f;
             m_areaRect[5] = m_areaRect[7] = m_areaRect[11] = PosY + m_areaHeight * m_areaStep * 0.5f;
 
-            GL.DrawArrays(OpenTK.Graphics.ES11.All.Triangles, 0, 6);
+            GL.DrawArrays(All.Triangles, 0, 6);
 
             base.Draw();
         }

@@ -227,8 +227,8 @@ namespace WormTD
 			{
 				// Each research level adds 5% to splash radius and splash damage. For example,
 				// area 50 at level 4 becomes 50 * 1.2 = 60.
-				area = (float)(bullet.Area*(1+m_profile.UpgLevel[Common.UPG_CANNON_RNG]*0.05f));
-				value = (float)(bullet.AreaDamage*(1+m_profile.UpgLevel[Common.UPG_CANNON_PWR]*0.05f));;
+				area = bullet.Area*(1+m_profile.UpgLevel[Common.UPG_CANNON_RNG]*0.05f);
+				value = bullet.AreaDamage*(1+m_profile.UpgLevel[Common.UPG_CANNON_PWR]*0.05f);
                 effWTD = new WTDglpGoldMine(m_fntMgr, m_texMgr, "Crack");
 				x = (m_rect[2]+m_rect[0])/2;
 				y = (m_rect[5]+m_rect[1])/2;
@@ -566,17 +566,17 @@ namespace WormTD
 			for(int i=0;i<8;++i)
 				m_wormUV[i] = m_texUV[i+8*m_frameIdx+m_imageDir*8*Common.WTD_WORM_FRAME_COUNT];
 
-			GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_rect);
-			GL.TexCoordPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_wormUV);
+			GL.VertexPointer(2, All.Float, 0, m_rect);
+			GL.TexCoordPointer(2, All.Float, 0, m_wormUV);
 			if(m_hpNow <= 0.0f)
 			{
 				GL.Color4(1.0f,1.0f,1.0f,m_deathTime/m_deathTimeMax);
-				GL.DrawArrays(OpenTK.Graphics.ES11.All.TriangleStrip, 0, 4);
+				GL.DrawArrays(All.TriangleStrip, 0, 4);
 				GL.Color4(1.0f,1.0f,1.0f,Common.ALPHA);
 			}
 			else
 			{
-				GL.DrawArrays (OpenTK.Graphics.ES11.All.TriangleStrip, 0, 4);
+				GL.DrawArrays (All.TriangleStrip, 0, 4);
 				DrawData(leftX);
 			}
 		}//eee Draw
@@ -609,11 +609,11 @@ namespace WormTD
 			// of 120 HP is 10 wide. Max HP of 0 would divide by zero.
 			m_rectData[2 + idx] = m_rectData[8 + idx] = m_rectData[10 + idx] = posX + m_sizeLifeBar.X*m_hpNow/m_hpMax;
 			m_rectData[5 + idx] = m_rectData[7 + idx] = m_rectData[11 + idx] = m_rect[1] + m_sizeLifeBar.Y/2 + offsetY;
-			GL.VertexPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_rectData);
-			GL.TexCoordPointer(2, OpenTK.Graphics.ES11.All.Float, 0, m_texDataUV);
+			GL.VertexPointer(2, All.Float, 0, m_rectData);
+			GL.TexCoordPointer(2, All.Float, 0, m_texDataUV);
 			// One draw covers 18 vertices for the three bar layers. Black is 1 unit larger than
 			// red all round, so it frames the bar.
-			GL.DrawArrays (OpenTK.Graphics.ES11.All.Triangles, 0, 18);
+			GL.DrawArrays (All.Triangles, 0, 18);
 			//
 			float x,y;
 			if(m_delayNow > 0.0f)
@@ -628,7 +628,7 @@ namespace WormTD
 				// The icon fades out as the remaining time shrinks. Alpha is restored afterwards
 				// so other sprites are not affected.
 				GL.Color4(1.0f,1.0f,1.0f,m_delayNow/m_delayMax*Common.ALPHA);
-				GL.DrawArrays (OpenTK.Graphics.ES11.All.Triangles, m_idxTexSlowed/2, 6);
+				GL.DrawArrays (All.Triangles, m_idxTexSlowed/2, 6);
 				GL.Color4(1.0f,1.0f,1.0f,Common.ALPHA);					
 			}
 			if(m_poisonNow > 0.0f)
@@ -641,7 +641,7 @@ namespace WormTD
 				m_rectData[2 + idx] = m_rectData[8 + idx] = m_rectData[10 + idx] = posX + 32.5f + x;
 				m_rectData[5 + idx] = m_rectData[7 + idx] = m_rectData[11 + idx] = m_rect[1] + 30.5f + y;
 				GL.Color4(1.0f,1.0f,1.0f,m_poisonNow/m_poisonMax*Common.ALPHA);
-				GL.DrawArrays (OpenTK.Graphics.ES11.All.Triangles, m_idxTexPoisoned/2, 6);
+				GL.DrawArrays (All.Triangles, m_idxTexPoisoned/2, 6);
 				GL.Color4(1.0f,1.0f,1.0f,Common.ALPHA);					
 			}
 			if(m_speedTimeNow > 0.0f)
@@ -653,7 +653,7 @@ namespace WormTD
 				m_rectData[1 + idx] = m_rectData[3 + idx] = m_rectData[9 + idx] = PosY - 30.0f;
 				m_rectData[2 + idx] = m_rectData[8 + idx] = m_rectData[10 + idx] = PosX + 30.0f;
 				m_rectData[5 + idx] = m_rectData[7 + idx] = m_rectData[11 + idx] = PosY + 30.0f;
-				GL.DrawArrays (OpenTK.Graphics.ES11.All.Triangles, m_idxTexSpeed/2, 6);
+				GL.DrawArrays (All.Triangles, m_idxTexSpeed/2, 6);
 			}
 			if(m_healTimeNow > 0.0f)
 			{
@@ -662,7 +662,7 @@ namespace WormTD
 				m_rectData[1 + idx] = m_rectData[3 + idx] = m_rectData[9 + idx] = PosY - 20.0f;
 				m_rectData[2 + idx] = m_rectData[8 + idx] = m_rectData[10 + idx] = PosX + 20.0f;
 				m_rectData[5 + idx] = m_rectData[7 + idx] = m_rectData[11 + idx] = PosY + 20.0f;
-				GL.DrawArrays (OpenTK.Graphics.ES11.All.Triangles, m_idxTexHeal/2, 6);
+				GL.DrawArrays (All.Triangles, m_idxTexHeal/2, 6);
 			}
 		}//eee DrawData
 		
