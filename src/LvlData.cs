@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using OpenTK;
-using OpenTK.Graphics.OpenGL;
 
 
 namespace WormTD

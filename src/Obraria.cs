@@ -246,8 +246,6 @@ namespace WormTD
 			m_scale = float.Parse(tok[0]);
 			m_rotateVal = float.Parse(tok[1]);
 			
-			m_rect   = new float[8];
-			
 			m_rect[0] = x; m_rect[1] = y;
 			m_rect[2] = right; m_rect[3] = y;
 			m_rect[4] = x; m_rect[5] = bottom;
@@ -270,8 +268,6 @@ namespace WormTD
 			
 			m_scale = br.ReadSingle();
 			m_rotateVal = br.ReadSingle();
-			
-			m_rect = new float[8];
 			
 			m_rect[0] = x; 	m_rect[1] = y;
 			m_rect[2] = right; 	m_rect[3] = y;

@@ -21,7 +21,6 @@ namespace WormTD
         public int ParseCommand(string text)
         {
             string cmd = "";
-            string cmpr = "";
             string cmprVal = "";
             int xtraIdx = 0;
 
@@ -30,7 +29,6 @@ namespace WormTD
                 switch (text[i])
                 {
                     case '=':
-                        cmpr += text[i];
                         // Starts at i + 2 to skip '=' and the character after it. For "|gameSpeed
                         // =2" the value read is "2".
                         for (int j = i + 2; j < text.Length; j++)
@@ -240,13 +238,10 @@ namespace WormTD
         /// </summary>
         protected bool ParseButtonCmd(string cmd, string text, ref int startAt)
         {
-            string tmp;
-
             switch (cmd)
             {
                 case "if":
-                    tmp = GetNextCage(text, ref startAt);
-                    return IsButtonCmdIfTrue(tmp);
+                    return IsButtonCmdIfTrue(GetNextCage(text, ref startAt));
             }
 
             return false;

@@ -283,8 +283,7 @@ namespace WormTD
                 case "crystalTtl":
                     return m_profile.GetCrystalTotal(id);
                 case "lvlSelect":
-                    int scriptId = m_profile.LvlSelect;
-                    return scriptId.ToString();
+                    return m_profile.LvlSelect.ToString();
                 case "lvlName":
                     return m_profile.LvlSelectName;
 
@@ -294,14 +293,11 @@ namespace WormTD
                 case "upgInfoSelect":
                     return m_profile.GetUpgInfoSelect();
                 case "upgCostSelect":
-                    int upgCostSel = m_profile.GetUpgCostSelect();
-                    return upgCostSel.ToString();
+                    return m_profile.GetUpgCostSelect().ToString();
                 case "upgLevelSelect":
-                    int upgLevelSel = m_profile.GetUpgLevelSelect();
-                    return upgLevelSel.ToString();
+                    return m_profile.GetUpgLevelSelect().ToString();
                 case "upgLevel":
-                    int upgLevel = m_profile.GetUpgLevel(id - 1);
-                    return upgLevel.ToString();
+                    return m_profile.GetUpgLevel(id - 1).ToString();
                 case "upgFailInfo":
                     return m_profile.UpgFailedInfo;
 
@@ -323,17 +319,13 @@ namespace WormTD
 
                 //  score ingame buttonlayer in mission
                 case "shieldNow":
-                    int og0 = m_profile.GetShieldNow(id);
-                    return og0.ToString();
+                    return m_profile.GetShieldNow(id).ToString();
                 case "goldNow":
-                    int og1 = m_profile.GetGoldNow(id);
-                    return og1.ToString();
+                    return m_profile.GetGoldNow(id).ToString();
                 case "manaNow":
-                    int og2 = m_profile.GetManaNow(id);
-                    return og2.ToString();
+                    return m_profile.GetManaNow(id).ToString();
                 case "manaMax":
-                    int og3 = m_profile.GetManaMax(id);
-                    return og3.ToString();
+                    return m_profile.GetManaMax(id).ToString();
                 case "sltTwrCost":
                     return m_profile.GetTowerCost(id-1);
                 case "sltEmbCost":
@@ -341,8 +333,7 @@ namespace WormTD
 
                 // after clear
                 case "CrystalGained":
-                    int ca = m_profile.GetCrystalGained();
-                    return ca.ToString();
+                    return m_profile.GetCrystalGained().ToString();
                 //  after clear new enemy
                 case "enyName":
                     return m_profile.GetNewEnemyName();
@@ -353,20 +344,15 @@ namespace WormTD
 
                 // selected tower ingame
                 case "sellPrice":
-                    int ug0 = m_profile.SellPrice;
-                    return ug0.ToString();
+                    return m_profile.SellPrice.ToString();
                 case "upgPrice":
-                    int ug1 = m_profile.UpgPrice;
-                    return ug1.ToString();
+                    return m_profile.UpgPrice.ToString();
                 case "upgPwr0":
-                    float ug3 = m_profile.UpgPwr0;
-                    return ug3.ToString();
+                    return m_profile.UpgPwr0.ToString();
                 case "upgPwr1":
-                    float ug4 = m_profile.UpgPwr1;
-                    return ug4.ToString();
+                    return m_profile.UpgPwr1.ToString();
                 case "upgArea0":
-                    float ug5 = m_profile.UpgArea0;
-                    return ug5.ToString();
+                    return m_profile.UpgArea0.ToString();
                 case "upgArea1":
                     return m_profile.UpgArea1.ToString();
                 case "upgAbty":
@@ -388,8 +374,7 @@ namespace WormTD
                 case "tips":
                     return GetTips();
                 case "score":
-                    int sc = m_profile.GetScoreNow(0);
-                    return sc.ToString();
+                    return m_profile.GetScoreNow(0).ToString();
                 case "scrMax":
                     return m_profile.GetSubLvlScore(0, 0).ToString();
             }

@@ -126,8 +126,6 @@ namespace WormTD {
 			
 			//Profile 1 Data
 			SubProfile profileSet = new SubProfile();
-			// The first instance is replaced at once, so each slot gets one fresh SubProfile.
-			profileSet = new SubProfile();
 			profileSet.Name = "ARCADIA";
 			profileSet.Crystal = 1000;
 			// Slot 0 starts with preset scores on the first level of Common.GAME_MODE_EASY.
@@ -138,12 +136,10 @@ namespace WormTD {
 			
 			//Profile 2 Data
 			profileSet = new SubProfile();
-			profileSet = new SubProfile();
 			profileSet.Name = "Test";
 			m_subProfileList.Add(profileSet);
 			
 			//Profile 3 Data
-			profileSet = new SubProfile();
 			profileSet = new SubProfile();
 			m_subProfileList.Add(profileSet);
 			
@@ -396,8 +392,7 @@ namespace WormTD {
 		//get crystal number
 		public string GetCrystal(int id) {
 			if (id > 0) {
-				long val = m_subProfileList[id-1].Crystal;
-				return val.ToString();
+				return m_subProfileList[id-1].Crystal.ToString();
 			} else {
 				return m_subProfileList[m_idx].Crystal.ToString();
 			}
@@ -406,8 +401,7 @@ namespace WormTD {
 		//get total crystal number
 		public string GetCrystalTotal(int id) {
 			if (id > 0) {
-				long val = m_subProfileList[id-1].TotalCrystal;
-				return val.ToString();
+				return m_subProfileList[id-1].TotalCrystal.ToString();
 			} else {
 				return m_subProfileList[m_idx].TotalCrystal.ToString();
 			}

@@ -58,7 +58,6 @@ namespace WormTD
 			}
 			m_gameMode = gameMode;
 			m_isWaveEnded = false;
-			m_random = null;
 			m_random = new Random(128);
 			m_enemyList.Clear();
 			m_wavePlayed = 0;

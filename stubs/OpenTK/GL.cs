@@ -1,12 +1,6 @@
 // Stand-in for the OpenGL ES 1.1 driver (a renderer): draws nothing; GenTextures hands out distinct ids.
 using System.Threading;
 
-namespace OpenTK.Graphics.OpenGL
-{
-	// Only needs to exist: a file names it in a using directive.
-	internal static class NamespaceOpenGL { }
-}
-
 namespace OpenTK.Graphics.ES11
 {
 	public enum All
