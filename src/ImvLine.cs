@@ -101,8 +101,8 @@ namespace WormTD
         }
 
         /// <summary>
-        /// Clone copies the points and the vertex count but not m_rect, so the vertex array comes
-        /// from the base clone or must be rebuilt.
+        /// Clone copies the points and the vertex count but not m_rect; neither does the base
+        /// clone, so the vertex array must be rebuilt.
         /// </summary>
         public override void Clone(Obraria src)
         {

@@ -197,7 +197,7 @@ namespace WormTD
 			// Corner cells are one third of the base rectangle, e.g. a 90-wide base gives 30-wide
 			// corners whatever the box width.
 			m_quadLengthW = (r - l) / 3f;
-			// Negated so the row height is positive when b lies below t.
+			// Negated, like m_height above.
 			m_quadLengthH = -(b - t) / 3f;
 
 			//segi 1

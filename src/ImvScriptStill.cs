@@ -170,8 +170,8 @@ namespace WormTD
     }
 
     /// <summary>
-    /// The texture source of one script entry. When IsAtlas is set, TexName is looked up inside
-    /// AtlasTex.
+    /// The texture source of one script entry. When IsAtlas is set, AtlasTex is the sub-image
+    /// looked up in TexName's atlas.
     /// </summary>
     public class TexData
     {

@@ -169,9 +169,9 @@ namespace WormTD
 			float yBias = yCenter - m_rect[1];
 
 			m_rect[0] += xBias;	// left
-			m_rect[1] += yBias;	// bottom
+			m_rect[1] += yBias;	// top
 			m_rect[2] += xBias;	// right
-			m_rect[5] += yBias;	// top
+			m_rect[5] += yBias;	// bottom
 
 			m_widthDiv2 = (m_rect[2] - m_rect[0]) / 2;
 			m_heightDiv2 = (m_rect[5] - m_rect[1]) / 2;

@@ -688,7 +688,7 @@ namespace WormTD {
 			//star 0
 			else {
 				// With no star the player still gets 30% of the 1-star reward, e.g. 500*0.3 = 150
-				// for level 0 in a non-beginner mode.
+				// for level 0 in Easy or Survival mode.
 				crystal = (int)((m_crystalGained[GameMode][m_lvlSelect][m_subLvlSelect][0])*0.3f);
 			}
 			
@@ -724,7 +724,7 @@ namespace WormTD {
 			//process achievement
 			m_subProfileList[m_idx].ProcessAreaClearAward();
 			
-			//update xml
+			//save profile data
 			m_mainActivity.UpdateData(m_subProfileList[m_idx], m_idx);
 		}
 		
@@ -747,7 +747,7 @@ namespace WormTD {
 				isNew = true;
 			}
 			
-			//set new awd data status to be used
+			//remember the new enemy
 			m_newEnemyIdx = (byte)(enemyIdx);
 			
 			return isNew;
@@ -760,7 +760,7 @@ namespace WormTD {
 				m_subProfileList[m_idx].UnlockWpn(towerIdx);
 			}
 			
-			//set new awd data status to be used
+			//remember the new tower
 			m_newTowerIdx = (byte)(towerIdx);
 		}
 		

@@ -41,7 +41,7 @@ namespace WormTD
 				m_duration = m_durationMax = Common.SCR_TRANS_DUR_ZOOM;
 		}
 		
-		//It will return whether the transition is done
+		//It will return whether the transition is still running
 		public bool Draw(float timeLapsed)
 		{
 			if(m_duration <= 0f)
@@ -124,7 +124,7 @@ namespace WormTD
 			m_scrSrc.DrawNormal(timeLapsed);
 			
 			if(isLeft)
-				GL.Translate(Common.WIDTH, 0f, 0f);	//854 = 427 * 2 width
+				GL.Translate(Common.WIDTH, 0f, 0f);
 			else
 				GL.Translate(-Common.WIDTH, 0f, 0f);
 			

@@ -54,7 +54,7 @@ namespace WormTD
 		protected List<string> m_dctName;
 		// Description
 		protected List<string> m_dctInfo;
-		// Description3
+		// Message
 		protected List<string> m_dctMsg;
 		/// <summary>
 		/// true means locked. This is the opposite sense from m_wpnLockList.

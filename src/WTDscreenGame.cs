@@ -844,7 +844,7 @@ namespace WormTD
 				}
 			}
 
-			//every area clear guaranteed get new building
+			//otherwise no new tower
 			m_profile.SetNewTower(Common.SLOT_TYPE_EMPTY);
 		}
 		

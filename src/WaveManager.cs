@@ -13,7 +13,7 @@ namespace WormTD
 		protected FontManager m_fntMgr;
 		protected ObrariaManager m_imvMgr;
 		protected List<WaveData> m_waveDataList;
-		protected byte m_gameMode = 0;//--- 0:Normal, 1:Hard, 2:Survival
+		protected byte m_gameMode = 0;//--- 0:Easy, 1:Normal, 2:Survival
 		protected bool m_isWaveEnded;
 		protected int m_survivalWaveIdx;
 		protected int m_survivalWaveCount;

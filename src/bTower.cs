@@ -15,7 +15,7 @@ namespace WormTD
         // id
         protected byte m_id = 1;
 
-        // state of tower: created (not placed yet), placed on a real platform.
+        // selection state: WTD_TWR_STATE_SELECT draws the range
         protected byte m_state = Common.WTD_TWR_STATE_NONE;
 
         // size of range ellipse. Initial value = 320 x 240. Different upgrade level have different value
@@ -87,12 +87,12 @@ namespace WormTD
         protected int m_expBoxWidth = 60;
         protected int m_expBoxheight = 10;
 
-        // texture index to platform data
+        // offsets of the star, range and stop quads in m_rectData and m_texDataUV
         protected int m_idxTexStar = 0;
         protected int m_idxTexRange = 0;
         protected int m_idxTexStop = 0;
 
-        // if tower is placed on platform, keep it for easier batch rendering
+        // the platform the tower stands on
         protected int m_platformIdx = 0;
 
         // time to stop
