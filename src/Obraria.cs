@@ -298,7 +298,7 @@ namespace WormTD
 		protected bool ReadBool(BinaryReader br)
 		{
 			// Only the value 1 is true. Every other byte value reads as false.
-			return br.ReadByte() == 1 ? true : false;
+			return br.ReadByte() == 1;
 		}
 		
 		/// <summary>

@@ -826,10 +826,10 @@ namespace WormTD {
 				//may not be used as general controller, make it to be used here entirely
 				break;
 			case "cap":
-				isKeyCap = isKeyCap == true ? false : true;
+				isKeyCap = !isKeyCap;
 				break;
 			case "syb":
-				isKeySyb = isKeySyb == true ? false : true;
+				isKeySyb = !isKeySyb;
 				break;
 			case "bck":
 				if (m_editText.Length > 0) {

@@ -1010,7 +1010,7 @@ namespace WormTD
 			// Survival
 			if(m_gameMode == Common.GAME_MODE_SURVIVAL) return false;
 			
-			return m_lvlDataList[m_gameMode][lvl - 1].GetScore(2) < 1 ? true : false;
+			return m_lvlDataList[m_gameMode][lvl - 1].GetScore(2) < 1;
 		}
 		/// <summary>
 		/// In Survival, sub levels 1 and 2 always report 3. Sub level 0 reports 3 until its stored
@@ -1036,7 +1036,7 @@ namespace WormTD
 		public bool IsModeNormalUnlock()
 		{
 			// Easy
-			return m_lvlDataList[Common.GAME_MODE_EASY][m_lvlCount - 1].GetScore(2) > 0 ? true : false;
+			return m_lvlDataList[Common.GAME_MODE_EASY][m_lvlCount - 1].GetScore(2) > 0;
 		}
 		/// <summary>
 		/// The index is shifted by one: 0 is never locked, and n reads award n - 1.

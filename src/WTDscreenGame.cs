@@ -62,20 +62,20 @@ namespace WormTD
 			// The form list starts with a count. Each form is then its name, its curtain opacity
 			// and its own data.
 			int count = Int32.Parse(sr.ReadLine());
-			string data;
+			string formName;
 			Screen scr;
 
 			for (int i = 0; i < count; i++)
 			{
-				data = sr.ReadLine();
+				formName = sr.ReadLine();
 				// Only frmEquip gets its own screen type; every other name is a plain Screen.
-				if (data == "frmEquip")
+				if (formName == "frmEquip")
 				{
-					scr = new WTDscreenEquip(m_context, texMgr, m_fntMgr, m_enemyMgr, m_towerMgr, m_bulletMgr, m_profile, data);
+					scr = new WTDscreenEquip(m_context, texMgr, m_fntMgr, m_enemyMgr, m_towerMgr, m_bulletMgr, m_profile, formName);
 				}
 				else
 				{
-					scr = new Screen(m_context, texMgr, m_fntMgr, m_enemyMgr, m_towerMgr, m_bulletMgr, m_profile, data);
+					scr = new Screen(m_context, texMgr, m_fntMgr, m_enemyMgr, m_towerMgr, m_bulletMgr, m_profile, formName);
 				}
 				
 				scr.CurtainOpacity = float.Parse(sr.ReadLine());

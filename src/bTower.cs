@@ -770,10 +770,6 @@ namespace WormTD
             float.Parse(sr.ReadLine()); // not used atm
 
             data = sr.ReadLine().Split(' ');
-            int.Parse(data[0]);
-            int.Parse(data[1]);
-            int.Parse(data[2]);
-            int.Parse(data[3]);
             m_areaClick[0] = int.Parse(data[0]);
             m_areaClick[1] = int.Parse(data[1]);
             m_areaClick[2] = int.Parse(data[2]);
