@@ -13,7 +13,7 @@ namespace WormTD
 		protected FontManager m_fntMgr;
 		protected ObrariaManager m_imvMgr;
 		protected List<WaveData> m_waveDataList;
-		protected byte m_gameMode = 0;//--- 0:Easy, 1:Normal, 2:Survival
+		protected byte m_gameMode = Common.GAME_MODE_EASY;//--- 0:Easy, 1:Normal, 2:Survival
 		protected bool m_isWaveEnded;
 		protected int m_survivalWaveIdx;
 		protected int m_survivalWaveCount;
@@ -41,7 +41,7 @@ namespace WormTD
 			m_enemyList = new List<enyWTDnormal>();
 			m_wavePlayed = 0;
 			m_survivalWaveCount = 1;
-			m_gameMode = 0;
+			m_gameMode = Common.GAME_MODE_EASY;
 			m_random = new Random(128);
 			m_survivalRandom = new Random(1024);
 		}
