@@ -37,13 +37,13 @@ namespace WormTD
         {
             switch (m_moveType)
             {
-                // Common.MOVE_TYPE_LOOP wraps around, so the sprite jumps back to the start each cycle.
+                // MOVE_TYPE_LOOP wraps around, so the sprite jumps back to the start each cycle.
                 case Common.MOVE_TYPE_LOOP:
                     m_nowTick += timeLapsed;
                     if (m_nowTick >= m_duration)
                         m_nowTick -= m_duration;
                     break;
-                // Common.MOVE_TYPE_PINGPONG ping-pongs; the overshoot is reflected, so with duration 1 and tick 1.2,
+                // MOVE_TYPE_PINGPONG ping-pongs; the overshoot is reflected, so with duration 1 and tick 1.2,
                 // the tick becomes 0.8 and the direction reverses.
                 case Common.MOVE_TYPE_PINGPONG:
                     if (m_isPositive)

@@ -44,7 +44,7 @@ namespace WormTD
 				case Common.IMV_TYPE_TEMPLATE_PARENT:
 					break;
 				case Common.IMV_TYPE_BUTTON:
-					// A button reporting a completed tap with effect Common.BTN_EFCT_PASS_TO_BACK_BUTTON is not returned, and
+					// A button reporting a completed tap with effect BTN_EFCT_PASS_TO_BACK_BUTTON is not returned, and
 					// the search goes on to elements below it.
 					if(((ImvButton)m_obrariaList[i]).OnTouchEvent(x, y, e))
 						if(((ImvButton)m_obrariaList[i]).EffectType != Common.BTN_EFCT_PASS_TO_BACK_BUTTON)

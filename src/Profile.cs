@@ -118,7 +118,7 @@ namespace WormTD {
 			
 			//save game object
 			m_twrIdxList = new List<int>();
-			// 100 tower positions, all starting at Common.SLOT_TYPE_EMPTY, which SellTower and RestartLevel also
+			// 100 tower positions, all starting at SLOT_TYPE_EMPTY, which SellTower and RestartLevel also
 			// use for an empty position.
 			for (int i = 0; i < 100; i++) {
 				m_twrIdxList.Add(Common.SLOT_TYPE_EMPTY);
@@ -128,7 +128,7 @@ namespace WormTD {
 			SubProfile profileSet = new SubProfile();
 			profileSet.Name = "ARCADIA";
 			profileSet.Crystal = 1000;
-			// Slot 0 starts with preset scores on the first level of Common.GAME_MODE_EASY.
+			// Slot 0 starts with preset scores on the first level of GAME_MODE_EASY.
 			profileSet.MapDataList[Common.GAME_MODE_EASY][0].SetScore(0, 2);
 			profileSet.MapDataList[Common.GAME_MODE_EASY][0].SetScore(1, 3);
 			profileSet.MapDataList[Common.GAME_MODE_EASY][0].SetScore(2, 1);
@@ -579,7 +579,7 @@ namespace WormTD {
 		
 		//GET TOWER IDX VALUE
 		public int GetTowerType(int idx) {
-			// An out-of-range index reads as Common.SLOT_TYPE_EMPTY, the empty-position value, and does not throw.
+			// An out-of-range index reads as SLOT_TYPE_EMPTY, the empty-position value, and does not throw.
 			if (idx < m_twrIdxList.Count) {
 				return m_twrIdxList[idx];
 			}
@@ -597,7 +597,7 @@ namespace WormTD {
 		//calculate how many star you got in this level by shield data
 		public byte GetLevelStar() {
 			int shieldCurr = GetShieldNow(0);
-			// The star threshold includes extra shield gained from upgrade Common.UPG_SHIELD, so buying that
+			// The star threshold includes extra shield gained from upgrade UPG_SHIELD, so buying that
 			// upgrade raises the bar for 3 stars.
 			int shieldMax = m_subProfileList[m_idx].ShieldMax+m_subProfileList[m_idx].UpgLevel[Common.UPG_SHIELD]; // base + extra gained from upgrage
 			// With shieldMax 10: 10 or more gives 3 stars, 5 to 9 gives 2, 1 to 4 gives 1, and 0

@@ -173,7 +173,7 @@ namespace WormTD
 
 					// process child
 					ret = TouchEventExecuteEffect(ref effectVal, m_pendEffectVal, m_pendEffectType);
-					// A screen change (Common.BTN_EFCT_CHANGE_SCR) or director action (Common.BTN_EFCT_RESTART_LEVEL) leaves this screen, so the close
+					// A screen change (BTN_EFCT_CHANGE_SCR) or director action (BTN_EFCT_RESTART_LEVEL) leaves this screen, so the close
 					// transition and OnReturnFromBack are skipped.
 					switch (ret) 
 					{
@@ -329,7 +329,7 @@ namespace WormTD
 			for (int i = 0; i < m_pendEffectScript.Count; i++)
 			{
 				int code = m_profile.ParserScrptBtn.ParseCommand (m_pendEffectScript [i]);
-				// Only codes above Common.BTN_EFCT_LIMIT are kept, and a later one overrides an earlier one, so the
+				// Only codes above BTN_EFCT_LIMIT are kept, and a later one overrides an earlier one, so the
 				// last such command wins.
 				if (code > Common.BTN_EFCT_LIMIT)
 				{

@@ -95,7 +95,7 @@ namespace WormTD
 			string effectVal = "";
 
 			int result = m_screenList[m_activeIdx].OnTouchEvent(x, y, e, ref effectVal);
-			// Only Common.BTN_EFCT_CHANGE_SCR switches top-level screens; all other codes go back to the caller.
+			// Only BTN_EFCT_CHANGE_SCR switches top-level screens; all other codes go back to the caller.
 			if (result == Common.BTN_EFCT_CHANGE_SCR)
 			{	
 				// Game speed is zeroed on every top-level switch so a level never starts running.

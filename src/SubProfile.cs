@@ -166,8 +166,8 @@ namespace WormTD
 		}
 		
 		/// <summary>
-		/// Opens the first 3 slots plus one per Extra Slot level (Common.UPG_SLOT), empty (Common.SLOT_TYPE_EMPTY), and locks
-		/// the rest (Common.SLOT_TYPE_LOCKED). Example: Extra Slot level 2 opens slots 0 to 4 and locks slots 5 and 6.
+		/// Opens the first 3 slots plus one per Extra Slot level (UPG_SLOT), empty (SLOT_TYPE_EMPTY), and locks
+		/// the rest (SLOT_TYPE_LOCKED). Example: Extra Slot level 2 opens slots 0 to 4 and locks slots 5 and 6.
 		/// Any weapon already placed is dropped.
 		/// </summary>
 		public void ResetSlot()
@@ -212,8 +212,8 @@ namespace WormTD
 		
 		/// <summary>
 		/// Per-match start values derived from skill levels. Shield is 3 plus the Fortify level
-		/// (Common.UPG_SHIELD). Gold is 400 plus 10 per Golden Age level (Common.UPG_COIN_START), so level 5 starts with 450. Mana is
-		/// 1000 plus 25 per Abundance level (Common.UPG_MANA_START).
+		/// (UPG_SHIELD). Gold is 400 plus 10 per Golden Age level (UPG_COIN_START), so level 5 starts with 450. Mana is
+		/// 1000 plus 25 per Abundance level (UPG_MANA_START).
 		/// </summary>
 		public void RestartLevel()
 		{
@@ -978,7 +978,7 @@ namespace WormTD
 			m_slotList = new List<TowerSlot>();
 			
 			// There are always 7 slots. The starting layout places weapons 2 to 7 in slots 0 to 5
-			// and locks slot 6. The first loop's Common.SLOT_TYPE_EMPTY is overwritten right after.
+			// and locks slot 6. The first loop's SLOT_TYPE_EMPTY is overwritten right after.
 			for(int i = 0; i < 7; i++)
 			{
 				m_slotList.Add(new TowerSlot());
@@ -1242,7 +1242,7 @@ namespace WormTD
 		
 		/// <summary>
 		/// Toggles a weapon in the battle slots. If the weapon is placed, it is removed and the
-		/// later weapons shift forward. The last open slot becomes empty (Common.SLOT_TYPE_EMPTY), and a locked slot (Common.SLOT_TYPE_LOCKED)
+		/// later weapons shift forward. The last open slot becomes empty (SLOT_TYPE_EMPTY), and a locked slot (SLOT_TYPE_LOCKED)
 		/// stops the shift. If the weapon is not placed, it goes into the first empty slot. With no
 		/// empty slot, nothing changes.
 		/// </summary>
@@ -1553,7 +1553,7 @@ namespace WormTD
 
 		public int ManaMaxInGame
 		{
-			// Base 1000 plus 25 per Abundance level (Common.UPG_MANA_START). Level 4 gives 1100.
+			// Base 1000 plus 25 per Abundance level (UPG_MANA_START). Level 4 gives 1100.
 			get{return m_manaMax + m_upgLevel[Common.UPG_MANA_START] * 25;}
 		}
 		public int ManaNow
